@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+public class Track
+{
+    public string track { get; set; }
+    public List<Slot> slots { get; set; }
+    public Track()
+    {
+    }
+}

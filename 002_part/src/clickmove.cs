@@ -1,0 +1,68 @@
+using UnityEngine;
+
+
+public class clickmove : MonoBehaviour {
+	
+	public bool click;
+	public Camera cameradeful;
+	private int layer;
+	public float altura = 140;
+
+	void Start () {
+		
+		// Only the last assignment before the OR chain takes effect, so the mask is built from
+		// layers 11 to 15 and inverted.
+		layer = 1 << 2; // sem a roda
+		layer = 1 << 11; // sem os veiculos
+		layer |= 1 << 12;
+		layer |= 1 << 13;
+		layer |= 1 << 14;
+		layer |= 1 << 15;
+		layer = ~layer;
+		
+		
+	}
+	
+	void Update () {
+		click=false;
+		
+		
+		// The object follows the pointer's hit point. Only the first touch is used, and it
+		// overrides the mouse in the same frame.
+		if(Input.GetMouseButton(0))
+		{
+			
+			Vector2 mousePosition = Input.mousePosition;
+			   Ray ray  =  cameradeful.ScreenPointToRay (mousePosition);
+			   RaycastHit hit;
+			  // The layer mask is not passed here, so these raycasts hit every layer.
+			  if(Physics.Raycast(ray, out hit, 100000)) {
+				   transform.position=hit.point;
+				   click=true;
+				   
+				   
+			   }
+	   	}
+		
+		
+		
+			   if (Input.touchCount > 0) {
+			      Touch[] touches = Input.touches;
+			      for(int i=0; i < touches.Length; i++) {
+			         Vector2 touchPosition = touches[i].position;
+			         
+			         Ray ray  =  cameradeful.ScreenPointToRay (touchPosition);
+					   RaycastHit hit;
+					  if(Physics.Raycast(ray, out hit, 100000)) {
+						   transform.position=hit.point;
+						   click=true;
+					   }
+					   break;
+			      }
+			   }
+		
+		
+		
+	}
+	
+}
