@@ -149,7 +149,7 @@ public class CarModelHelper : MonoBehaviour {
 			Vector3 wheelSca = Vector3.one;
 			Transform wheelParent = null;
 			
-			CarAdjusts car = carItems[currentCarIndex].carAdjusts;
+			AdjustNewCar car = carItems[currentCarIndex].carAdjusts;
 	
 			//Get the position and rotation of the current wheel
 			if(car.wheels[j] != null){ 
@@ -183,7 +183,7 @@ public class CarModelHelper : MonoBehaviour {
 			Vector3 wheelSca = Vector3.one;
 			Transform wheelParent = null;
 			
-			CarAdjusts car = _car.carAdjusts;
+			AdjustNewCar car = _car.carAdjusts;
 	
 			//Get the position and rotation of the current wheel
 			if(car.wheels[j] != null){ 

@@ -297,8 +297,8 @@ public class Contest : MonoBehaviour
 			PistaPlayerEd.pistaPlayerVec = PlayerPrefsX.ConvertStringtoIntArray(info.TrackDesign);
 			PistaPlayerEd.customTrackInfo = info;
 			MainScript.isCustomTrack = true;	
-			LoadingManager.nextLevel = "PistaPlayer_plus";
-			// The loading scene reads LoadingManager.nextLevel, so every static above must be set
+			Navigation_Loading.nextLevel = "PistaPlayer_plus";
+			// The loading scene reads Navigation_Loading.nextLevel, so every static above must be set
 			// before LoadLevel is called.
 			Application.LoadLevel(MainScript.loading);	
 		}

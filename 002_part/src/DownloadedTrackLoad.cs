@@ -431,7 +431,7 @@ public class DownloadedTrackLoad : MonoBehaviour
 		{
 			MenuInicial.painelInicial = "RECORDS";
 		}
-		LoadingManager.nextLevel = "Menu_Plus";
+		Navigation_Loading.nextLevel = "Menu_Plus";
 		Application.LoadLevel(MainScript.loading);
 	}
 	
@@ -445,14 +445,14 @@ public class DownloadedTrackLoad : MonoBehaviour
 		PistaPlayerEd.pistaPlayerVec = pistavec;
 		PistaPlayerEd.customTrackInfo = Pistas[numerodapista];
 		MainScript.isCustomTrack = true;
-		LoadingManager.nextLevel = "PistaPlayer";
+		Navigation_Loading.nextLevel = "PistaPlayer";
 		Application.LoadLevel(MainScript.loading);
 		
 	}
 	
 	void Browse()
 	{
-		LoadingManager.nextLevel = "SelectionPistasPlayers";
+		Navigation_Loading.nextLevel = "SelectionPistasPlayers";
 		Application.LoadLevel(MainScript.loading);
 		
 	}
@@ -462,7 +462,7 @@ public class DownloadedTrackLoad : MonoBehaviour
 	
 		TrackEditor.Pistanome = Titulo.Text;
 		
-		LoadingManager.nextLevel = "Editor";
+		Navigation_Loading.nextLevel = "Editor";
 		Application.LoadLevel(MainScript.loading);
 	
 	}
@@ -475,7 +475,7 @@ public class DownloadedTrackLoad : MonoBehaviour
 		PistasPlayers.DetailsPista = true;
 		PistasPlayers.detailshared = true;
 		PistaAtualID = Pistas[numerodapista].TrackID;
-		LoadingManager.nextLevel = "SelectionPistasPlayers";
+		Navigation_Loading.nextLevel = "SelectionPistasPlayers";
 		Application.LoadLevel(MainScript.loading);
 	}
 }

@@ -14,25 +14,25 @@ public class FimDeJogo : MonoBehaviour
 	void Sair()
 	{
 		if(HUDController.finalizouCorridaMenu){
-			LoadingManager.nextLevel = "Menu_Plus";
+			Navigation_Loading.nextLevel = "Menu_Plus";
 			Application.LoadLevel(MainScript.loading);
 		}
 		else
 		if ((HUDController.proximoLevel == "Pista05" || HUDController.proximoLevel == "Pista10"))
 		{
 			// After these two tracks the next scene comes from MainScript.getNext.
-			LoadingManager.nextLevel = MainScript.getNext(HUDController.proximoLevel);
+			Navigation_Loading.nextLevel = MainScript.getNext(HUDController.proximoLevel);
 			
 			Application.LoadLevel(MainScript.loading);
 		}
 		else if (HUDController.proximoLevel == "LeaderBoard_plus")
 		{
-			LoadingManager.nextLevel = "LeaderBoard_plus";
+			Navigation_Loading.nextLevel = "LeaderBoard_plus";
 			Application.LoadLevel(MainScript.loading);
 		}
 		else
 		{
-			LoadingManager.nextLevel = "Menu_Plus";
+			Navigation_Loading.nextLevel = "Menu_Plus";
 			Application.LoadLevel(MainScript.loading);
 		}
 			

@@ -59,7 +59,7 @@ public class Functionality_InGame : MonoBehaviour {
 	
 	public void SendRecord()
 	{
-		NetworkRecords.Instance.SendRecord();
+		StartCoroutine(NetworkRecords.Instance.SendRecord());
 		Navigation_InGame.Instance.inGamePanelManager.BringPanel( Navigation_InGame.Instance.PANEL_IN_GAME_SEND_RECORD_SUCCESS );
 	}
 

@@ -121,6 +121,7 @@ public class Functionality_Practice : MonoBehaviour {
 	
 	public void StartRace(){
 		MainScript.isQuickPlay = true;
+		MainScript.isCustomTrack = false;
 		MainScript.currentGameMode = MainScript.GameModes.Practice;
 		// currentTrackInfo must be a valid index into cenasGameplay.
 		Navigation_Loading.nextLevel = MainScript.cenasGameplay[currentTrackInfo];

@@ -169,7 +169,7 @@ public class Functionality_YourTracks : MonoBehaviour {
                 errorMessage.text+= "\nTRY AGAIN!";
 			}
 			Navigation_RaceYourTracks.Instance.raceYourTracksPanelManager.BringPanel(Navigation_RaceYourTracks.Instance.PANEL_RACE_YOUR_TRACKS_TRACK_SHARE_FAILED);
-			SimpleAndroidHelper.SetEscapeMethod(this, "CancelPopups");
+			SimpleAndroidHelper.SetEscapeMethod(Navigation_RaceYourTracks.Instance, "CancelPopups");
 		} else if (state == ServerManager.SMStates.TRANSACTION_FINISHED_OK) {
 			
 			if (shareTrackContest == SMShareTrackContest.ACCEPTED) {
@@ -188,7 +188,7 @@ public class Functionality_YourTracks : MonoBehaviour {
 			    }
 				
 			    Navigation_RaceYourTracks.Instance.raceYourTracksPanelManager.BringPanel(Navigation_RaceYourTracks.Instance.PANEL_RACE_YOUR_TRACKS_TRACK_SHARED_WARNING);
-			    SimpleAndroidHelper.SetEscapeMethod(this, "CancelPopups");
+			    SimpleAndroidHelper.SetEscapeMethod(Navigation_RaceYourTracks.Instance, "CancelPopups");
 			    Instance.currentTrack.TrackID = int.Parse(message.id);
 				Instance.currentTrack.TrackVersion = message.trackVersion;
 				Instance.currentTrack.IsShared = true;

@@ -54,7 +54,7 @@ public class Garage : MonoBehaviour {
 	public UIPanelManager Coinspanel;
 	public SpriteText precoCoins;
 	public SpriteText Coins;
-	public MenuStore menuStore;
+	public MenuStoreMobile menuStore;
 	
 	public SpriteText warnMsg;
 	
@@ -430,7 +430,7 @@ public class Garage : MonoBehaviour {
 		PlayerPrefsX.SetBoolArray("Roda", MainScript.Roda);
 		PlayerPrefsX.SetBoolArray("Motor", MainScript.Motor);
 		PlayerPrefsX.SetInt("grana", (int)MainScript.getGrana());
-        LoadingManager.nextLevel = "Menu_Plus";
+        Navigation_Loading.nextLevel = "Menu_Plus";
         Application.LoadLevel(MainScript.loading);
 	}
 	
@@ -486,7 +486,7 @@ public class Garage : MonoBehaviour {
 		int pickThisIndex = -1;
 		
 		//	o primeiro que não ele completou, ele pega
-		for ( int i = 0; i < MainScript.Colocacoes.Length; i ++ ) {
+		for ( int i = 0; i < MainScript.Colocacoes[MainScript.dificuldade].Length; i ++ ) {
 			
 			pickThisIndex ++;
 			
@@ -507,7 +507,7 @@ public class Garage : MonoBehaviour {
 		
 		HideBanner();
 		
-		LoadingManager.nextLevel = MainScript.cenasGameplay[ sortIndex ];
+		Navigation_Loading.nextLevel = MainScript.cenasGameplay[ sortIndex ];
 		SendStatistics.send("QuickPlay_" + MainScript.cenasGameplay[sortIndex]);
 		Application.LoadLevel(MainScript.loading);
 		

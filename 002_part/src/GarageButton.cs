@@ -52,7 +52,7 @@ public class GarageButton : MonoBehaviour {
 	public tk2dTextMesh usuarioCoins;
 	public tk2dTextMesh pacoteCoins;
 	public UIPanelManager Coinspanel;
-	public MenuStore menuStore;
+	public MenuStoreMobile menuStore;
 	public List<GameObject[]> itens = new List<GameObject[]>();
 	public List<string[]> itensNomes = new List<string[]>();
 	private float escala;

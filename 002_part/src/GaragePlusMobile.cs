@@ -561,7 +561,7 @@ public class GaragePlusMobile : MonoBehaviour
 
         if (menuPanelIsON)
         {
-            LoadingManager.nextLevel = "Menu_Plus_Mobile";
+            Navigation_Loading.nextLevel = "Menu_Plus_Mobile";
             Application.LoadLevel(MainScript.loading);
         }
         else

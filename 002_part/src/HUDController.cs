@@ -388,7 +388,7 @@ public class HUDController : MonoBehaviour {
 
             verificaLevel();
         } else {
-            LoadingManager.nextLevel = "Menu_Plus";
+            Navigation_Loading.nextLevel = "Menu_Plus";
             Application.LoadLevel(MainScript.loading);
         }
 
@@ -402,7 +402,7 @@ public class HUDController : MonoBehaviour {
         Time.timeScale = 6f;
         HookedViews.RemoveRate(); // remover o rate da tela caso seja q tenha sido habilitada
 
-        LoadingManager.nextLevel = Application.loadedLevelName;
+        Navigation_Loading.nextLevel = Application.loadedLevelName;
         Application.LoadLevel(MainScript.loading);
 
 
@@ -437,28 +437,28 @@ public class HUDController : MonoBehaviour {
                 && MainScript.nivelNoviceCompletado[MainScript.dificuldade] == 0
                 ) {
                 MainScript.nivelNoviceCompletado[MainScript.dificuldade] = 1;
-                PlayerPrefsX.SetInt("nivelNoviceCompletado", 1);
+                PlayerPrefsX.SetInt("nivelNoviceCompletado" + MainScript.dificuldade, 1);
                 proximoLevel = "LeaderBoard_plus";
-                LoadingManager.nextLevel = "FinalDeJogo_Plus Novice";
+                Navigation_Loading.nextLevel = "FinalDeJogo_Plus Novice";
                 Application.LoadLevel(MainScript.loading);
             } else if (Application.loadedLevelName.ToString() == "Pista10"
                 && MainScript.nivelAdvancedCompletado[MainScript.dificuldade] == 0
                 ) {
                 MainScript.nivelAdvancedCompletado[MainScript.dificuldade] = 1;
-                PlayerPrefsX.SetInt("nivelAdvancedCompletado", 1);
+                PlayerPrefsX.SetInt("nivelAdvancedCompletado" + MainScript.dificuldade, 1);
                 proximoLevel = "LeaderBoard_plus";
-                LoadingManager.nextLevel = "FinalDeJogo_Plus Advanced";
+                Navigation_Loading.nextLevel = "FinalDeJogo_Plus Advanced";
                 Application.LoadLevel(MainScript.loading);
             } else if (Application.loadedLevelName.ToString() == "Pista13"
                 && MainScript.nivelProCompletado[MainScript.dificuldade] == 0
                 ) {
                 MainScript.nivelProCompletado[MainScript.dificuldade] = 1;
-                PlayerPrefsX.SetInt("nivelProCompletado", 1);
+                PlayerPrefsX.SetInt("nivelProCompletado" + MainScript.dificuldade, 1);
                 proximoLevel = "LeaderBoard_plus";
-                LoadingManager.nextLevel = "FinalDeJogo_Plus";
+                Navigation_Loading.nextLevel = "FinalDeJogo_Plus";
                 Application.LoadLevel(MainScript.loading);
             } else {
-                LoadingManager.nextLevel = "LeaderBoard_plus";
+                Navigation_Loading.nextLevel = "LeaderBoard_plus";
                 Application.LoadLevel(MainScript.loading);
             }
         } else {
@@ -466,31 +466,31 @@ public class HUDController : MonoBehaviour {
                 && MainScript.nivelNoviceCompletado[MainScript.dificuldade] == 0
                 ) {
                 MainScript.nivelNoviceCompletado[MainScript.dificuldade] = 1;
-                PlayerPrefsX.SetInt("nivelNoviceCompletado", 1);
+                PlayerPrefsX.SetInt("nivelNoviceCompletado" + MainScript.dificuldade, 1);
                 proximoLevel = Application.loadedLevelName;
-                LoadingManager.nextLevel = "FinalDeJogo_Plus Novice";
+                Navigation_Loading.nextLevel = "FinalDeJogo_Plus Novice";
                 Application.LoadLevel(MainScript.loading);
             } else if (Application.loadedLevelName.ToString() == "Pista10"
                 && MainScript.nivelAdvancedCompletado[MainScript.dificuldade] == 0
                 ) {
                 MainScript.nivelAdvancedCompletado[MainScript.dificuldade] = 1;
-                PlayerPrefsX.SetInt("nivelAdvancedCompletado", 1);
+                PlayerPrefsX.SetInt("nivelAdvancedCompletado" + MainScript.dificuldade, 1);
                 proximoLevel = Application.loadedLevelName;
-                LoadingManager.nextLevel = "FinalDeJogo_Plus Advanced";
+                Navigation_Loading.nextLevel = "FinalDeJogo_Plus Advanced";
                 Application.LoadLevel(MainScript.loading);
             } else if (Application.loadedLevelName.ToString() == "Pista13"
                 && MainScript.nivelProCompletado[MainScript.dificuldade] == 0
                 ) {
                 MainScript.nivelProCompletado[MainScript.dificuldade] = 1;
-                PlayerPrefsX.SetInt("nivelProCompletado", 1);
+                PlayerPrefsX.SetInt("nivelProCompletado" + MainScript.dificuldade, 1);
                 proximoLevel = Application.loadedLevelName;
-                LoadingManager.nextLevel = "FinalDeJogo_Plus";
+                Navigation_Loading.nextLevel = "FinalDeJogo_Plus";
                 Application.LoadLevel(MainScript.loading);
             } else if (finalizouCorridaMenu) {
-                LoadingManager.nextLevel = "Menu_Plus";
+                Navigation_Loading.nextLevel = "Menu_Plus";
                 Application.LoadLevel(MainScript.loading);
             } else {
-                LoadingManager.nextLevel = MainScript.getNext(Application.loadedLevelName);
+                Navigation_Loading.nextLevel = MainScript.getNext(Application.loadedLevelName);
                 Application.LoadLevel(MainScript.loading);
             }
         }

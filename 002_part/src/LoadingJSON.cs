@@ -116,7 +116,7 @@ public class LoadingJSON {
         {
             for(int i = 0; i < root.difficulties.Count; i++)
             {
-                if(root.difficulties[i].type == (int)mode && track < root.difficulties[i].tracks.Count)
+                if(root.difficulties[i].type == (int)mode && track >= 0 && track < root.difficulties[i].tracks.Count)
                 {
                     for( int j = 0; j < root.difficulties[i].tracks[track].slots.Count; j++)
                     {

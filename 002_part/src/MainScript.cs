@@ -22,10 +22,19 @@ public class MainScript : MonoBehaviour
         GhostMode,
         YourTracks,
         Contest,
-        Community
+        Community,
+        SingleRace
     };
 
     public const string DOMAIN_SERVER = "http://www.racinggames.example";
+    public const string REQUEST_SHARE_TRACK_URL = DOMAIN_SERVER + "/games/htr/user_tracks/share_track.php";
+    public const string REQUEST_LIST_TRACK_URL = DOMAIN_SERVER + "/games/htr/user_tracks/list_track.php";
+    public const string REQUEST_LIST_TRACK_QUALIFIERS_URL = DOMAIN_SERVER + "/games/htr/user_tracks/list_track_qualifiers.php";
+    public const string REQUEST_DOWNLOAD_TRACK_URL = DOMAIN_SERVER + "/games/htr/user_tracks/download_track.php";
+    public const string REQUEST_RATE_TRACK_URL = DOMAIN_SERVER + "/games/htr/user_tracks/rate_track.php";
+    public const string REQUEST_CHECK_TRACK_VERSIONS_URL = DOMAIN_SERVER + "/games/htr/user_tracks/check_track_versions.php";
+    public const string REQUEST_SHARE_TRACK_CONTEST_RULES_URL = DOMAIN_SERVER + "/games/htr/user_tracks/share_track_contest_rules.php";
+    public const string REQUEST_LEADERBOARD_URL = DOMAIN_SERVER + "/games/htr/leaderboard/leaderboard.php";
 
     public const string CONTEST_YES = "1";
     public const string CONTEST_NO = "0";

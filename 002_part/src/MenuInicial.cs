@@ -42,7 +42,7 @@ public class MenuInicial:MonoBehaviour {
     public const string leader = "LeaderBoard_plus";
     bool once = false;
     Vector3 initialpositioncar;
-	public MenuStore menuStore;
+	public MenuStoreMobile menuStore;
 
 	TapjoyManager manager;
 
@@ -182,7 +182,7 @@ public class MenuInicial:MonoBehaviour {
 		logo.SetActiveRecursively(false);
 	}
 	void community(){
-		LoadingManager.nextLevel = "SelectionPistasPlayers_plus";
+		Navigation_Loading.nextLevel = "SelectionPistasPlayers_plus";
 		Application.LoadLevel (MainScript.loading);
 	}
 	/// <summary>
@@ -226,7 +226,7 @@ public class MenuInicial:MonoBehaviour {
     void leaderBoard() {
         LeaderBoard_Plus.viewRecords = true;
         SetPlayerName();
-        LoadingManager.nextLevel = leader;
+        Navigation_Loading.nextLevel = leader;
         Application.LoadLevel(MainScript.loading);
     }
 
@@ -520,7 +520,7 @@ public class MenuInicial:MonoBehaviour {
         SetPlayerName();
 		MainScript.isQuickPlay = true;
 		int aux = -1;
-		for(int i = 0; i<MainScript.Colocacoes.Length;i++){
+		for(int i = 0; i<MainScript.Colocacoes[MainScript.dificuldade].Length;i++){
 
 			// aux ends at the index of the first placement that is not 1, so the range grows with
 			// every consecutive first place.
@@ -538,14 +538,14 @@ public class MenuInicial:MonoBehaviour {
 		}
 		HideBanner();
 
-		LoadingManager.nextLevel = MainScript.cenasGameplay[rand];
+		Navigation_Loading.nextLevel = MainScript.cenasGameplay[rand];
 		SendStatistics.send("QuickPlay_"+MainScript.cenasGameplay[rand]);
 		Application.LoadLevel(MainScript.loading);
 	}
 	public void Garage(){
         SetPlayerName();
 		HideBanner();
-		LoadingManager.nextLevel = gar;
+		Navigation_Loading.nextLevel = gar;
 		Application.LoadLevel(MainScript.loading);
 	}
 	public void Editore(){ 
@@ -555,7 +555,7 @@ public class MenuInicial:MonoBehaviour {
         TrackEditor.PistaInfo = null;
 		TrackEditor.GoBackScene = menu;
         HideBanner();
-		LoadingManager.nextLevel = edi;
+		Navigation_Loading.nextLevel = edi;
 		Application.LoadLevel (MainScript.loading);
 	}
 	public void Options(){
@@ -594,14 +594,14 @@ public class MenuInicial:MonoBehaviour {
 		MainScript.isCustomTrack = true;
         SetPlayerName();
 		HideBanner();
-        LoadingManager.nextLevel = play;
+        Navigation_Loading.nextLevel = play;
         Application.LoadLevel(MainScript.loading);
     }
 
 	public void RecordsPlayer()
 	{
 		HideBanner();
-		LoadingManager.nextLevel = "TrackRecordsSelectionPlayer";
+		Navigation_Loading.nextLevel = "TrackRecordsSelectionPlayer";
 		Application.LoadLevel(MainScript.loading);
 	}
 	public void Control(){
@@ -723,12 +723,12 @@ public class MenuInicial:MonoBehaviour {
 
 	private void YourTracks() {
 		SetPlayerName();
-		LoadingManager.nextLevel = "TrackselectionPlayer_plus";
+		Navigation_Loading.nextLevel = "TrackselectionPlayer_plus";
 		Application.LoadLevel(MainScript.loading);
 	}
 
 	private void contest(){
-		LoadingManager.nextLevel = "contest_plus";
+		Navigation_Loading.nextLevel = "contest_plus";
 		Application.LoadLevel(MainScript.loading);
 	}
 

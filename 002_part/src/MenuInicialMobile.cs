@@ -211,7 +211,7 @@ public class MenuInicialMobile : MonoBehaviour {
 	/// </summary>
 	public void Novice() {
     TrackLoadMobile.numerodapista = 0;
-		LoadingManager.nextLevel = MainScript.novice;
+		Navigation_Loading.nextLevel = MainScript.novice;
 		Application.LoadLevel(MainScript.loading);
 	}
 
@@ -219,7 +219,7 @@ public class MenuInicialMobile : MonoBehaviour {
 	void Advanced(){
     TrackLoadMobile.numerodapista = 6;
     MainScript.categoriaAjuste = 6;
-		LoadingManager.nextLevel = MainScript.novice;
+		Navigation_Loading.nextLevel = MainScript.novice;
 		Application.LoadLevel(MainScript.loading);
 	}
 
@@ -227,14 +227,14 @@ public class MenuInicialMobile : MonoBehaviour {
 	void Pro(){
     TrackLoadMobile.numerodapista = 11;
     MainScript.categoriaAjuste = 11;
-    LoadingManager.nextLevel = MainScript.novice;
+    Navigation_Loading.nextLevel = MainScript.novice;
 		Application.LoadLevel(MainScript.loading);
 	}
 
 	void Extra() {
     TrackLoadMobile.numerodapista = 14;
     MainScript.categoriaAjuste = 14;
-    LoadingManager.nextLevel = MainScript.novice;
+    Navigation_Loading.nextLevel = MainScript.novice;
 		Application.LoadLevel(MainScript.loading);
 	}
 
@@ -523,11 +523,10 @@ public class MenuInicialMobile : MonoBehaviour {
 		MainScript.isQuickPlay = true;
 		
 		// loopLimit ends as the count of leading entries equal to 1 in the difficulty row, capped
-		// at Colocacoes.Length - 1. The row is indexed by i but bounded by the outer length, so
-		// the row must be at least that long.
+		// at the row's length - 1.
 		int loopLimit = -1;
 		
-		for(int i = 0; i < MainScript.Colocacoes.Length; i++)
+		for(int i = 0; i < MainScript.Colocacoes[MainScript.dificuldade].Length; i++)
 		{
 			loopLimit++;
 			
@@ -544,7 +543,7 @@ public class MenuInicialMobile : MonoBehaviour {
 			rand--;
 		
 
-		LoadingManager.nextLevel = MainScript.cenasGameplay[rand];
+		Navigation_Loading.nextLevel = MainScript.cenasGameplay[rand];
 		SendStatistics.send("QuickPlay_"+MainScript.cenasGameplay[rand]);
 		Application.LoadLevel(MainScript.loading);
 	}
@@ -567,7 +566,7 @@ public class MenuInicialMobile : MonoBehaviour {
 	void YourTracks() {
 	
 		SetPlayerName();
-		LoadingManager.nextLevel = "TrackselectionPlayer_plus";
+		Navigation_Loading.nextLevel = "TrackselectionPlayer_plus";
 		Application.LoadLevel(MainScript.loading);
 	}
 	
@@ -576,14 +575,14 @@ public class MenuInicialMobile : MonoBehaviour {
 	void community()
 	{
 	
-		LoadingManager.nextLevel = "SelectionPistasPlayers_plus";
+		Navigation_Loading.nextLevel = "SelectionPistasPlayers_plus";
 		Application.LoadLevel(MainScript.loading);
 		
 	}
 	
 	void contest()
 	{
-		LoadingManager.nextLevel = "contest_plus";
+		Navigation_Loading.nextLevel = "contest_plus";
 		Application.LoadLevel(MainScript.loading);		
 	}
 	
@@ -595,14 +594,14 @@ public class MenuInicialMobile : MonoBehaviour {
 		TrackEditor.Pistanome = null;
 		TrackEditor.PistaInfo = null;
 		TrackEditor.GoBackScene =  menuMobile;
-		LoadingManager.nextLevel = ediMobile;
+		Navigation_Loading.nextLevel = ediMobile;
 		Application.LoadLevel(MainScript.loading);
 	}
 	
 	public void Garage() {
 	
 		SetPlayerName();
-		LoadingManager.nextLevel = garMobile;
+		Navigation_Loading.nextLevel = garMobile;
 		Application.LoadLevel(MainScript.loading);
 	}
 	
@@ -611,7 +610,7 @@ public class MenuInicialMobile : MonoBehaviour {
 		LeaderBoard_Plus.viewRecords = true;
 	
     SetPlayerName();
-    LoadingManager.nextLevel = leader;
+    Navigation_Loading.nextLevel = leader;
     Application.LoadLevel(MainScript.loading);
   	}
 	

@@ -39,7 +39,7 @@ public class MenuLateral : MonoBehaviour {
 		// screen does nothing.
 		if(Application.loadedLevelName.ToString() != nome)
 		{
-			LoadingManager.nextLevel = nome;
+			Navigation_Loading.nextLevel = nome;
 			Application.LoadLevel(MainScript.loading);
 		}
 	}
@@ -154,7 +154,7 @@ public class MenuLateral : MonoBehaviour {
 		// stepped back by one.
 		int loopLimit = -1;
 
-		for(int i = 0; i < MainScript.Colocacoes.Length; i++)
+		for(int i = 0; i < MainScript.Colocacoes[MainScript.dificuldade].Length; i++)
 		{
 			loopLimit++;
 
@@ -168,7 +168,7 @@ public class MenuLateral : MonoBehaviour {
 			rand--;
 
 
-		LoadingManager.nextLevel = MainScript.cenasGameplay[rand];
+		Navigation_Loading.nextLevel = MainScript.cenasGameplay[rand];
 		SendStatistics.send("QuickPlay_"+MainScript.cenasGameplay[rand]);
 		Application.LoadLevel(MainScript.loading);
 	}

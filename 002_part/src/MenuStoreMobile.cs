@@ -389,7 +389,7 @@ public class MenuStoreMobile : MonoBehaviour
 		const uint COMPRA_RGM2 = 10000;
 		const uint COMPRA_RGM1 = 3000;
 		
-		uint[] carenagem_preco = { 0, 0, 0, 40000, 60000, 70000, 90000, 200000, 350000,
+		uint[] carenagem_preco = { 0, 0, 0, 40000, 60000, 70000, 90000, 200000, 300000,
 			COMPRA_CARENAGEM, COMPRA_CARENAGEM, COMPRA_CARENAGEM, COMPRA_CARENAGEM, COMPRA_CARENAGEM, COMPRA_CARENAGEM, COMPRA_CARENAGEM
 		};
 		uint[] roda_motor_chassi_preco = { 0, 3000, 10000, 25000, 50000, 55000 };

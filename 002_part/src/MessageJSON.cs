@@ -24,7 +24,7 @@ public class MessageJSON : ICloneable
         return new MessageJSON() { msgError = this.msgError, error = this.error, userName = this.userName, product = this.product ,id = this.id, trackVersion = this.trackVersion};
     }
 
-    public string ToString()
+    public override string ToString()
     {
         return "error = " + error + "; " + userName + "; product = " + product + "; id = " + this.id + ";trackVersion = " + this.trackVersion + "; msgError = " + msgError;
     }

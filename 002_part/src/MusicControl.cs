@@ -81,14 +81,16 @@ public class MusicControl : MonoBehaviour {
                 if (inst.Started == true && Time.timeScale > 0 && audio.isPlaying == false)
                     audio.Play();
 
-                // On a win the win clip plays and this component is removed, so Update no longer
-                // touches the audio.
+                // On a win or a loss its clip plays and this component is removed, so Update no
+                // longer touches the audio.
                 if (inst.Finished == true)
                 {
                     //troca para a música da Loss Screen
                     if (Functionality_InGame.Instance.playerCarData.position != 1)
                     {
                         audio.clip = lose;
+                        audio.Play();
+                        Destroy(this);
                     }
                     else
                     {

@@ -388,9 +388,9 @@ public class Navigation_Contest: MonoBehaviour
 		{
 			contest_Track_Rate_Stars_RateAverage[i].color = SimpleInterfaceManager.Instance.color_White;
 			
-			// Index i is zero-based, so stars 0 to RateAverage are lit: an average of 2 lights
-			// three stars, and an average of 0 still lights the first star.
-			if (i <= Functionality_Contest.Instance.currentTrackInfo.RateAverage)
+			// Index i is zero-based, so stars below RateAverage are lit: an average of 2 lights
+			// two stars.
+			if (i < Functionality_Contest.Instance.currentTrackInfo.RateAverage)
 			{
 				contest_Track_Rate_Stars_RateAverage[i].color = SimpleInterfaceManager.Instance.color_Orange;
 			}

@@ -33,7 +33,7 @@ public class Navigation_GameplayLoading : MonoBehaviour
 			hudCamera.SetActive(false);
 		}
 		
-		loadingFeedbackPaging.CallCoUpdate();	
+		loadingFeedbackPaging.StartCoroutine(loadingFeedbackPaging.CallCoUpdate());	
 	}
 	
 }

@@ -1053,9 +1053,11 @@ public class Navigation_InGame : MonoBehaviour {
         }
 
         // Ghost recording and replay are paused along with the game so they stay aligned with the
-        // frozen race.
-        Instanciador.Instance.recordGameplay.PauseRecording();
-        Instanciador.Instance.ghostReplay.PauseReplay();
+        // frozen race; they exist only when ghost mode runs with its data loaded.
+        if (MainScript.currentGameMode == MainScript.GameModes.GhostMode && MainScript.GhostModeEnabled && MainScript.GhostDataLoadedSucessful) {
+            Instanciador.Instance.recordGameplay.PauseRecording();
+            Instanciador.Instance.ghostReplay.PauseReplay();
+        }
     }
 
     public void CallMainMenuLostConnection () {

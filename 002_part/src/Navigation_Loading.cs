@@ -7,7 +7,7 @@ using UnityEngine;
 public class Navigation_Loading : MonoBehaviour {
 	private const string REQUEST_GET_GHOST_DATA_URL = "http://www.trackserver.example/games/htr/user_ghost_mode/get_ghost_data.php";
 
-    static int MAX_REQUEST_TIME = 2000;
+    static int MAX_REQUEST_TIME = 60;
 	[NonSerialized] public static string nextLevel = "Menu_Plus_Mobile_New";
 
     const float maxLoadTime = 20f;
@@ -107,8 +107,7 @@ public class Navigation_Loading : MonoBehaviour {
 		
 		manager.Submit();
 		int countPoints = 0;
-		// MAX_REQUEST_TIME is compared against seconds from realtimeSinceStartup, so the wait can
-		// run for up to 2000 seconds.
+		// MAX_REQUEST_TIME is compared against seconds from realtimeSinceStartup.
 		while(!manager.IsDone() && ((Time.realtimeSinceStartup- requestStartTime)<= MAX_REQUEST_TIME))
 		{	
 			loadingFeedbackPaging.StartCoroutine(loadingFeedbackPaging.CallCoUpdate());
@@ -177,9 +176,8 @@ public class Navigation_Loading : MonoBehaviour {
 							
 							StringBuilder builder = new StringBuilder(rawData);
 							List<RecordedEvent> replayData = new List<RecordedEvent>();
-							// Returns control for a frame once 0.03 s has passed since
-							// timeStartMethod, which is set once and never reset, so after that
-							// point it yields on every line.
+							// Returns control for a frame each time 0.03 s has passed since
+							// timeStartMethod.
 							for (int i = 0; i < builder.Length; i++) {
 								//In this PC environment there is no problem to limmiting cpu usage.
 								if (((Time.realtimeSinceStartup- timeStartMethod)>=0.03f))
@@ -187,6 +185,7 @@ public class Navigation_Loading : MonoBehaviour {
 									loadingFeedbackPaging.StartCoroutine(loadingFeedbackPaging.CallCoUpdate());
 									
 									yield return null;
+									timeStartMethod = Time.realtimeSinceStartup;
 								}
 								StringBuilder line = new StringBuilder();
 								// Each replay line is time#action#position#rotation. A missing or

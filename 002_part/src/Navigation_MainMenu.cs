@@ -356,8 +356,10 @@ public class Navigation_MainMenu : MonoBehaviour {
 		
 		facebookBTN.SetActive(false);
 		
-		// 5000 coins are added as soon as the page is opened; no like is checked.
+		// 5000 coins are added and saved as soon as the page is opened; no like is checked.
 		MainScript.addToGrana(5000);
+		PlayerPrefsX.SetInt("grana", (int)MainScript.getGrana());
+		PlayerPrefsX.Save();
 		
 		Application.OpenURL("https://www.facebook.com/examplestudio?fref=ts");
 	}

@@ -170,9 +170,9 @@ public class Navigation_RaceCommunity : MonoBehaviour
 		{
 			community_Track_Rate_Stars_RateAverage[a].color = SimpleInterfaceManager.Instance.color_White;
 			
-			// Orange stars are those with index up to RateAverage. Example: an average of 2 lights
-			// stars 0, 1 and 2, so one more than the average.
-			if(a <= Functionality_Community.Instance.currentTrackInfo.RateAverage)
+			// Orange stars are those with index below RateAverage. Example: an average of 2 lights
+			// stars 0 and 1.
+			if(a < Functionality_Community.Instance.currentTrackInfo.RateAverage)
 			{
 				community_Track_Rate_Stars_RateAverage[a].color = SimpleInterfaceManager.Instance.color_Orange;
 			}

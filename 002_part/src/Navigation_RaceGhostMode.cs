@@ -100,8 +100,8 @@ using System.Collections;
 		
 		System.Collections.IEnumerator CoInitializeGhostMode()
 		{
-			// The request is made while currentTrackInfo still holds its previous value; the index
-			// is only reset to 0 after the wait.
+			// The index is reset to 0 before the request, so the request is for the track shown.
+			Functionality_GhostMode.Instance.currentTrackInfo = 0;	
 			GhostModeRequestManager.Instance.LoadFastestPlayer( MainScript.cenasGameplay[Functionality_GhostMode.Instance.currentTrackInfo] );
 			Navigation_Intermediate.LoadSlotsData();
 			

@@ -129,8 +129,6 @@ public class Navigation_TrackEditor : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		PlayerPrefsX.DeleteKey("editorExtraSet1");//Deleta [ONLY FOR TESTING PURPOSES]
-		
 		trackListItem_size = 55f;
 		
 		Functionality_TrackEditor.Instance.trackAlreadyClosed = false;
@@ -247,14 +245,14 @@ public class Navigation_TrackEditor : MonoBehaviour {
 		Functionality_TrackEditor.Instance.ShowSelectedPiece();
 		ConfigureTrackPiecesButtonsColor();
 		selectedPiece.m_button.SetButtonColorSelected();
-		// The list position is turned into a page: 160 units per piece, 5 pieces per page, 800
-		// units per page. For example, x = 1760 gives idx 11, page 2, and the content is shifted
-		// to x = -1600.
+		// The list position is turned into a page: 160 units per piece, 10 pieces per page, 1600
+		// units per page as the strip's own paging. For example, x = 1760 gives idx 11, page 1,
+		// and the content is shifted to x = -1600.
 		int idx = (int)(selectedPiece.transform.localPosition.x/160);
-		int page = idx / 5;
+		int page = idx / 10;
 		
 		Vector3 buu = piecesScroll.contentContainer.transform.localPosition;
-		buu.x = -(page*800);
+		buu.x = -(page*1600);
 		piecesScroll.contentContainer.transform.localPosition = buu;
 	}
 	#endregion INITIALIZE TRACK EDITOR

@@ -46,6 +46,10 @@ public class NetworkRecords : MonoBehaviour {
 		else 
 		{
 			_instance = this;
+			// A custom track's id and version are set again by PistaPlayerEd.Start; any other
+			// race sends none.
+			idCustomTrack = null;
+			versionCustomTrack = null;
 		}
 	}
 

@@ -168,24 +168,24 @@ public class NetworkRecordsView : MonoBehaviour
 		{
 		case '1':
 			if (notPlayed)
-				LoadingManager.nextLevel = "TrackRecordsSelectionNovice";
+				Navigation_Loading.nextLevel = "TrackRecordsSelectionNovice";
 			else
-				LoadingManager.nextLevel = "TrackSelectionNovice";
+				Navigation_Loading.nextLevel = "TrackSelectionNovice";
 			break;
 		case '2':
 			if (notPlayed)
-				LoadingManager.nextLevel = "TrackRecordsSelectionAdvanced";
+				Navigation_Loading.nextLevel = "TrackRecordsSelectionAdvanced";
 			else
-				LoadingManager.nextLevel = "TrackSelectionAdvanced";
+				Navigation_Loading.nextLevel = "TrackSelectionAdvanced";
 			break;
 		case '3':
 			if (notPlayed)
-				LoadingManager.nextLevel = "TrackRecordsSelectionPro";
+				Navigation_Loading.nextLevel = "TrackRecordsSelectionPro";
 			else
-				LoadingManager.nextLevel = "TrackSelectionPro";
+				Navigation_Loading.nextLevel = "TrackSelectionPro";
 			break;
 		default:
-			LoadingManager.nextLevel = "Menu";
+			Navigation_Loading.nextLevel = "Menu";
 			break;
 		}
 

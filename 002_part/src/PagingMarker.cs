@@ -134,7 +134,7 @@ public class PagingMarker : MonoBehaviour {
 	}
 	
 	private IEnumerator CoUpdate() {		
-		if( currentPageIndex < maxPages )
+		if( currentPageIndex < maxPages - 1 )
 			currentPageIndex++;
 		else
 			currentPageIndex = 0;

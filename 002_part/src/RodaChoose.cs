@@ -6,7 +6,7 @@ public class RodaChoose : MonoBehaviour {
 	void Start () {
 		GameObject thisObj = null; 
 		if(acelerae && acelerae.player){
-			// pneuR 0 to 4 picks roda1 to roda5, and any other value leaves thisObj null. Cars
+			// pneuR 0 to 5 picks roda1 to roda6, and any other value roda7, as acelera does. Cars
 			// that are not the player always get roda1.
 			switch(acelerae.pneuR)
 			{
@@ -24,6 +24,12 @@ public class RodaChoose : MonoBehaviour {
 				break; 
 			case 4:
 				thisObj = (GameObject)Resources.Load("roda5"); 
+				break; 
+			case 5:
+				thisObj = (GameObject)Resources.Load("roda6"); 
+				break; 
+			default:
+				thisObj = (GameObject)Resources.Load("roda7"); 
 				break; 
 			}
 		}else{

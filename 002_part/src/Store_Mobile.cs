@@ -174,6 +174,7 @@ public class Store_Mobile : MonoBehaviour
                         if ("com.galbelor.htr.test" == BillingFacadeObject.purchasedList[0])
                         {
                             BillingFacadeObject.purchasedList.RemoveAt(0);
+                            BillingFacadeObject.status = BillingFacadeObject.Estado.IDLE;
                             return;
                         }
                         else

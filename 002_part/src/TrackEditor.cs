@@ -99,7 +99,7 @@ public class TrackEditor : MonoBehaviour {
     int ultimo;
     public Transform chao;
     public Vector3 targetPos2 = new Vector3();
-    public MenuStore editorStore;
+    public MenuStoreMobile editorStore;
     public GameObject[] locks;
     public static bool[] extraSetUnlocked = new bool[1];
     public static string GoBackScene = "Menu_Plus";
@@ -1654,7 +1654,7 @@ public class TrackEditor : MonoBehaviour {
      */
 
     private void ConfirmQuit() {
-        LoadingManager.nextLevel = GoBackScene;
+        Navigation_Loading.nextLevel = GoBackScene;
         Application.LoadLevel(MainScript.loading);
     }
 

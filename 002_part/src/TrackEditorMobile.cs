@@ -156,11 +156,12 @@ public class TrackEditorMobile : MonoBehaviour
 	
 	public Vector3 targetPos2 = new Vector3();
 	
-	public static string Pistanome = null;
+	// The menus and the stores set TrackEditor's statics; these stand for the same values.
+	public static string Pistanome { get { return TrackEditor.Pistanome; } set { TrackEditor.Pistanome = value; } }
 
-	public static CustomTrackInfo PistaInfo = null;
+	public static CustomTrackInfo PistaInfo { get { return TrackEditor.PistaInfo; } set { TrackEditor.PistaInfo = value; } }
 
-	public static bool[] extraSetUnlocked = new bool[1];
+	public static bool[] extraSetUnlocked { get { return TrackEditor.extraSetUnlocked; } }
 
 	public static string GoBackScene = "Menu_Plus";
 	
@@ -179,7 +180,7 @@ public class TrackEditorMobile : MonoBehaviour
 	int ultimo;
 	
 	public Transform chao;
-	public MenuStore editorStore;
+	public MenuStoreMobile editorStore;
 	
 	public GameObject[] locks;
 	
@@ -2215,7 +2216,7 @@ public class TrackEditorMobile : MonoBehaviour
 	
 	void ConfirmQuit()
 	{
-		LoadingManager.nextLevel = GoBackScene;
+		Navigation_Loading.nextLevel = GoBackScene;
 		Application.LoadLevel(MainScript.loading);
 	}
 	

@@ -619,7 +619,7 @@ public class TrackEditorNetwork2 : MonoBehaviour {
 	}
 	
 	void ConfirmQuit() {
-		LoadingManager.nextLevel = "Menu_Plus";
+		Navigation_Loading.nextLevel = "Menu_Plus";
 		Application.LoadLevel(MainScript.loading);
 	}
 	

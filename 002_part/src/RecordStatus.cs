@@ -1,0 +1,9 @@
+/// <summary>
+/// State of a RecordGameplay recording.
+/// </summary>
+public enum RecordStatus
+{
+	paused,
+	recording,
+	stopped
+}
