@@ -15,12 +15,14 @@ public class BillingFacade : IDisposable
 
 	public void Init()
 	{
+		this.billing = new UnityEngine.AndroidJavaClass("com.galbelor.plugins.android_billing.StoreManager");
+		this.billing.CallStatic("Init", BillingFacade.key);
 	}
 
 	public bool buy(string id)
 	{
 		UnityEngine.Debug.Log("BillingFacade - Buy");
-		return false;
+		return this.billing.CallStatic<int>("Request", 1, id, "BillingFacadeObject") == 0;
 	}
 
 	public void Dispose()
@@ -29,6 +31,8 @@ public class BillingFacade : IDisposable
 	}
 
 	private static BillingFacade instance;
+
+	private UnityEngine.AndroidJavaClass billing;
 
 	private static string key = "YOUR_BILLING_PUBLIC_KEY";
 }

@@ -24,6 +24,22 @@ public class BillingFacadeObject : MonoBehaviour
 		BillingFacadeObject.refundedList.Add(itemID);
 	}
 
+	// The billing plug-in answers by StoreManager's names.
+	private void OnPurchaseSuccess(string itemID)
+	{
+		this.purchaseSuccess(itemID);
+	}
+
+	private void OnPurchaseCancelled(string itemID)
+	{
+		this.purchaseCanceled(itemID);
+	}
+
+	private void OnRefund(string itemID)
+	{
+		this.itemRefunded(itemID);
+	}
+
 	public void Start()
 	{
 		BillingFacadeObject.status = BillingFacadeObject.Estado.IDLE;

@@ -168,7 +168,7 @@ public class MainScript : MonoBehaviour
     public static string STORE = "GOOGLE PLAY";
 
     public static string KEY_WARNING_MESSAGE_PROMOTION = "WarningMessagePromotion";
-    public static string KEY_PLAYER_EMAIL = "PlayerEmail";
+    public static string KEY_PLAYER_EMAIL = "playerEmail";
 
 
     /// <summary>
@@ -463,11 +463,10 @@ public class MainScript : MonoBehaviour
                     break;
             }
 
-            // The loop runs to Colocacoes.Length, which is the number of difficulty rows (3), not
-            // the row length. So at most the first three entries count, and the loop stops at the
-            // first entry that is not 1. For example, easy with b=1 and the first three entries
-            // set gives 500 + 3*30 = 590.
-            for (int i = 0; i < Colocacoes.Length; i++)
+            // The loop runs over the difficulty row's tracks and stops at the first entry that
+            // is not 1. For example, easy with b=1 and the first three entries set gives
+            // 500 + 3*30 = 590.
+            for (int i = 0; i < Colocacoes[dificuldade].Length; i++)
             {
                 if (Colocacoes[dificuldade][i] == 1)
                 {
@@ -522,7 +521,7 @@ public class MainScript : MonoBehaviour
                     break;
             }
 
-            for (int i = 0; i < Colocacoes.Length; i++)
+            for (int i = 0; i < Colocacoes[dificuldade].Length; i++)
             {
                 if (Colocacoes[dificuldade][i] == 1)
                 {

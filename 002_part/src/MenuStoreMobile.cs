@@ -344,6 +344,7 @@ public class MenuStoreMobile : MonoBehaviour
 		}
 		itemToBuy = (ItemToBuy)packID;
 		checkTransaction=true;
+		processList=true;
 		return true;
 	}
 

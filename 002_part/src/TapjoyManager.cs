@@ -53,6 +53,8 @@ public class TapjoyManager
 	{
 		if (Application.platform == RuntimePlatform.Android)
 		{
+			tapjoyConnectObject = new AndroidJavaClass("com.tapjoy.TapjoyConnect").CallStatic<AndroidJavaObject>("getTapjoyConnectInstance");
+			platformIsAndroid = true;
 		}
 	}	
 	

@@ -28,6 +28,8 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		internal static readonly List<Invocation> s_Invokes = new List<Invocation>();
 		internal static readonly List<Object> s_PendingDestroy = new List<Object>();
+		// Work the stand-ins hand to the next frame, run before Update (answers like UnitySendMessage).
+		internal static readonly List<Action> s_NextFrame = new List<Action>();
 		internal static bool s_InFixedUpdate;
 		private static string s_PendingLevel;
 		private static int s_Frame;
@@ -71,6 +73,8 @@ namespace UnityEngine
 			s_Coroutines.Clear();
 			s_Invokes.Clear();
 			s_PendingDestroy.Clear();
+			s_NextFrame.Clear();
+			GameObject.FlushActiveTrace();
 			s_PendingLevel = null;
 			s_Levels.Clear();
 			s_Frame = 0;
@@ -120,6 +124,10 @@ namespace UnityEngine
 				Broadcast("FixedUpdate");
 			}
 			s_InFixedUpdate = false;
+			Action[] due = s_NextFrame.ToArray();
+			s_NextFrame.Clear();
+			foreach (Action a in due)
+				a();
 			Broadcast("Update");
 			RunInvokes();
 			RunCoroutines();
@@ -229,6 +237,7 @@ namespace UnityEngine
 
 		private static void EndOfFrame()
 		{
+			GameObject.FlushActiveTrace();
 			while (s_PendingDestroy.Count > 0)
 			{
 				Object o = s_PendingDestroy[0];

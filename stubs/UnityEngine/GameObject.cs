@@ -80,10 +80,22 @@ namespace UnityEngine
 			EngineLoop.Sync(this);
 		}
 
+		// What a player sees changes once a frame: the first change of a frame notes the state
+		// before it, and the end of the frame prints the object only if its state differs then.
 		private void TraceActive(bool shown)
 		{
-			if (!Root.m_Asset)
-				EngineLoop.Trace((shown ? "show " : "hide ") + name);
+			if (!Root.m_Asset && !s_ActiveChanges.ContainsKey(this))
+				s_ActiveChanges.Add(this, !shown);
+		}
+
+		private static readonly Dictionary<GameObject, bool> s_ActiveChanges = new Dictionary<GameObject, bool>();
+
+		internal static void FlushActiveTrace()
+		{
+			foreach (KeyValuePair<GameObject, bool> change in s_ActiveChanges)
+				if (!Object.IsNull(change.Key) && change.Key.m_ActiveSelf != change.Value)
+					EngineLoop.Trace((change.Key.m_ActiveSelf ? "show " : "hide ") + change.Key.name);
+			s_ActiveChanges.Clear();
 		}
 
 		// This object and all below it, parents before children.

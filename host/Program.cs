@@ -1,0 +1,172 @@
+// The host: does Unity's part for the game. It starts a scene, runs the frames, builds each scene
+// the game loads from the scene list, and takes typed commands (one a line) in place of taps.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Reflection;
+using UnityEngine;
+using Debug = UnityEngine.Debug;
+using Object = UnityEngine.Object;
+
+public static class Program
+{
+	// How long the frames run after each command, so its result shows.
+	public const float Settle = 1f;
+
+	public static int Main(string[] args)
+	{
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		Scenes.Install();
+		Start(args.Length > 0 ? args[0] : MainScript.loadingStartDatabase);
+		string line;
+		while (!EngineLoop.QuitRequested && (line = Console.In.ReadLine()) != null)
+			if (!Run(line))
+				break;
+		return 0;
+	}
+
+	public static void Start(string scene)
+	{
+		EngineLoop.LoadScene(scene);
+		EngineLoop.RunSeconds(Settle);
+	}
+
+	// One typed command: press <Method> [arg], text <object> <words>, key <KeyCode>, wait <seconds>,
+	// quit. False when the host is to stop.
+	public static bool Run(string line)
+	{
+		string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+			return true;
+		EngineLoop.Trace("> " + line.Trim());
+		string what = words.Length > 1 ? words[1] : "";
+		string rest = words.Length > 2 ? words[2] : null;
+		float seconds;
+		KeyCode key;
+		switch (words[0])
+		{
+		case "press":
+			Press(what, rest);
+			break;
+		case "text":
+			TypeText(what, rest ?? "");
+			break;
+		case "key":
+			if (Enum.TryParse(what, true, out key))
+				EngineLoop.PressKey(key);
+			else
+				EngineLoop.Trace("no key " + what);
+			break;
+		case "wait":
+			if (float.TryParse(what, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+				EngineLoop.RunSeconds(seconds);
+			return !EngineLoop.QuitRequested;
+		case "quit":
+			return false;
+		default:
+			EngineLoop.Trace("no command " + words[0]);
+			return true;
+		}
+		EngineLoop.RunSeconds(Settle);
+		return !EngineLoop.QuitRequested;
+	}
+
+	// A tap on a button wired to that method: the first active script that has it (the scene's root
+	// scripts first, in the scene list's order) gets the call. "Class.Method" picks the script.
+	static void Press(string name, string arg)
+	{
+		int dot = name.LastIndexOf('.');
+		string className = dot < 0 ? null : name.Substring(0, dot);
+		string methodName = name.Substring(dot + 1);
+		List<MonoBehaviour> scripts = new List<MonoBehaviour>(SceneFill.Scripts);
+		foreach (Object o in Object.FindObjectsOfType(typeof(MonoBehaviour)))
+			if (!scripts.Contains((MonoBehaviour)o))
+				scripts.Add((MonoBehaviour)o);
+		foreach (MonoBehaviour mb in scripts)
+		{
+			if (mb == null || !mb.enabled || !mb.gameObject.activeInHierarchy)
+				continue;
+			if (className != null && mb.GetType().Name != className)
+				continue;
+			MethodInfo m = Method(mb.GetType(), methodName);
+			if (m == null)
+				continue;
+			ParameterInfo[] ps = m.GetParameters();
+			object[] args = ps.Length == 0 ? new object[0] : new[] { Convert(arg, ps[0].ParameterType) };
+			try
+			{
+				m.Invoke(mb, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogError(Describe(e.InnerException ?? e));
+			}
+			return;
+		}
+		EngineLoop.Trace("no " + name + " here");
+	}
+
+	// A method of the script's own classes by name, private ones too, with no or one parameter.
+	static MethodInfo Method(System.Type type, string name)
+	{
+		for (System.Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition)
+					return m;
+		return null;
+	}
+
+	// The typed argument as the parameter's type; an object by its name.
+	static object Convert(string arg, System.Type type)
+	{
+		if (arg == null)
+			return type.IsValueType ? Activator.CreateInstance(type) : null;
+		if (type == typeof(string))
+			return arg;
+		if (type.IsEnum)
+			return Enum.Parse(type, arg, true);
+		if (type == typeof(GameObject))
+			return GameObject.Find(arg);
+		if (typeof(Component).IsAssignableFrom(type))
+		{
+			GameObject go = GameObject.Find(arg);
+			return go == null ? null : go.GetComponent(type);
+		}
+		return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+	}
+
+	// Typing into a text input: a UITextField, a tk2dUITextInput or a SpriteText on the named object.
+	static void TypeText(string objectName, string words)
+	{
+		GameObject go = GameObject.Find(objectName);
+		ControlBase field = go == null ? null : go.GetComponent<ControlBase>();
+		tk2dUITextInput input = go == null ? null : go.GetComponent<tk2dUITextInput>();
+		SpriteText sprite = go == null ? null : go.GetComponent<SpriteText>();
+		if (field != null)
+			field.Text = words;
+		else if (input != null)
+			input.Text = words;
+		else if (sprite != null)
+			sprite.Text = words;
+		else
+			EngineLoop.Trace("no text input " + objectName + " here");
+	}
+
+	// As the engine logs an exception: its type and message, and where in the game it happened.
+	static string Describe(Exception e)
+	{
+		string where = "";
+		foreach (StackFrame frame in new StackTrace(e, false).GetFrames())
+		{
+			MethodBase m = frame.GetMethod();
+			if (m != null && m.DeclaringType != null && m.DeclaringType.Assembly == typeof(MainScript).Assembly)
+			{
+				where = " (at " + m.DeclaringType.FullName + "." + m.Name + ")";
+				break;
+			}
+		}
+		return e.GetType().Name + ": " + e.Message.Replace("\r", "").Replace('\n', ' ') + where;
+	}
+}

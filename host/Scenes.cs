@@ -1,0 +1,313 @@
+// The host's scene list: for each scene the game loads, the game scripts at its root, and what the
+// scene's inspector held that the game's code relies on (art list lengths, placeholder prefabs).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Scenes
+{
+	// The most pieces a track design holds (editor, previews).
+	const int MaxPieces = 100;
+
+	// A race: the cars, their timers and places, the in-game screens, the camera and its intro.
+	// CameraFadeEX destroys the object two levels above it when a race is restarted.
+	static readonly string[] Race = {
+		"SimpleInterfaceManager", "SimplePanelTransitionManager", "Instanciador", "PositionControl",
+		"Navigation_InGame", "Functionality_InGame", "NetworkRecords", "GhostInstanciador", "FolowCar",
+		"RaceIntro/Paths/CameraFadeEX", "First", "Second", "Tird", "Forth", "Podium" };
+
+	// A screen with track previews.
+	static readonly string[] Previews = { "TrackPreviewManager", "MontaPista", "ListaPecas" };
+
+	static readonly string[] NewScreen = { "SimpleInterfaceManager", "SimplePanelTransitionManager" };
+
+	static string[] Join(params object[] parts)
+	{
+		List<string> all = new List<string>();
+		foreach (object p in parts)
+			if (p is string)
+				all.Add((string)p);
+			else
+				all.AddRange((string[])p);
+		return all.ToArray();
+	}
+
+	// Scene name -> its root scripts in the order they wake (a name that is no script is a plain
+	// object the code finds by name; "a/b/Script" puts the script below plain objects a and b).
+	static readonly Dictionary<string, string[]> Roots = new Dictionary<string, string[]> {
+		// Current screens
+		{ "GalbeLorIntro", new[] { "AlternaSplash" } },
+		{ "GalbeLorAutoSaveInfo", new[] { "AutoSaveInfo" } },
+		{ "Loading_Plus_Starting_Database_Mobile_New", new[] { "Navigation_StartingDatabase" } },
+		{ "Loading_Plus_Mobile_New", new[] { "Navigation_Loading", "Navigation_GameplayLoading" } },
+		{ "Menu_Plus_Mobile_New", Join(NewScreen, "MusicControl", "Navigation_MainMenu", "Navigation_Options",
+			"Functionality_Options", "Navigation_RacePractice", "Functionality_Practice", "Navigation_RaceChampionship",
+			"Functionality_Championship", "Navigation_RaceExtraTracks", "Functionality_ExtraTracks",
+			"Navigation_RaceGhostMode", "Functionality_GhostMode", "GhostModeRequestManager", "Navigation_HowToPlay",
+			"CarModelHelper", Previews, "Store_Mobile", "Estrela") },
+		{ "CarSetup_Plus_Mobile_New", Join(NewScreen, "Navigation_CarSetup", "Functionality_CarSetup", "CarModelHelper", "Store_Mobile") },
+		{ "YourTracks_Plus_Mobile_New", Join(NewScreen, "Navigation_RaceYourTracks", "Functionality_YourTracks", Previews) },
+		{ "Community_Plus_Mobile_New", Join(NewScreen, "Navigation_RaceCommunity", "Functionality_Community", Previews) },
+		{ "Contest_Plus_Mobile_New", Join(NewScreen, "Navigation_Contest", "Functionality_Contest", Previews) },
+		{ "Ranking_Plus_Mobile_New", Join(NewScreen, "Navigation_Ranking", "Functionality_Ranking", "CarModelHelper", Previews) },
+		{ "TrackEditor_Plus_Mobile_New", Join(NewScreen, "Navigation_TrackEditor", "Functionality_TrackEditor",
+			"TestTrack_Mobile", "Functionality_TestTrack", "TrackEditor_CameraMoves", "FolowCar", "Podium") },
+		{ "Pista", Race },
+		{ "Intro_pc", Race },
+		{ "PistaPlayer_plus", Join(Race, "ListaPecas", "TrackEd", "PistaPlayerEd") },
+		{ "FinalDeJogo", Join(NewScreen, "CarModelHelper", "Congratulations") },
+		// Older screens
+		{ "Menu_Plus", new[] { "MenuInicial", "MenuLateral", "MenuStoreMobile", "BillingFacadeObject", "Estrela" } },
+		{ "Menu_Plus_Mobile", new[] { "MenuInicialMobile", "MenuStoreMobile", "BillingFacadeObject", "CheckEarnedCoins" } },
+		{ "Garage_Plus", new[] { "Garage", "GarageButton", "MenuLateral", "MenuStoreMobile", "BillingFacadeObject" } },
+		{ "Garage_Plus_Mobile", new[] { "GaragePlusMobile", "MenuStoreMobile", "BillingFacadeObject", "CheckEarnedCoins" } },
+		{ "Editor_plus", new[] { "TrackEditor", "TestaTrack", "HUDController", "FolowCar", "Podium", "OrbitCam", "MenuLateral",
+			"MenuStoreMobile", "EditorStore", "BillingFacadeObject" } },
+		{ "Editor_plus_Mobile", new[] { "TrackEditorMobile", "TestaTrackMobile", "HUDController", "FolowCar", "Podium", "OrbitCam",
+			"MenuStoreMobile", "EditorStore", "BillingFacadeObject" } },
+		{ "Editor", new[] { "TrackEditorNetwork2" } },
+		{ "contest_plus", new[] { "Contest", "MenuLateral" } },
+		{ "LeaderBoard_plus", new[] { "NetworkRecordsView", "MenuLateral" } },
+		{ "SelectionPistasPlayers", new[] { "DownloadedTrackLoad", "MenuLateral" } },
+		{ "SelectionPistasPlayers_plus", new[] { "DownloadedTrackLoad", "MenuLateral" } },
+		{ "PistaPlayer", Join(Race, "ListaPecas", "TrackEd", "PistaPlayerEd") },
+		{ "FinalDeJogo_Plus", new[] { "FimDeJogo" } },
+		{ "FinalDeJogo_Plus Novice", new[] { "FimDeJogo" } },
+		{ "FinalDeJogo_Plus Advanced", new[] { "FimDeJogo" } },
+	};
+
+	public enum Kind { Scene, Hidden, Prefab, Empty }
+
+	// "Class.field" -> the length of a list the game indexes by its data, how its entries are made
+	// (scene objects, hidden scene objects, prefabs, or left empty for the code to fill), and what
+	// each entry carries: component types, named children, or "child:Type".
+	internal static readonly Dictionary<string, (int n, Kind kind, string[] parts)> Art = new Dictionary<string, (int, Kind, string[])> {
+		{ "CarModelHelper.carItems", (20, Kind.Hidden, new string[0]) },
+		{ "CarModelHelper.wheelItems", (6, Kind.Hidden, new string[0]) },
+		{ "Functionality_CarSetup.carItems", (20, Kind.Hidden, new string[0]) },
+		{ "Functionality_CarSetup.engineItems", (6, Kind.Hidden, new string[0]) },
+		{ "Functionality_CarSetup.chassiItems", (6, Kind.Hidden, new string[0]) },
+		{ "Functionality_CarSetup.wheelItems", (6, Kind.Hidden, new string[0]) },
+		{ "Navigation_CarSetup.coinStore_PopUp_ChosenPack", (6, Kind.Scene, new string[0]) },
+		{ "ListaPecas.pecas", (26, Kind.Prefab, Piece) },
+		{ "TrackEd.pistavec", (MaxPieces, Kind.Empty, null) },
+		{ "TrackData.wayPoints", (8, Kind.Scene, new[] { "nextWay" }) },
+		{ "MontaPista.pecascolocadas", (MaxPieces, Kind.Empty, null) },
+		{ "Functionality_TrackEditor.piecesTypes", (26, Kind.Prefab, Piece) },
+		{ "Functionality_TrackEditor.placedPieces", (MaxPieces, Kind.Empty, null) },
+		{ "Functionality_TrackEditor.trackIntDesing", (MaxPieces, Kind.Empty, null) },
+		{ "Navigation_TrackEditor.piecesScrollContent", (26, Kind.Scene, new string[0]) },
+		{ "TrackEditor.pecas", (26, Kind.Prefab, Piece) },
+		{ "TrackEditor.pecascolocadas", (MaxPieces, Kind.Empty, null) },
+		{ "TrackEditorMobile.pecas", (26, Kind.Prefab, Piece) },
+		{ "TrackEditorMobile.pecascolocadas", (MaxPieces, Kind.Empty, null) },
+		{ "TrackEditorNetwork2.pecas", (26, Kind.Prefab, Piece) },
+		{ "TrackEditorNetwork2.pecascolocadas", (MaxPieces, Kind.Empty, null) },
+		{ "DownloadedTrackLoad.pecas", (26, Kind.Prefab, Piece) },
+		{ "DownloadedTrackLoad.pecascolocadas", (MaxPieces, Kind.Empty, null) },
+		{ "Instanciador.carros", (20, Kind.Prefab, Car) },
+		{ "Instanciador.posicoes", (4, Kind.Scene, new string[0]) },
+		{ "Instanciador.ingamecars", (4, Kind.Empty, null) },
+		{ "Instanciador.Waypoints", (4, Kind.Scene, new[] { "nextWay" }) },
+		{ "Instanciador.OficialT", (4, Kind.Empty, null) },
+		{ "acelera.ColiderRodas", (4, Kind.Scene, new string[0]) },
+		{ "Navigation_InGame.playerCarIcon", (20, Kind.Scene, new string[0]) },
+		{ "Navigation_InGame.practice_PlayerCarIcon", (20, Kind.Scene, new string[0]) },
+		{ "TestTrack_Mobile.carsList", (20, Kind.Prefab, Car) },
+		{ "TestTrack_Mobile.Waypoints", (4, Kind.Scene, new[] { "nextWay" }) },
+		{ "TestaTrack.carrosList", (20, Kind.Prefab, Car) },
+		{ "TestaTrack.Waypoints", (4, Kind.Scene, new[] { "nextWay" }) },
+		{ "TestaTrackMobile.carrosList", (20, Kind.Prefab, Car) },
+		{ "TestaTrackMobile.Waypoints", (4, Kind.Scene, new[] { "nextWay" }) },
+		{ "Congratulations.trofeus", (3, Kind.Scene, new string[0]) },
+		{ "Congratulations.features", (4, Kind.Scene, new string[0]) },
+		{ "Congratulations.nextFeatures", (4, Kind.Scene, new string[0]) },
+		{ "Store_Mobile.locks", (1, Kind.Scene, new string[0]) },
+		{ "MenuStoreMobile.locks", (1, Kind.Scene, new string[0]) },
+		{ "EditorStore.locks", (1, Kind.Scene, new string[0]) },
+		{ "TrackEditor.locks", (1, Kind.Scene, new string[0]) },
+		{ "TrackEditorMobile.locks", (1, Kind.Scene, new string[0]) },
+		{ "RankListItem.carIcons", (20, Kind.Scene, new string[0]) },
+		{ "Navigation_Ranking.rankItemPrefab", (1, Kind.Prefab, new string[0]) },
+		// Older screens
+		{ "MenuInicial.carrosplayers", (20, Kind.Prefab, Car) },
+		{ "MenuInicial.cameraSelec", (3, Kind.Scene, new string[0]) },
+		{ "MenuInicial.dificuldadeSelec", (3, Kind.Scene, new string[0]) },
+		{ "MenuInicial.botoesPistas", (5, Kind.Scene, new string[0]) },
+		{ "MenuInicial.botoesPistasSetas", (5, Kind.Scene, new[] { "MeshRenderer" }) },
+		{ "MenuInicial.botoesPistasCadeados", (5, Kind.Scene, new string[0]) },
+		{ "MenuInicialMobile.carrosplayers", (20, Kind.Empty, null) },
+		{ "MenuInicialMobile.cameraSelec", (3, Kind.Scene, new string[0]) },
+		{ "MenuInicialMobile.dificuldadeSelec", (3, Kind.Scene, new string[0]) },
+		{ "Garage.carrosplayers", (20, Kind.Prefab, Car) },
+		{ "GarageButton.carrosplayers", (20, Kind.Prefab, Car) },
+		{ "GarageButton.botao", (4, Kind.Scene, new string[0]) },
+		{ "GarageButton.botoesMouseScroll", (4, Kind.Scene, new string[0]) },
+		{ "GarageButton.setasSelecaoActive", (4, Kind.Scene, new string[0]) },
+		{ "GarageButton.posicaoElementos", (3, Kind.Scene, new string[0]) },
+		{ "GarageButton.nomeCampo", (3, Kind.Scene, new string[0]) },
+		{ "GarageButton.precoItens", (3, Kind.Scene, new string[0]) },
+		{ "GarageButton.botoesEstadoItens", (3, Kind.Scene, new string[0]) },
+		{ "GarageButton.textoEstadoItens", (3, Kind.Scene, new string[0]) },
+		{ "GarageButton.sinalVezes", (3, Kind.Scene, new string[0]) },
+		{ "GarageButton.spriteMoeda", (3, Kind.Scene, new string[0]) },
+		{ "GarageButton.objetosCarros", (20, Kind.Scene, new string[0]) },
+		{ "GarageButton.objetosEngine", (6, Kind.Scene, new string[0]) },
+		{ "GarageButton.objetosChassi", (6, Kind.Scene, new string[0]) },
+		{ "GarageButton.objetosWheel", (6, Kind.Scene, new string[0]) },
+		{ "GaragePlusMobile.carrosplayers", (20, Kind.Empty, null) },
+		{ "GaragePlusMobile.botao", (4, Kind.Scene, new string[0]) },
+		{ "GaragePlusMobile.setasSelecaoActive", (4, Kind.Scene, new string[0]) },
+		{ "GaragePlusMobile.nomeCampo", (3, Kind.Scene, new string[0]) },
+		{ "GaragePlusMobile.pacoteMoedasObj", (6, Kind.Scene, new string[0]) },
+		{ "GaragePlusMobile.objetosEngine", (6, Kind.Scene, new string[0]) },
+		{ "GaragePlusMobile.objetosChassi", (6, Kind.Scene, new string[0]) },
+		{ "GaragePlusMobile.objetosWheel", (6, Kind.Scene, new string[0]) },
+		{ "TrackEditor.botoesPecasOver", (20, Kind.Scene, new string[0]) },
+		{ "TrackEditor.BotaoPecas", (26, Kind.Scene, new string[0]) },
+		{ "TrackEditorMobile.BotaoPecas", (26, Kind.Scene, new string[0]) },
+		{ "TrackEditorMobile.trackPiecesBG", (26, Kind.Scene, new string[0]) },
+		{ "HUDController.iconesCarros", (20, Kind.Scene, new string[0]) },
+		{ "HUDController.boxLapAceso", (4, Kind.Scene, new string[0]) },
+		{ "HUDController.botoesRadio", (3, Kind.Scene, new string[0]) },
+		{ "Contest.cameraQualifier", (4, Kind.Scene, new string[0]) },
+		{ "Contest.pistasQualifiers", (4, Kind.Scene, new string[0]) },
+		{ "Contest.nomePistaQualifiers", (4, Kind.Scene, new string[0]) },
+		{ "Contest.nomeCriadorQualifiers", (4, Kind.Scene, new string[0]) },
+		{ "Contest.botoesMouseScroll", (4, Kind.Scene, new string[0]) },
+		{ "Contest.botoesSelecaoPistas", (4, Kind.Scene, new string[0]) },
+		{ "Contest.botoesTelas", (2, Kind.Scene, new string[0]) },
+		{ "Contest.slicedSpritesBotoesTelas", (2, Kind.Scene, new string[0]) },
+		{ "Contest.spriteSetasBotoesTelas", (2, Kind.Scene, new string[0]) },
+		{ "Contest.estrelasWinner", (5, Kind.Scene, new string[0]) },
+		{ "Contest.ratedButton", (5, Kind.Scene, new string[0]) },
+		{ "Contest.ratedSprite", (5, Kind.Scene, new string[0]) },
+		{ "Contest.estrelasDestaqueQualifiers", (5, Kind.Scene, new string[0]) },
+		{ "Contest.estrelasQualifiers1", (5, Kind.Scene, new string[0]) },
+		{ "Contest.estrelasQualifiers2", (5, Kind.Scene, new string[0]) },
+		{ "Contest.estrelasQualifiers3", (5, Kind.Scene, new string[0]) },
+	};
+
+	// Prefabs the code loads by name from Resources (blank there) -> what the code looks up in them;
+	// the older garage and menu load their cars by the names in their carrosplayers lists.
+	internal static readonly Dictionary<string, string[]> Loaded = new Dictionary<string, string[]> {
+		{ "Music1", new[] { "MusicControl" } },
+		{ "Music2", new[] { "MusicControl" } },
+		{ "Music3", new[] { "MusicControl" } },
+		{ "Music4", new[] { "MusicControl" } },
+		{ "Mobile_Save_Icon", new[] { "MobileSaveIcon" } },
+		{ "Sombra", new[] { "shadow" } },
+		{ "Sombra_Indy", new[] { "shadow" } },
+		{ "Sombra_F1", new[] { "shadow" } },
+	};
+
+	static Scenes()
+	{
+		for (int i = 0; i < 20; i++)
+			Loaded["carrosplayers" + i] = Car;
+	}
+
+	// A track piece prefab and a car prefab carry just what the code looks up in them.
+	static string[] Piece { get { return new[] { "TrackData", "locator1", "joint2" }; } }
+	// (the car's slot guide, WayFolow, is a child with its own body: it is destroyed off the track).
+	static string[] Car { get { return new[] { "acelera", "OficialTimer", "Rigidbody", "AudioSource", "train", "guide:WayFolow" }; } }
+
+	// GameObject fields by "Class.field" or by a field name prefix -> what their object carries
+	// (buttons the code recolours, a car's chassis body).
+	internal static readonly (string prefix, string[] parts)[] Named = {
+		("WayFolow.Chassi", new[] { "Rigidbody" }),
+		("topBtn_", new[] { "SimpleButtonHelper", "Label:tk2dTextMesh" }),
+		("btnRanking", new[] { "SimpleButtonHelper" }),
+		("moveBtn", new[] { "SimpleButtonHelper" }),
+		("rotateBtn", new[] { "SimpleButtonHelper" }),
+	};
+
+	// What an object of this script (or engine type) carries beside it: components, or "child:Type".
+	internal static readonly Dictionary<string, string[]> Companions = new Dictionary<string, string[]> {
+		{ "WayFolow", new[] { "Rigidbody" } },
+		{ "tk2dTextMesh", new[] { "MeshRenderer" } },
+		{ "UIPanelManager", new[] { "Panel:UIPanel" } },
+		{ "MusicControl", new[] { "AudioSource" } },
+		{ "ControlaVolume", new[] { "AudioSource" } },
+		{ "musicavolume", new[] { "AudioSource" } },
+		{ "Garage", new[] { "AudioSource" } },
+		{ "FolowCar", new[] { "Camera" } },
+		{ "CameraMovements", new[] { "Camera" } },
+		{ "TrackEditor_CameraMoves", new[] { "Camera" } },
+		{ "tk2dBaseSprite", new[] { "Collider", "MeshRenderer" } },
+		{ "tk2dUIItem", new[] { "Collider" } },
+	};
+
+	// Point at their owner's own object: each lane's waypoint leads to itself, a track of one point.
+	internal static readonly HashSet<string> Self = new HashSet<string> { "nextWay.Proximo" };
+
+	// Set by the code at run time: left empty by the fill-in.
+	internal static readonly HashSet<string> RuntimeSet = new HashSet<string> {
+		"MusicControl.inst", "SimplePanelTransitionManager.currentPanel", "SimplePanelTransitionManager.lastPanel",
+		"Instanciador.objRecordGameplay", "Instanciador.ghostCar", "FolowCar.target",
+		"FolowCar.targetfront", "Functionality_CarSetup.currentItem", "Navigation_TrackEditor.currentTrackPieceSelected",
+	};
+
+	// Game types the fill-in only links to the scene's own object, never makes (whole screens, cars, races).
+	internal static readonly HashSet<string> LinkOnly = new HashSet<string> {
+		"Instanciador", "acelera", "acelera_newcar", "OficialTimer", "Car", "WayFolow", "FolowCar", "HUDController",
+		"RecordGameplay", "Replay", "GhostMode", "TrackEditor", "TrackEditorMobile", "MenuInicialMobile", "MenuStoreMobile",
+		"Navigation_Ranking", "Navigation_TrackEditor", "Functionality_TrackEditor", "TrackEditor_CameraMoves", "OrbitCam",
+		"OrbitMaxCamera",
+	};
+
+	// Prices and names the garage's items had in the scene (prices as Store_Mobile's lists).
+	static readonly float[] CarPrices = { 0, 0, 0, 40000, 60000, 70000, 90000, 200000, 300000, 500000, 500000,
+		500000, 500000, 500000, 500000, 500000, 0, 0, 0, 0 };
+	static readonly float[] PartPrices = { 0, 3000, 10000, 25000, 50000, 55000 };
+
+	// What the inspector set on each entry of a list: the garage items' kind, index, name and price.
+	internal static void SetUp(string field, Component entry, int i)
+	{
+		CarSetupItem item = entry as CarSetupItem;
+		if (item == null)
+			return;
+		item.itemIndex = i;
+		switch (field)
+		{
+		case "carItems":
+			item.itemType = CarSetupItem.ItemType.Car;
+			item.itemName = MainScript.nomesCarrosBD[i].Replace("MODEL", "");
+			item.itemPrice = CarPrices[i];
+			item.isSpecial = i >= 16;
+			break;
+		case "engineItems":
+			item.itemType = CarSetupItem.ItemType.Engine;
+			item.itemName = MainScript.nomesMotoresBD[i];
+			item.itemPrice = PartPrices[i];
+			break;
+		case "chassiItems":
+			item.itemType = CarSetupItem.ItemType.Chassi;
+			item.itemName = MainScript.nomesChassisBD[i];
+			item.itemPrice = PartPrices[i];
+			break;
+		case "wheelItems":
+			item.itemType = CarSetupItem.ItemType.Wheel;
+			item.itemName = MainScript.nomesRodasBD[i];
+			item.itemPrice = PartPrices[i];
+			break;
+		}
+	}
+
+	// The root scripts of a scene; PistaNN share one entry. Unknown scenes have none.
+	public static string[] RootsOf(string scene)
+	{
+		string[] roots;
+		if (Roots.TryGetValue(scene, out roots))
+			return roots;
+		if (scene.Length == 7 && scene.StartsWith("Pista") && char.IsDigit(scene[5]) && char.IsDigit(scene[6]))
+			return Roots["Pista"];
+		return new string[0];
+	}
+
+	// Makes the host's scene list the engine's scene builder.
+	public static void Install()
+	{
+		EngineLoop.SceneBuilder = scene => SceneFill.Build(RootsOf(scene));
+	}
+}
