@@ -10,43 +10,13 @@ using Xunit;
 /// </summary>
 public class HostJobsTests
 {
-	static string FreshFolder()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "host-jobs-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		return dir;
-	}
-
-	// A start of the program on the saves in that folder: the engine empty, the saves read again,
-	// the game's "loaded once per run" flag down, then the host's first scene and a second of frames.
-	static void StartHost(string data, string scene)
-	{
-		Environment.SetEnvironmentVariable("GAME_DATA", data);
-		EngineLoop.Reset();
-		Scenes.Install();
-		PlayerPrefsX.DeleteAll();
-		PlayerPrefsX.Init();
-		typeof(MainScript).GetField("PlayerPrefsLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		Program.Start(scene);
-	}
-
-	static void AssertInOrder(params string[] lines)
-	{
-		int at = 0;
-		foreach (string line in lines)
-		{
-			at = EngineLoop.TraceLines.IndexOf(line, at);
-			Assert.True(at >= 0, "trace lacks, in order: " + line + "\n" + string.Join("\n", EngineLoop.TraceLines));
-		}
-	}
-
 	[Fact]
 	public void J1_StartLoadsTheSavesAndOpensTheMainMenu()
 	{
-		string data = FreshFolder();
-		StartHost(data, MainScript.loadingStartDatabase);
+		string data = TestHost.FreshFolder();
+		TestHost.StartHost(data, MainScript.loadingStartDatabase);
 
-		AssertInOrder("scene Loading_Plus_Starting_Database_Mobile_New", "scene Menu_Plus_Mobile_New", "show PANEL_MAIN_MENU");
+		TestHost.AssertInOrder("scene Loading_Plus_Starting_Database_Mobile_New", "scene Menu_Plus_Mobile_New", "show PANEL_MAIN_MENU");
 		Assert.Equal("Menu_Plus_Mobile_New", Application.loadedLevelName);
 		Assert.True(PlayerPrefsX.IsInitialized());
 		Assert.True(MainScript.IsPlayerPrefsLoaded());
@@ -59,17 +29,17 @@ public class HostJobsTests
 		// The splash and the auto-save notice run and go on to the saves' screen.
 		foreach (string splash in new[] { "GalbeLorIntro", MainScript.autoSaveInfo })
 		{
-			StartHost(data, splash);
+			TestHost.StartHost(data, splash);
 			EngineLoop.RunSeconds(6f);
-			AssertInOrder("scene " + splash, "scene Loading_Plus_Starting_Database_Mobile_New");
+			TestHost.AssertInOrder("scene " + splash, "scene Loading_Plus_Starting_Database_Mobile_New");
 		}
 	}
 
 	[Fact]
 	public void J2_ProgressSurvivesARestartAndAnEmptyFolderGivesTheDefaults()
 	{
-		string data = FreshFolder();
-		StartHost(data, MainScript.loadingStartDatabase);
+		string data = TestHost.FreshFolder();
+		TestHost.StartHost(data, MainScript.loadingStartDatabase);
 		Assert.Equal(0u, MainScript.getGrana());
 		Assert.Equal(1, MainScript.dificuldade);
 		Assert.Equal(3, MainScript.oponentes);
@@ -92,7 +62,7 @@ public class HostJobsTests
 		MainScript.Equipamentos[0] = 0;
 		MainScript.Colocacoes[2][0] = 0;
 
-		StartHost(data, MainScript.loadingStartDatabase);
+		TestHost.StartHost(data, MainScript.loadingStartDatabase);
 		Assert.Equal("Menu_Plus_Mobile_New", Application.loadedLevelName);
 		Assert.Equal(12345u, MainScript.getGrana());
 		Assert.Equal(2, MainScript.dificuldade);
@@ -103,7 +73,7 @@ public class HostJobsTests
 		Assert.Equal(1, MainScript.Colocacoes[2][0]);
 		Assert.Contains("show carItems3", EngineLoop.TraceLines);
 
-		StartHost(FreshFolder(), MainScript.loadingStartDatabase);
+		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 		Assert.Equal(0u, MainScript.getGrana());
 		Assert.Equal(1, MainScript.dificuldade);
 		Assert.Equal(3, MainScript.oponentes);
@@ -115,13 +85,13 @@ public class HostJobsTests
 	[Fact]
 	public void J3_MenuCallsGoThroughTheLoadingScreenAndTheBackKeyReturns()
 	{
-		StartHost(FreshFolder(), MainScript.loadingStartDatabase);
+		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 		int start = EngineLoop.TraceLines.Count;
 
 		Assert.True(Program.Run("press CallCarSetup"));
 		Assert.Equal("CarSetup_Plus_Mobile_New", Application.loadedLevelName);
 		Assert.Equal(new[] { "> press CallCarSetup", "scene Loading_Plus_Mobile_New" }, EngineLoop.TraceLines.GetRange(start, 2));
-		AssertInOrder("scene Loading_Plus_Mobile_New", "scene CarSetup_Plus_Mobile_New", "text carSetupItemsName: ORIENT", "show PANEL_CAR_SETUP_MAIN");
+		TestHost.AssertInOrder("scene Loading_Plus_Mobile_New", "scene CarSetup_Plus_Mobile_New", "text carSetupItemsName: ORIENT", "show PANEL_CAR_SETUP_MAIN");
 		Assert.Same(Navigation_CarSetup.Instance, SimpleAndroidHelper.Instance.methodObj);
 		Assert.Equal("CallMainMenu", SimpleAndroidHelper.Instance.methodName);
 

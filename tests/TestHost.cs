@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Starts the game as the host does, for the job tests: a fresh saves folder, the host's scene
+/// list, and the trace checked in order.
+/// </summary>
+public static class TestHost
+{
+	public static string FreshFolder()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "host-jobs-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	// A start of the program on the saves in that folder: the engine empty, the saves read again,
+	// the game's "loaded once per run" flag down, then the host's first scene and a second of frames.
+	public static void StartHost(string data, string scene)
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA", data);
+		EngineLoop.Reset();
+		Scenes.Install();
+		PlayerPrefsX.DeleteAll();
+		PlayerPrefsX.Init();
+		typeof(MainScript).GetField("PlayerPrefsLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		Program.Start(scene);
+	}
+
+	public static void AssertInOrder(params string[] lines)
+	{
+		int at = 0;
+		foreach (string line in lines)
+		{
+			at = EngineLoop.TraceLines.IndexOf(line, at);
+			Assert.True(at >= 0, "trace lacks, in order: " + line + "\n" + string.Join("\n", EngineLoop.TraceLines));
+		}
+	}
+}
