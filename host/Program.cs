@@ -150,6 +150,10 @@ public static class Program
 			input.Text = words;
 		else if (sprite != null)
 			sprite.Text = words;
+		else if (go != null && go.GetComponent<tk2dUIScrollbar>() != null)
+			go.GetComponent<tk2dUIScrollbar>().Value = float.Parse(words, CultureInfo.InvariantCulture);
+		else if (go != null && go.GetComponent<UISlider>() != null)
+			go.GetComponent<UISlider>().Value = float.Parse(words, CultureInfo.InvariantCulture);
 		else
 			EngineLoop.Trace("no text input " + objectName + " here");
 	}

@@ -104,16 +104,24 @@ public static class SceneFill
 	// Component types, plain children, or "child:Type".
 	static void AddParts(GameObject go, string[] parts)
 	{
-		foreach (string part in parts)
+		foreach (string whole in parts)
 		{
+			// A part below plain children: "row/name:Type".
+			GameObject at = go;
+			string part = whole;
+			for (int slash; (slash = part.IndexOf('/')) > 0; part = part.Substring(slash + 1))
+			{
+				Transform child = at.transform.Find(part.Substring(0, slash));
+				at = child != null ? child.gameObject : NewChild(part.Substring(0, slash), at.transform);
+			}
 			int colon = part.IndexOf(':');
 			Type type = colon < 0 ? ComponentType(part) : null;
 			if (type != null)
-				Add(go, type);
+				Add(at, type);
 			else if (colon < 0)
-				NewChild(part, go.transform);
+				NewChild(part, at.transform);
 			else
-				Add(NewChild(part.Substring(0, colon), go.transform), ComponentType(part.Substring(colon + 1)));
+				Add(NewChild(part.Substring(0, colon), at.transform), ComponentType(part.Substring(colon + 1)));
 		}
 	}
 
@@ -204,14 +212,23 @@ public static class SceneFill
 	// child of the owner's object carrying it.
 	static Object Make(Type type, string name, string key, Component owner, int depth, Context ctx)
 	{
+		string link;
+		if (Scenes.Links.TryGetValue(key, out link))
+		{
+			Component linked = Existing(ComponentType(link), owner, ctx);
+			return linked == null || type.IsInstanceOfType(linked) ? linked : linked.gameObject.GetComponent(type);
+		}
 		if (type == typeof(GameObject) || type == typeof(Transform))
 		{
 			GameObject go = NewChild(name, owner.transform);
 			foreach ((string prefix, string[] parts) named in Scenes.Named)
 				if (name.StartsWith(named.prefix) || key == named.prefix)
 					AddParts(go, named.parts);
-			if (name.StartsWith("PANEL_"))
+			if (name.StartsWith("PANEL_") || Scenes.Hidden.Contains(key))
 				go.SetActive(false);
+			Vector3 at;
+			if (Scenes.Positions.TryGetValue(key, out at))
+				go.transform.localPosition = at;
 			FillObject(go, depth + 1, ctx);
 			return type == typeof(GameObject) ? (Object)go : go.transform;
 		}
@@ -227,6 +244,9 @@ public static class SceneFill
 			}
 			GameObject go = NewChild(name, owner.transform);
 			Component made = Add(go, type);
+			string[] panels;
+			if (Scenes.Panels.TryGetValue(key, out panels))
+				AddPanels(go, panels);
 			FillObject(go, depth + 1, ctx);
 			return made;
 		}
@@ -239,6 +259,18 @@ public static class SceneFill
 		catch (MissingMethodException)
 		{
 			return null;
+		}
+	}
+
+	// A panel manager's panels in place of its blank one, numbered from 1: the first shown.
+	static void AddPanels(GameObject manager, string[] names)
+	{
+		Object.DestroyImmediate(manager.transform.Find("Panel").gameObject);
+		for (int i = 0; i < names.Length; i++)
+		{
+			GameObject panel = NewChild(names[i], manager.transform);
+			panel.AddComponent<UIPanel>().index = i + 1;
+			panel.SetActive(i == 0);
 		}
 	}
 
@@ -282,8 +314,8 @@ public static class SceneFill
 			{
 				Object entry = MakeArt(et, name + i, art, owner, depth, ctx);
 				list.SetValue(entry, i);
-				if (entry is Component)
-					Scenes.SetUp(name, (Component)entry, i);
+				if ((object)entry != null)
+					Scenes.SetUp(name, entry, i);
 			}
 		ctx.lists[(name, et)] = list;
 		return list;

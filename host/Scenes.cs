@@ -3,11 +3,16 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 public static class Scenes
 {
 	// The most pieces a track design holds (editor, previews).
 	const int MaxPieces = 100;
+
+	// The track editor's piece strip in the older editor's palette order: each button's piece id
+	// (the closing piece, 10, has none), the buttons 160 units apart.
+	static readonly int[] StripPieces = { 0, 7, 17, 16, 11, 9, 6, 5, 20, 21, 13, 12, 4, 2, 3, 1, 25, 24, 23, 22 };
 
 	// A race: the cars, their timers and places, the in-game screens, the camera and its intro.
 	// CameraFadeEX destroys the object two levels above it when a race is restarted.
@@ -44,11 +49,12 @@ public static class Scenes
 			"Functionality_Options", "Navigation_RacePractice", "Functionality_Practice", "Navigation_RaceChampionship",
 			"Functionality_Championship", "Navigation_RaceExtraTracks", "Functionality_ExtraTracks",
 			"Navigation_RaceGhostMode", "Functionality_GhostMode", "GhostModeRequestManager", "Navigation_HowToPlay",
-			"CarModelHelper", Previews, "Store_Mobile", "Estrela") },
-		{ "CarSetup_Plus_Mobile_New", Join(NewScreen, "Navigation_CarSetup", "Functionality_CarSetup", "CarModelHelper", "Store_Mobile") },
+			"CarModelHelper", Previews, "Store_Mobile", "BillingFacadeObject", "Estrela") },
+		{ "CarSetup_Plus_Mobile_New", Join(NewScreen, "Navigation_CarSetup", "Functionality_CarSetup", "CarModelHelper", "Store_Mobile",
+			"BillingFacadeObject") },
 		{ "YourTracks_Plus_Mobile_New", Join(NewScreen, "Navigation_RaceYourTracks", "Functionality_YourTracks", Previews) },
 		{ "Community_Plus_Mobile_New", Join(NewScreen, "Navigation_RaceCommunity", "Functionality_Community", Previews) },
-		{ "Contest_Plus_Mobile_New", Join(NewScreen, "Navigation_Contest", "Functionality_Contest", Previews) },
+		{ "Contest_Plus_Mobile_New", Join(NewScreen, "Functionality_Contest", "Navigation_Contest", Previews) },
 		{ "Ranking_Plus_Mobile_New", Join(NewScreen, "Navigation_Ranking", "Functionality_Ranking", "CarModelHelper", Previews) },
 		{ "TrackEditor_Plus_Mobile_New", Join(NewScreen, "Navigation_TrackEditor", "Functionality_TrackEditor",
 			"TestTrack_Mobile", "Functionality_TestTrack", "TrackEditor_CameraMoves", "FolowCar", "Podium") },
@@ -59,7 +65,8 @@ public static class Scenes
 		// Older screens
 		{ "Menu_Plus", new[] { "MenuInicial", "MenuLateral", "MenuStoreMobile", "BillingFacadeObject", "Estrela" } },
 		{ "Menu_Plus_Mobile", new[] { "MenuInicialMobile", "MenuStoreMobile", "BillingFacadeObject", "CheckEarnedCoins" } },
-		{ "Garage_Plus", new[] { "Garage", "GarageButton", "MenuLateral", "MenuStoreMobile", "BillingFacadeObject" } },
+		// (the store's earned-coins pop-up slides in through a car-less MenuInicialMobile)
+		{ "Garage_Plus", new[] { "Garage", "GarageButton", "MenuLateral", "MenuStoreMobile", "BillingFacadeObject", "MenuInicialMobile" } },
 		{ "Garage_Plus_Mobile", new[] { "GaragePlusMobile", "MenuStoreMobile", "BillingFacadeObject", "CheckEarnedCoins" } },
 		{ "Editor_plus", new[] { "TrackEditor", "TestaTrack", "HUDController", "FolowCar", "Podium", "OrbitCam", "MenuLateral",
 			"MenuStoreMobile", "EditorStore", "BillingFacadeObject" } },
@@ -68,7 +75,8 @@ public static class Scenes
 		{ "Editor", new[] { "TrackEditorNetwork2" } },
 		{ "contest_plus", new[] { "Contest", "MenuLateral" } },
 		{ "LeaderBoard_plus", new[] { "NetworkRecordsView", "MenuLateral" } },
-		{ "SelectionPistasPlayers", new[] { "DownloadedTrackLoad", "MenuLateral" } },
+		// The community browser: its script (PistasPlayers) is not in the code, only its statics.
+		{ "SelectionPistasPlayers", new[] { "MenuLateral" } },
 		{ "SelectionPistasPlayers_plus", new[] { "DownloadedTrackLoad", "MenuLateral" } },
 		{ "PistaPlayer", Join(Race, "ListaPecas", "TrackEd", "PistaPlayerEd") },
 		{ "FinalDeJogo_Plus", new[] { "FimDeJogo" } },
@@ -96,7 +104,7 @@ public static class Scenes
 		{ "Functionality_TrackEditor.piecesTypes", (26, Kind.Prefab, Piece) },
 		{ "Functionality_TrackEditor.placedPieces", (MaxPieces, Kind.Empty, null) },
 		{ "Functionality_TrackEditor.trackIntDesing", (MaxPieces, Kind.Empty, null) },
-		{ "Navigation_TrackEditor.piecesScrollContent", (26, Kind.Scene, new string[0]) },
+		{ "Navigation_TrackEditor.piecesScrollContent", (StripPieces.Length, Kind.Scene, new[] { "SimpleButtonHelper" }) },
 		{ "TrackEditor.pecas", (26, Kind.Prefab, Piece) },
 		{ "TrackEditor.pecascolocadas", (MaxPieces, Kind.Empty, null) },
 		{ "TrackEditorMobile.pecas", (26, Kind.Prefab, Piece) },
@@ -105,12 +113,14 @@ public static class Scenes
 		{ "TrackEditorNetwork2.pecascolocadas", (MaxPieces, Kind.Empty, null) },
 		{ "DownloadedTrackLoad.pecas", (26, Kind.Prefab, Piece) },
 		{ "DownloadedTrackLoad.pecascolocadas", (MaxPieces, Kind.Empty, null) },
+		{ "DownloadedTrackLoad.moedas", (3, Kind.Scene, new string[0]) },
 		{ "Instanciador.carros", (20, Kind.Prefab, Car) },
 		{ "Instanciador.posicoes", (4, Kind.Scene, new string[0]) },
 		{ "Instanciador.ingamecars", (4, Kind.Empty, null) },
 		{ "Instanciador.Waypoints", (4, Kind.Scene, new[] { "nextWay" }) },
 		{ "Instanciador.OficialT", (4, Kind.Empty, null) },
 		{ "acelera.ColiderRodas", (4, Kind.Scene, new string[0]) },
+		{ "FolowCar.distancia", (4, Kind.Empty, null) },
 		{ "Navigation_InGame.playerCarIcon", (20, Kind.Scene, new string[0]) },
 		{ "Navigation_InGame.practice_PlayerCarIcon", (20, Kind.Scene, new string[0]) },
 		{ "TestTrack_Mobile.carsList", (20, Kind.Prefab, Car) },
@@ -126,9 +136,18 @@ public static class Scenes
 		{ "MenuStoreMobile.locks", (1, Kind.Scene, new string[0]) },
 		{ "EditorStore.locks", (1, Kind.Scene, new string[0]) },
 		{ "TrackEditor.locks", (1, Kind.Scene, new string[0]) },
+		{ "TrackEditor.pistavec", (MaxPieces, Kind.Empty, null) },
+		{ "TrackEditorMobile.pistavec", (MaxPieces, Kind.Empty, null) },
+		{ "TrackEditorNetwork2.pistavec", (MaxPieces, Kind.Empty, null) },
 		{ "TrackEditorMobile.locks", (1, Kind.Scene, new string[0]) },
 		{ "RankListItem.carIcons", (20, Kind.Scene, new string[0]) },
-		{ "Navigation_Ranking.rankItemPrefab", (1, Kind.Prefab, new string[0]) },
+		{ "Navigation_Ranking.rankItemPrefab", (1, Kind.Prefab, new[] { "Collider" }) },
+		{ "Navigation_RaceCommunity.community_Track_Rate_Stars_RatePanel", (5, Kind.Scene, new string[0]) },
+		{ "Navigation_RaceCommunity.community_Track_Rate_Stars_RateAverage", (5, Kind.Scene, new string[0]) },
+		{ "Navigation_RaceCommunity.community_Track_Rate_Stars_RatedSuccessPanel", (5, Kind.Scene, new string[0]) },
+		{ "Navigation_Contest.contest_Track_Rate_Stars_RatePanel", (5, Kind.Scene, new string[0]) },
+		{ "Navigation_Contest.contest_Track_Rate_Stars_RateAverage", (5, Kind.Scene, new string[0]) },
+		{ "Navigation_Contest.contest_Track_Rate_Stars_RatedSuccessPanel", (5, Kind.Scene, new string[0]) },
 		// Older screens
 		{ "MenuInicial.carrosplayers", (20, Kind.Prefab, Car) },
 		{ "MenuInicial.cameraSelec", (3, Kind.Scene, new string[0]) },
@@ -171,11 +190,11 @@ public static class Scenes
 		{ "HUDController.boxLapAceso", (4, Kind.Scene, new string[0]) },
 		{ "HUDController.botoesRadio", (3, Kind.Scene, new string[0]) },
 		{ "Contest.cameraQualifier", (4, Kind.Scene, new string[0]) },
-		{ "Contest.pistasQualifiers", (4, Kind.Scene, new string[0]) },
-		{ "Contest.nomePistaQualifiers", (4, Kind.Scene, new string[0]) },
-		{ "Contest.nomeCriadorQualifiers", (4, Kind.Scene, new string[0]) },
+		{ "Contest.pistasQualifiers", (3, Kind.Scene, new string[0]) },
+		{ "Contest.nomePistaQualifiers", (3, Kind.Scene, new string[0]) },
+		{ "Contest.nomeCriadorQualifiers", (3, Kind.Scene, new string[0]) },
 		{ "Contest.botoesMouseScroll", (4, Kind.Scene, new string[0]) },
-		{ "Contest.botoesSelecaoPistas", (4, Kind.Scene, new string[0]) },
+		{ "Contest.botoesSelecaoPistas", (3, Kind.Scene, new string[0]) },
 		{ "Contest.botoesTelas", (2, Kind.Scene, new string[0]) },
 		{ "Contest.slicedSpritesBotoesTelas", (2, Kind.Scene, new string[0]) },
 		{ "Contest.spriteSetasBotoesTelas", (2, Kind.Scene, new string[0]) },
@@ -189,7 +208,8 @@ public static class Scenes
 	};
 
 	// Prefabs the code loads by name from Resources (blank there) -> what the code looks up in them;
-	// the older garage and menu load their cars by the names in their carrosplayers lists.
+	// (the older mobile garage and menu load their cars by the names in their carrosplayers lists:
+	// display models, left blank: no race parts, no slot guide).
 	internal static readonly Dictionary<string, string[]> Loaded = new Dictionary<string, string[]> {
 		{ "Music1", new[] { "MusicControl" } },
 		{ "Music2", new[] { "MusicControl" } },
@@ -201,25 +221,44 @@ public static class Scenes
 		{ "Sombra_F1", new[] { "shadow" } },
 	};
 
-	static Scenes()
-	{
-		for (int i = 0; i < 20; i++)
-			Loaded["carrosplayers" + i] = Car;
-	}
-
-	// A track piece prefab and a car prefab carry just what the code looks up in them.
-	static string[] Piece { get { return new[] { "TrackData", "locator1", "joint2" }; } }
-	// (the car's slot guide, WayFolow, is a child with its own body: it is destroyed off the track).
-	static string[] Car { get { return new[] { "acelera", "OficialTimer", "Rigidbody", "AudioSource", "train", "guide:WayFolow" }; } }
+	// A track piece prefab and a car prefab carry just what the code looks up in them (the older
+	// editor finds each lane's end waypoint, W1u..W4u, by name).
+	static string[] Piece { get { return new[] { "TrackData", "locator1", "joint2", "W1u:nextWay", "W2u:nextWay", "W3u:nextWay", "W4u:nextWay" }; } }
+	// (the car's slot guide, WayFolow, is a child with its own body: it is destroyed off the track;
+	// the body's collider and listener are switched off for a ghost, the collider made a trigger at the finish).
+	static string[] Car { get { return new[] { "acelera", "OficialTimer", "Rigidbody", "AudioSource", "Collider", "AudioListener", "train", "guide:WayFolow" }; } }
 
 	// GameObject fields by "Class.field" or by a field name prefix -> what their object carries
 	// (buttons the code recolours, a car's chassis body).
 	internal static readonly (string prefix, string[] parts)[] Named = {
 		("WayFolow.Chassi", new[] { "Rigidbody" }),
+		("TrackEditor.mainCam", new[] { "AudioSource" }),
+		("TrackEditorMobile.mainCam", new[] { "AudioSource" }),
+		("TrackEditorNetwork2.mainCam", new[] { "AudioSource" }),
+		("wayprimeiro", new[] { "nextWay" }),
+		("DownloadedTrackLoad.setas", new[] { "next", "prev" }),
+		("NetworkRecordsView.tabela", RecordRows()),
+		// (the prototype editor pairs the start line's waypoints one to one with the closing piece's 12)
+		("TrackEditorNetwork2.largada", Array.ConvertAll(Numbered("way", 12), n => n + ":nextWay")),
 		("topBtn_", new[] { "SimpleButtonHelper", "Label:tk2dTextMesh" }),
 		("btnRanking", new[] { "SimpleButtonHelper" }),
 		("moveBtn", new[] { "SimpleButtonHelper" }),
 		("rotateBtn", new[] { "SimpleButtonHelper" }),
+		("wayPointLargada_", new[] { "nextWay" }),
+		("Functionality_TrackEditor.largada", new[] { "locator1" }),
+		("Navigation_TrackEditor.btn_TrackListItem", new[] { "IdentifyListItem", "SimpleButtonHelper", "Label:tk2dTextMesh" }),
+		("LOADING_RANKING", new[] { "Dots:PagingMarker" }),
+	};
+
+	// Objects the scene held hidden ("Class.field") beside the panels (named "PANEL_...").
+	internal static readonly HashSet<string> Hidden = new HashSet<string> {
+		"Navigation_RaceYourTracks.yourTracks_ContestInvalidEmailInfo",
+	};
+
+	// Where the scene placed these objects ("Class.field"): the editor's floor and ceiling.
+	internal static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3> {
+		{ "Functionality_TrackEditor.plane", new Vector3(0f, -1f, 0f) },
+		{ "Functionality_TrackEditor.roof", new Vector3(0f, 50f, 0f) },
 	};
 
 	// What an object of this script (or engine type) carries beside it: components, or "child:Type".
@@ -232,17 +271,74 @@ public static class Scenes
 		{ "musicavolume", new[] { "AudioSource" } },
 		{ "Garage", new[] { "AudioSource" } },
 		{ "FolowCar", new[] { "Camera" } },
+		{ "OrbitCam", new[] { "Camera" } },
+		{ "NetworkRecordsView", new[] { "RecordViewer" } },
 		{ "CameraMovements", new[] { "Camera" } },
 		{ "TrackEditor_CameraMoves", new[] { "Camera" } },
 		{ "tk2dBaseSprite", new[] { "Collider", "MeshRenderer" } },
 		{ "tk2dUIItem", new[] { "Collider" } },
 	};
 
+	// Panel managers ("Class.field") -> their panels, numbered from 1 in this order (the older
+	// screens' EZGUI panel indexes); the first is shown at the start, the others hidden.
+	internal static readonly Dictionary<string, string[]> Panels = new Dictionary<string, string[]> {
+		{ "MenuInicial.panelManager", new[] { "Logo", "OPTIONS", "PROFILE", "CHAMPIONSHIP", "HOW TO PLAY", "HOW TO PLAY 02",
+			"CREDITOS", "SAIR", "UPDATE CUSTOM TRACKS" } },
+		{ "MenuLateral.PanelManagerInfo", new[] { "EMPTY", "SAIR", "CREDITOS", "HOW TO PLAY", "HOW TO PLAY 02" } },
+		{ "Garage.panelManager", new[] { "GARAGE", "CARS", "CHASSIS", "ENGINES", "WHEELS", "FREE COINS", "BUY COINS",
+			"NO MONEY", "BUYING NOTIFICATION", "EARNED COINS" } },
+		{ "Garage.PanelManagerCreditsPopUp", new[] { "Popup_Empty", "CREDITOS", "HOW TO PLAY", "HOW TO PLAY 02" } },
+		{ "Garage.carpanel", Numbered("CAR", 20) },
+		{ "Garage.chassipanel", Numbered("CHASSI", 6) },
+		{ "Garage.motorpanel", Numbered("ENGINE", 6) },
+		{ "Garage.wheelpanel", Numbered("WHEEL", 6) },
+		{ "Garage.Coinspanel", Numbered("COINS", 6) },
+		{ "GarageButton.PanelManagerItens", new[] { "Carros_DT", "Engine_DT", "Chassi_DT", "Wheel_DT" } },
+		{ "GarageButton.PanelManagerLoja", new[] { "INICIO_EMPTY", "BUY COINS", "NO MONEY", "BUYING NOTIFICATION" } },
+		{ "GarageButton.Coinspanel", Numbered("COINS", 6) },
+		{ "HUDController.manager", new[] { "Empty_HUD", "TELA PAUSE", "TELA PODIUM" } },
+		{ "TrackEditor.panelManager", new[] { "EDITOR", "TIPS", "BUYING NOTIFICATION", "BUY RESPONSE" } },
+		{ "TrackEditor.panelManagerPopUp", new[] { "EMPTY", "EDITOR SAVE", "SAVE", "SAVE OVERWRITE", "NOT CLOSED", "LOAD",
+			"LOAD CONFIRM", "QUIT", "ERROR" } },
+		{ "TrackEditor.pecasPanelManager", new[] { "Panel0", "Panel1", "Panel2" } },
+		{ "TrackEditorNetwork2.panelManager", new[] { "EDITOR", "TIPS", "EDITOR SAVE", "SAVE", "SAVE OVERWRITE", "LOAD",
+			"LOAD CONFIRM", "QUIT" } },
+		{ "TrackEditorNetwork2.pecasPanelManager", Numbered("PIECE", 26) },
+		{ "Contest.panelManager", new[] { "Loading", "Panel_Winner", "Panel_Qualifiers", "ConnectionError" } },
+		{ "Contest.panelManagerPopUp", new[] { "EMPTY", "ERROR", "Panel_Dialog_Download" } },
+		{ "NetworkRecordsView.panelManager", new[] { "RECORDS", "CARRO SELECIONADO" } },
+	};
+
+	// The older records table: rows "1".."8", each with its texts and a place for the car icon.
+	static string[] RecordRows()
+	{
+		List<string> parts = new List<string>();
+		for (int row = 1; row <= 8; row++)
+			parts.AddRange(new[] { row + "/name:SpriteText", row + "/best lap:SpriteText", row + "/pos.:SpriteText", row + "/icone" });
+		return parts.ToArray();
+	}
+
+	static string[] Numbered(string name, int n)
+	{
+		string[] names = new string[n];
+		for (int i = 0; i < n; i++)
+			names[i] = name + (i + 1);
+		return names;
+	}
+
 	// Point at their owner's own object: each lane's waypoint leads to itself, a track of one point.
 	internal static readonly HashSet<string> Self = new HashSet<string> { "nextWay.Proximo" };
 
-	// Set by the code at run time: left empty by the fill-in.
+	// Fields of a general type that the inspector pointed at a script of the scene (or at a component
+	// beside it, as the editor's test camera on FolowCar's object): "Class.field" -> the script's type.
+	internal static readonly Dictionary<string, string> Links = new Dictionary<string, string> {
+		{ "TestTrack_Mobile.testTrackCam", "FolowCar" },
+		{ "TestaTrack.editorScript", "TrackEditor" }, { "TestaTrackMobile.editorScript", "TrackEditorMobile" },
+	};
+
+	// Set by the code at run time (or unset in the scene, as the editor's ezGUI load list): left empty by the fill-in.
 	internal static readonly HashSet<string> RuntimeSet = new HashSet<string> {
+		"Navigation_TrackEditor.loadTrackListScroll_ezgui",
 		"MusicControl.inst", "SimplePanelTransitionManager.currentPanel", "SimplePanelTransitionManager.lastPanel",
 		"Instanciador.objRecordGameplay", "Instanciador.ghostCar", "FolowCar.target",
 		"FolowCar.targetfront", "Functionality_CarSetup.currentItem", "Navigation_TrackEditor.currentTrackPieceSelected",
@@ -251,7 +347,7 @@ public static class Scenes
 	// Game types the fill-in only links to the scene's own object, never makes (whole screens, cars, races).
 	internal static readonly HashSet<string> LinkOnly = new HashSet<string> {
 		"Instanciador", "acelera", "acelera_newcar", "OficialTimer", "Car", "WayFolow", "FolowCar", "HUDController",
-		"RecordGameplay", "Replay", "GhostMode", "TrackEditor", "TrackEditorMobile", "MenuInicialMobile", "MenuStoreMobile",
+		"RecordGameplay", "Replay", "GhostMode", "TrackEditor", "TrackEditorMobile", "MenuInicial", "MenuInicialMobile", "MenuStoreMobile",
 		"Navigation_Ranking", "Navigation_TrackEditor", "Functionality_TrackEditor", "TrackEditor_CameraMoves", "OrbitCam",
 		"OrbitMaxCamera",
 	};
@@ -261,9 +357,49 @@ public static class Scenes
 		500000, 500000, 500000, 500000, 500000, 0, 0, 0, 0 };
 	static readonly float[] PartPrices = { 0, 3000, 10000, 25000, 50000, 55000 };
 
-	// What the inspector set on each entry of a list: the garage items' kind, index, name and price.
-	internal static void SetUp(string field, Component entry, int i)
+	// Where the end (locator1) of each track piece lies from its start. Pieces run along their -z, as
+	// the start line: straights, 45-degree curves right (1, 2, 12; 21) and left (3, 4, 13; 20) of
+	// three radii, rises (9, 16) and drops (11, 17).
+	const float PieceLength = 60f, PieceRise = 20f;
+
+	static void ShapePiece(GameObject piece, int id)
 	{
+		int radius = id == 1 || id == 3 || id == 20 || id == 21 ? 1 : id == 2 || id == 4 ? 2 : id == 12 || id == 13 ? 3 : 0;
+		float turn = radius == 0 ? 0f : id == 1 || id == 2 || id == 12 || id == 21 ? 45f : -45f;
+		float r = radius * PieceLength;
+		float rise = id == 9 || id == 16 ? PieceRise : id == 11 || id == 17 ? -PieceRise : 0f;
+		Vector3 end = radius == 0 ? new Vector3(0f, rise, -PieceLength)
+			: new Vector3(-Math.Sign(turn) * r * (1f - (float)Math.Sqrt(0.5)), 0f, -r * (float)Math.Sqrt(0.5));
+		Transform locator = piece.transform.Find("locator1");
+		locator.localPosition = end;
+		locator.localRotation = Quaternion.Euler(0f, turn, 0f);
+	}
+
+	// What the inspector set on each entry of a list: the garage items' kind, index, name and price;
+	// the editor strip's piece ids; the track pieces' shapes.
+	internal static void SetUp(string field, Object entry, int i)
+	{
+		if ((field == "piecesTypes" || field == "pecas") && entry is GameObject)
+			ShapePiece((GameObject)entry, i);
+		// The older downloaded-tracks screen's coins sit together under one parent.
+		if (field == "moedas" && entry is GameObject)
+		{
+			Transform owner = ((GameObject)entry).transform.parent;
+			Transform group = owner.Find("Moedas") ?? new GameObject("Moedas").transform;
+			group.parent = owner;
+			((GameObject)entry).transform.parent = group;
+		}
+		// A car's slot guide lets go of a reslotted car within 2 of the point above the slot: the
+		// chassis comes to rest about 1.4 from it.
+		WayFolow guide = entry is GameObject ? ((GameObject)entry).GetComponentInChildren<WayFolow>() : null;
+		if (guide != null)
+			guide.folgareslot = 2f;
+		TrackEditor_TrackPieceInfo button = entry as TrackEditor_TrackPieceInfo;
+		if (button != null)
+		{
+			button.trackPieceID = StripPieces[i];
+			button.transform.localPosition = new Vector3(i * 160f, 0f, 0f);
+		}
 		CarSetupItem item = entry as CarSetupItem;
 		if (item == null)
 			return;

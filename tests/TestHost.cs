@@ -26,6 +26,7 @@ public static class TestHost
 		Scenes.Install();
 		PlayerPrefsX.DeleteAll();
 		PlayerPrefsX.Init();
+		Navigation_StartingDatabase.nextLevel = "Menu_Plus_Mobile_New";
 		typeof(MainScript).GetField("PlayerPrefsLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Program.Start(scene);
 	}

@@ -319,8 +319,8 @@ public class Car : MonoBehaviour
             w3.brakeTorque = 10f;
             w4.brakeTorque = 10f;
         }
-        // Negative throttle brakes. It is multiplied by a negative value, giving a negative
-        // torque. With ABS, a wheel is only braked while its rpm is above ABSCoeficient.
+        // Negative throttle brakes, in proportion to how far it goes below zero. With ABS, a
+        // wheel is only braked while its rpm is above ABSCoeficient.
         if (aceleration <0)
         {
             if (ABS)
@@ -328,31 +328,31 @@ public class Car : MonoBehaviour
                 if (w1.rpm > ABSCoeficient)
                 {
                     ABSLight = true;
-                    w1.brakeTorque = frontbreak * aceleration;
+                    w1.brakeTorque = frontbreak * -aceleration;
                 }
                 
                 if (w2.rpm > ABSCoeficient)
                 {
                     ABSLight = true;
-                    w2.brakeTorque = frontbreak * aceleration;
+                    w2.brakeTorque = frontbreak * -aceleration;
                 }
                 if (w3.rpm > ABSCoeficient)
                 {
                     ABSLight = true;
-                    w3.brakeTorque = rearbreak * aceleration;
+                    w3.brakeTorque = rearbreak * -aceleration;
                 }
                 if (w4.rpm > ABSCoeficient)
                 {
                     ABSLight = true;
-                    w4.brakeTorque = rearbreak * aceleration;
+                    w4.brakeTorque = rearbreak * -aceleration;
                 }
             }
             else
             {
-                w1.brakeTorque = frontbreak * aceleration;
-                w2.brakeTorque = frontbreak * aceleration;
-                w3.brakeTorque = rearbreak * aceleration;
-                w4.brakeTorque = rearbreak * aceleration;
+                w1.brakeTorque = frontbreak * -aceleration;
+                w2.brakeTorque = frontbreak * -aceleration;
+                w3.brakeTorque = rearbreak * -aceleration;
+                w4.brakeTorque = rearbreak * -aceleration;
             }
         }
 

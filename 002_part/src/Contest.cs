@@ -46,6 +46,7 @@ public class Contest : MonoBehaviour
 
 	public UIButton botaoNeutro;
 	private int ratedserverAnterior;
+	private int ratedTrackAnterior;
 	public UIButton BotaoFundoNeutro;
 
 	private int ratedserver = 1;
@@ -529,10 +530,7 @@ public class Contest : MonoBehaviour
 	
 	private void telaWinner()
 	{
-		// index is assigned twice, and only the second assignment, pistaSelecionadaQualifiers,
-		// takes effect.
 		index = indexWinner;
-		index = pistaSelecionadaQualifiers;
 
 		esconderMostrarCameras(false);
 		FillPanelDetailsWinner(indexWinner);
@@ -662,12 +660,12 @@ public class Contest : MonoBehaviour
 				// The rating sent to the server is 1 to 5, one more than the button index.
 				ratedserver = i + 1;
 				
-				// A request is sent only when the rating changes. Holding the button across
-				// frames, or pressing the same star again, sends nothing, even for a different
-				// track.
-				if (ratedserverAnterior != ratedserver)
+				// A request is sent only when the rating or the track changes, so holding the
+				// button across frames sends it once.
+				if (ratedserverAnterior != ratedserver || ratedTrackAnterior != TrackAtualID)
 				{
 					ratedserverAnterior = ratedserver;
+					ratedTrackAnterior = TrackAtualID;
 					
 					RatedOK();
 				}			
@@ -854,9 +852,6 @@ public class Contest : MonoBehaviour
 					estrelasQualifiers[i,a].spriteId = estrelasQualifiers[i,a].GetSpriteIdByName(estadoEstrela);		
 				}
 				
-				// This branch advances idx after use, but the winner branch advances before use.
-				// After a winner skip, idx already points at the shown track, so the next slot
-				// shows the track that follows it.
 				idx++;
 			}
 			else
@@ -883,6 +878,7 @@ public class Contest : MonoBehaviour
 					
 					estrelasQualifiers[i,a].spriteId = estrelasQualifiers[i,a].GetSpriteIdByName(estadoEstrela);		
 				}
+				idx++;
 			}
 		}
 	}
@@ -894,10 +890,9 @@ public class Contest : MonoBehaviour
 			if (botoesMouseScroll[i].controlState == UIButton.CONTROL_STATE.OVER || botoesMouseScroll[i].controlState == UIButton.CONTROL_STATE.ACTIVE )
 			{
 				botoesSelecaoPistas[i].renderer.enabled = true;
-				// The selected track is the window start plus the hovered slot. This ignores the
-				// winner skip that fillPistasQualifiers applies, so it assumes the slot index and
-				// the array index line up.
-				pistaSelecionadaQualifiers = (indiceQualifiers+i);
+				// The selected track is the window start plus the hovered slot, one further on once
+				// the winner, which fillPistasQualifiers skips, lies at or before it.
+				pistaSelecionadaQualifiers = indiceQualifiers + i + (indexWinner >= indiceQualifiers && indexWinner <= indiceQualifiers + i ? 1 : 0);
 				fillPistaQualifiersDestaque(pistaSelecionadaQualifiers);
 				index = pistaSelecionadaQualifiers;
 				
@@ -1162,10 +1157,9 @@ public class CustomTrackInfo
 
         if (!string.IsNullOrEmpty(country))
         {
-            // The index is taken as two past the dash, which assumes a "code - name" layout with
-            // one space after the dash. If there is no dash, IndexOf gives -1, so the result is 1
-            // and the text from its second character on is returned.
-            int dashIdx = country.IndexOf("-") + 2;
+            // The name follows the dash of a "code - name" text; a text without a dash is the
+            // name itself (IndexOf gives -1, so the whole text is returned).
+            int dashIdx = country.IndexOf("-") + 1;
             if (dashIdx >= 0)
             {
                 return country.Substring(dashIdx, country.Length - dashIdx).Trim();

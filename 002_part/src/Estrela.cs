@@ -26,6 +26,7 @@ public class Estrela : MonoBehaviour {
 	{
 		rateus.SetActiveRecursively(false);
 		PlayerPrefsX.SetInt("RateStars",1);
+		PlayerPrefsX.Save();
 		
 		string url = "http://www.studio-site.example";
 		
@@ -57,6 +58,7 @@ public class Estrela : MonoBehaviour {
 				
 				i=0;
 				PlayerPrefsX.SetInt("RateStars_contador",i);
+				PlayerPrefsX.Save();
 	}
 	
 	// Use this for initialization
@@ -126,6 +128,7 @@ public class Estrela : MonoBehaviour {
 			}else{
 				rateus.SetActiveRecursively(false);
 			}
+			PlayerPrefsX.Save();
 		}
 	}
 }

@@ -127,11 +127,8 @@ public class Functionality_Community : MonoBehaviour
 			{
 				ListTrackMessageJSON listTrackMessage = (ListTrackMessageJSON) message;
 	
-				// numPages is parsed but then overwritten, so totalPag always comes from
-				// totalTracks divided by pistasPorPag.
+				// totalPag counts server pages (numPages), as the pagcontrol it is compared with.
 				int.TryParse((message as ListTrackMessageJSON).numPages, out totalPag);
-				int.TryParse((message as ListTrackMessageJSON).totalTracks, out totalPistas);
-				totalPag = totalPistas/pistasPorPag;
 				int.TryParse((message as ListTrackMessageJSON).totalTracks, out totalPistas);
 				pistasAvailable = listTrackMessage.listTracks.Count;
 
@@ -298,10 +295,10 @@ public class Functionality_Community : MonoBehaviour
 			prevPag = curPag;
 			
 			curPag = curPag + (pistasPorPag);
-			// Stepping past the last loaded track wraps curPag to a multiple of the list size,
+			// Stepping past the last track of a page wraps curPag to a multiple of the page size,
 			// which triggers a fetch of the next server page; for downloaded tracks only
 			// pagcontrol changes.
-			if(serverTrackAvailableList.Count >0 && curPag % serverTrackAvailableList.Count == 0)
+			if(serverTrackAvailableList.Count >0 && curPag % PageSize() == 0)
 			{
 				pagcontrol ++;
 				
@@ -322,9 +319,9 @@ public class Functionality_Community : MonoBehaviour
 			
 			curPag = curPag - (pistasPorPag);
 
-			// Stepping back from the first loaded track lands on the last slot of the previous
-			// page and triggers a fetch; an empty list gives a division by zero here.
-			if(curPag % serverTrackAvailableList.Count == (serverTrackAvailableList.Count-pistasPorPag))
+			// Stepping back from the first track of a page lands on the last slot of the previous
+			// page and triggers a fetch.
+			if(curPag % PageSize() == (PageSize()-pistasPorPag))
 			{
 				pagcontrol --;
 				
@@ -345,9 +342,9 @@ public class Functionality_Community : MonoBehaviour
 		if( serverTrackAvailableList.Count == 0)
 			return;
 		
-		// The list index is the absolute position modulo the page size, e.g. curPag 13 with 10
-		// loaded tracks gives index 3.
-		currentTrackIndex = curPag % serverTrackAvailableList.Count;
+		// The list index is the absolute position modulo the page size, e.g. curPag 13 with
+		// pages of 10 gives index 3.
+		currentTrackIndex = curPag % PageSize();
 		
 		if(serverTrackAvailableList.Count > 0 && serverTrackAvailableList[currentTrackIndex] != null)
 		{
@@ -382,6 +379,14 @@ public class Functionality_Community : MonoBehaviour
 			
 			Navigation_RaceCommunity.Instance.UpdateInterface();
 		}
+	}
+	
+	/// <summary>
+	/// Tracks a server page holds; the downloaded list is one page of all its tracks.
+	/// </summary>
+	private int PageSize()
+	{
+		return searchMode == LIST_DOWNLOADED ? serverTrackAvailableList.Count : TRACK_CACHE_SIZE;
 	}
 	
 	public void DeleteTrack()

@@ -584,9 +584,8 @@ public class Garage : MonoBehaviour {
 	
 	//	----------------------------------------------------------------------------------------------------
 	void BuyCarro(){
-		// Uses the raw panel index, unlike SetCar, which maps panels from 17 up through
-		// carenagemID.
-		int index = carpanel.CurrentPanel.index - 1;
+		// Same mapping as SetCar: panels from 17 up map through carenagemID.
+		int index = carpanel.CurrentPanel.index < 17 ? carpanel.CurrentPanel.index - 1 : ArrumaPaineisCarros.carenagemID[carpanel.CurrentPanel.index - 17] - 1;
 		if(MainScript.Carenagem[index])
 			return;
 		

@@ -564,7 +564,7 @@ public class GarageButton : MonoBehaviour {
 				if (posicao-1+i>15)
 				{	
 					textoEstadoItens[i].text = itensComprados[painelNovo][idCarrosExtras[countCarroExtra]] == true ? "EQUIP" : "BUY";
-					itemEquipado[i] = MainScript.Equipamentos[idCarrosExtras[countCarroExtra]] == posicao-1+i ? itemEquipado[i]=true:itemEquipado[i]=false;
+					itemEquipado[i] = MainScript.Equipamentos[indiceEquipamentos] == idCarrosExtras[countCarroExtra] ? itemEquipado[i]=true:itemEquipado[i]=false;
 				}
 				else
 				{
@@ -817,12 +817,13 @@ public class GarageButton : MonoBehaviour {
 	
 
 	/// <summary>
-	/// Equips the item if it is owned. Otherwise it charges base price = stored price minus offset,
-	/// or shows NO MONEY when that exceeds the player's coins.
+	/// Equips the item if it is owned (a slot past 15 holds the extra car idCarrosExtras gives it).
+	/// Otherwise it charges base price = stored price minus offset, or shows NO MONEY when that
+	/// exceeds the player's coins.
 	/// </summary>
 	private void equiparItem()
 	{
-		if(itensComprados[indicePosicaoItens][posicao + (botaoSelecaoItens-2)])
+		if(itensComprados[indicePosicaoItens][posicao+(botaoSelecaoItens-2)>15 ? idCarrosExtras[instanciaSpecialCar] : posicao + (botaoSelecaoItens-2)])
 		{
 			if (botaoSelecaoItens<4 && botaoSelecaoItens>0)
 			{

@@ -872,6 +872,7 @@ public class GaragePlusMobile : MonoBehaviour
     }
     private void verificaActiveSeta()
     {
+        setaItemDir.SetActive(true);
         if (indicePanelItens == 0)
         {
             if (itemAtualId == 19)
@@ -888,8 +889,6 @@ public class GaragePlusMobile : MonoBehaviour
         {
             setaItemEsq.SetActive(false);
         }
-        setaItemDir.SetActive(true);
-        
     }
 
     private void instanciaCarroOver()

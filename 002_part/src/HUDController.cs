@@ -49,7 +49,7 @@ public class HUDController : MonoBehaviour {
     // Use this for initialization
     void Start () {
         // recupera o tempo marcado na pista atual, fora do editor e das pistas do player
-        if (Application.loadedLevelName.ToString() != "PistaPlayer_plus" && Application.loadedLevelName != "Editor_plus_Mobile") {
+        if (Application.loadedLevelName.ToString() != "PistaPlayer_plus" && Application.loadedLevelName != "Editor_plus_Mobile" && Application.loadedLevelName != "Editor_plus") {
             // A stored best time of zero means the track has never been timed, so this flag is
             // false on a first run.
             primeiraMarcacaoTempo = MainScript.MelhoresTempos[MainScript.getIndex(Application.loadedLevelName.ToString())] != 0;

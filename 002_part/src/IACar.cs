@@ -167,12 +167,10 @@ public class IACar : MonoBehaviour {
 						umavez = false;
 						lapcomplete = true;
 						WayspassedLap = 0;
-						// Parts of the lap are copied to index f*indexsector, so sector 0 writes
-						// only to index 0.
 						if((IdealSectorTimes[indexsector] > CurrentsectorTime ||  IdealSectorTimes[indexsector] == 0)){
 							for(int f = 0; f < Currentsector.Length; f++){
-								IdealLap[f*indexsector]  = Currentsector[f];
-								IdealLapAcell[f*indexsector] = CurrentsectorAcell[f];
+								IdealLap[indexsector*Currentsector.Length + f]  = Currentsector[f];
+								IdealLapAcell[indexsector*Currentsector.Length + f] = CurrentsectorAcell[f];
 							}
                             niveldaia++;
 						}
@@ -198,8 +196,8 @@ public class IACar : MonoBehaviour {
                         niveldaia++;
 					IdealSectorTimes[indexsector] = CurrentsectorTime;
 					for(int f = 0; f < Currentsector.Length; f++){
-						IdealLap[f*indexsector]  = Currentsector[f];
-						IdealLapAcell[f*indexsector] = CurrentsectorAcell[f];
+						IdealLap[indexsector*Currentsector.Length + f]  = Currentsector[f];
+						IdealLapAcell[indexsector*Currentsector.Length + f] = CurrentsectorAcell[f];
 					}
 			   }
 				CurrentsectorTime = 0;

@@ -184,7 +184,7 @@ public class Instanciador : MonoBehaviour {
 			{
 				// Update keeps running while Finished. Destroying the ghost car makes ghostCar
 				// compare equal to null from the next frame on, so the upload starts only once.
-				StartCoroutine(recordGameplay.UploadData(Functionality_InGame.Instance.playerCarMechanic.TotalTime,  Functionality_InGame.Instance.playerCarMechanic.slot));
+				StartCoroutine(recordGameplay.UploadData(Functionality_InGame.Instance.playerCarData.TotalTime,  Functionality_InGame.Instance.playerCarMechanic.slotNumber));
 
 				Destroy(ghostCar); 
 			}

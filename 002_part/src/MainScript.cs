@@ -477,8 +477,7 @@ public class MainScript : MonoBehaviour
                     break;
                 }
             }
-            // Clamp for easy. With at most three steps of 40 the sum reaches only 620, so the cap
-            // does not take effect today.
+            // Clamp for easy: from 8 leading first places at k=40 the sum passes 800.
             if (a > 800) a = 800;
         }
         else if (dificuldade == 1)

@@ -253,6 +253,7 @@ public class MenuInicial:MonoBehaviour {
 			neutro();
 			break;
 		}
+		painel = 0;
 	}
 	/// <summary>
 	/// Runs once per menu load. It restores saved options into the widgets, spawns the player's car
@@ -615,7 +616,8 @@ public class MenuInicial:MonoBehaviour {
 	}
 	/// <summary>
 	/// Wipes all saved data except money and the three unlock flags. Those are read before
-	/// DeleteAll and written back after it, and then the scene reloads to pick up the defaults.
+	/// DeleteAll and written back after it; the result is saved and read back into MainScript, and
+	/// then the scene reloads with the defaults.
 	/// </summary>
 	public void Reset(){
 
@@ -635,6 +637,8 @@ public class MenuInicial:MonoBehaviour {
 		if (UnlockProLevel) {
 			PlayerPrefsX.SetInt("UnlockProLevel", 1);
 		}
+		PlayerPrefsX.Save();
+		MainScript.LoadAllPlayerPrefsVariables();
 		Application.LoadLevel(Application.loadedLevel);
 	}
 

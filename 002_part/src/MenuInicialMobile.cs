@@ -162,6 +162,10 @@ public class MenuInicialMobile : MonoBehaviour {
 			if(MainScript.dificuldade == i)
 				dificuldadeSelec[i].IsOn = true;
 		}
+
+		// The profile inputs start with the saved name and e-mail, which SetPlayerName copies back.
+		playerNameInput.Text = MainScript.PlayerName;
+		playerEmailInput.Text = MainScript.PlayerEmail;
 		
 		//Gera carro player
 		if(temCarroNaCena)
@@ -211,6 +215,7 @@ public class MenuInicialMobile : MonoBehaviour {
 	/// </summary>
 	public void Novice() {
     TrackLoadMobile.numerodapista = 0;
+    MainScript.categoriaAjuste = 0;
 		Navigation_Loading.nextLevel = MainScript.novice;
 		Application.LoadLevel(MainScript.loading);
 	}

@@ -72,6 +72,7 @@ public class Navigation_MainMenu : MonoBehaviour {
 		// Must run before CallMainMenu so saved settings are in place when the car model and
 		// panels are built.
 		Navigation_Intermediate.LoadAllPlayerPrefsSettings();
+		facebookBTN.SetActive(MainScript.likedInFacebook == 0);
 		CallMainMenu();
 		InitializeTapjoy();
 		// Back key on the root menu opens the exit panel; each menu call below repoints it to its

@@ -137,8 +137,10 @@ public class NetworkRecords : MonoBehaviour {
 		HUDController.verificaLevel();
 	}
 
+	// The record buttons are this object's children, off until a race earns a record to send.
 	public static void EnableBtns()
 	 {
+		_instance.gameObject.SetActiveRecursively(true);
 	}
 
 }

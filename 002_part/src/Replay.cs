@@ -126,7 +126,7 @@ public class Replay : MonoBehaviour {
 
     private void ApplyAction(RecordedEvent action, RecordedEvent nextAction, bool rewind)
     {
-        if (action.recordedAction == RecordActions.trackPosition)
+        if (action.recordedAction == RecordActions.playerMovement)
         {        	
 			if ( nextAction == null ) {
 				ghostMode.SetReplayData( Time.time, action.position, action.rotation, Time.time, action.position, action.rotation  );

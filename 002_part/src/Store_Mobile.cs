@@ -221,6 +221,7 @@ public class Store_Mobile : MonoBehaviour
                             PlayerPrefsX.SetBoolArray("Roda", MainScript.Roda);
                             PlayerPrefsX.SetBoolArray("Motor", MainScript.Motor);
                             PlayerPrefsX.SetInt("grana", (int)MainScript.getGrana());
+                            PlayerPrefsX.Save();
                         }
                         else
                         {
@@ -323,6 +324,7 @@ public class Store_Mobile : MonoBehaviour
                 SimpleInterfaceManager.Instance.DIFFICULTY_PRO_UNLOCKED = true;
             }
             SendStatistics.send(GetPackName((int)itemToBuy));
+            PlayerPrefsX.Save();
         }
         else
         {
@@ -364,6 +366,7 @@ public class Store_Mobile : MonoBehaviour
             if (!processed)
             {
                 SendStatistics.send(GetPackName((int)packRestored));
+                PlayerPrefsX.Save();
             }
             else
             {

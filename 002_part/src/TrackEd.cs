@@ -14,8 +14,7 @@ public class TrackEd : MonoBehaviour
 	/// <summary>
 	/// The first and last waypoints of lanes 1-4 at the start line.
 	/// </summary>
-	public GameObject[] wayprimeiro = new GameObject[4];
-	public GameObject[] wayultimo = new GameObject[4];
+	public GameObject wayprimeiro1, wayultimo1, wayprimeiro2, wayultimo2, wayprimeiro3, wayultimo3, wayprimeiro4, wayultimo4;
 
 	void Update()
 	{
@@ -26,6 +25,8 @@ public class TrackEd : MonoBehaviour
 		GeraPista = false;
 		Vector3 positione = largadapivo.position;
 		Quaternion rotatione = largadapivo.rotation;
+		GameObject[] wayprimeiro = { wayprimeiro1, wayprimeiro2, wayprimeiro3, wayprimeiro4 };
+		GameObject[] wayultimo = { wayultimo1, wayultimo2, wayultimo3, wayultimo4 };
 		GameObject[] wayatual = (GameObject[])wayprimeiro.Clone();
 		// An empty slot (-1) ends the design.
 		for (int i = 0; i < pistavec.Length && pistavec[i] != -1; i++)
@@ -39,11 +40,11 @@ public class TrackEd : MonoBehaviour
 				joint.position = largada.position;
 				joint.rotation = largada.rotation;
 			}
-			// Waypoints 0-3 are the lanes' P waypoints and 4-7 their U waypoints. A lane goes through
-			// the piece's P waypoint when it has one, else straight to its U waypoint; the closing
-			// piece without one sends the lane back to the start.
+			// Waypoints 0-3 are the lanes' P waypoints and 4-7 their U waypoints (the piece itself links
+			// P to U). A lane enters the piece at its P waypoint when it has one, else at its U
+			// waypoint; the closing piece without one sends the lane back to the start.
 			TrackData tdata = peca.GetComponent<TrackData>();
-			for (int w = 0; tdata != null && w < 4; w++)
+			for (int w = 0; w < 4; w++)
 			{
 				GameObject p = tdata.wayPoints[w];
 				wayatual[w].GetComponent<nextWay>().Proximo = p != null ? p : pistavec[i] == 10 ? wayprimeiro[w] : tdata.wayPoints[w + 4];

@@ -179,8 +179,7 @@ public class TrackEditor : MonoBehaviour {
 
         #region Seleção de peca over
         // Hovering a palette button swaps the current piece for a preview. pecaOver stores the
-        // shown id so the same button does not regenerate the piece every frame. Buttons 4 and 15
-        // both check id 1, so passing between them shows no change.
+        // shown id so the same button does not regenerate the piece every frame.
         if (botoesPecasOver[0].controlState == UIButton.CONTROL_STATE.OVER && pecaOver != 0)
         {
             SelecionaPeca_reta();
@@ -205,10 +204,10 @@ public class TrackEditor : MonoBehaviour {
             pecaOver = 16;
             modificandoPeca = false;
         }
-        else if (botoesPecasOver[4].controlState == UIButton.CONTROL_STATE.OVER && pecaOver != 1)
+        else if (botoesPecasOver[4].controlState == UIButton.CONTROL_STATE.OVER && pecaOver != 11)
         {
             SelecionaPeca_decidaPonte();
-            pecaOver = 1;
+            pecaOver = 11;
             modificandoPeca = false;
         }
         else if (botoesPecasOver[5].controlState == UIButton.CONTROL_STATE.OVER && pecaOver != 9)
@@ -531,8 +530,8 @@ public class TrackEditor : MonoBehaviour {
             Farol_freio_esq = GameObject.Find("freio_orient_esq");
             Farol_freio_esq.gameObject.SetActiveRecursively(false);
         }
-		if (GameObject.Find("freio_orient_esq")) {
-            Farol_freio_dir = GameObject.Find("freio_orient_esq");
+		if (GameObject.Find("freio_orient_dir")) {
+            Farol_freio_dir = GameObject.Find("freio_orient_dir");
             Farol_freio_dir.gameObject.SetActiveRecursively(false);
         }
     }
@@ -973,8 +972,10 @@ public class TrackEditor : MonoBehaviour {
             PistaInfo = new CustomTrackInfo();
             PistaInfo.TrackName = Pistanome;
             PistaInfo.BestLap = bestLap;
-            PlayerPrefsX.SetStringArray(Pistanome + "_trackInfo", new string[]
-                                        {PistaInfo.ToString()});
+            PistaInfo.TrackDesign = HTRUtils.IntArrayToString(loadTrack);
+            PlayerPrefsX.SetStringArray(Pistanome + "_trackInfo", PistaInfo.ToStringArray());
+            tamanhoVetor = loadTrack.Length;
+            index = ultimo = guardaUltimoIndexPeca = loadTrack.Length - 1;
         }
         centralizarCam = true;
     }
@@ -1491,9 +1492,9 @@ public class TrackEditor : MonoBehaviour {
         {
             DestroyImmediate(Paidetodos);
             Paidetodos = new GameObject("Paidetodos");
+            ultimo = guardaUltimoIndexPeca = index = 0;
             pistavec[index] = 0;
             GeraPistaM(index);
-            ultimo = guardaUltimoIndexPeca = index = 0;
         }
         else
         {

@@ -834,11 +834,9 @@ public class TrackEditorMobile : MonoBehaviour
 			Farol_freio_esq = GameObject.Find("freio_orient_esq");
 			Farol_freio_esq.gameObject.SetActiveRecursively(false);
 		}
-		// The same brake light name is searched twice, so Farol_freio_dir ends up holding the
-		// left-side object.
-		if (GameObject.Find("freio_orient_esq"))
+		if (GameObject.Find("freio_orient_dir"))
 		{
-			Farol_freio_dir = GameObject.Find("freio_orient_esq");
+			Farol_freio_dir = GameObject.Find("freio_orient_dir");
 			Farol_freio_dir.gameObject.SetActiveRecursively(false);
 		}
 	}
@@ -1398,7 +1396,10 @@ public class TrackEditorMobile : MonoBehaviour
 
 			PistaInfo.BestLap = oldRecord;
 
-			PlayerPrefsX.SetStringArray (Pistanome + "_trackInfo", new string[]{PistaInfo.ToString()});
+			PistaInfo.TrackDesign = HTRUtils.IntArrayToString(pistavecTemp);
+			PlayerPrefsX.SetStringArray (Pistanome + "_trackInfo", PistaInfo.ToStringArray());
+			tamanhoVetor = pistavecTemp.Length;
+			index = ultimo = guardaUltimoIndexPeca = pistavecTemp.Length - 1;
 		}
 	}
 	
@@ -2010,9 +2011,9 @@ public class TrackEditorMobile : MonoBehaviour
 		{
 			DestroyImmediate(Paidetodos);
 			Paidetodos = new GameObject("Paidetodos");
+			ultimo = guardaUltimoIndexPeca = index = 0;
 			pistavec[index] = 0;
 			GeraPistaM(index);
-			ultimo = guardaUltimoIndexPeca = index = 0;
 			return;
 		}
 		

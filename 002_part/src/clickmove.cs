@@ -10,10 +10,9 @@ public class clickmove : MonoBehaviour {
 
 	void Start () {
 		
-		// Only the last assignment before the OR chain takes effect, so the mask is built from
-		// layers 11 to 15 and inverted.
+		// Every layer but the wheels' (2) and the vehicles' (11 to 15).
 		layer = 1 << 2; // sem a roda
-		layer = 1 << 11; // sem os veiculos
+		layer |= 1 << 11; // sem os veiculos
 		layer |= 1 << 12;
 		layer |= 1 << 13;
 		layer |= 1 << 14;
@@ -35,8 +34,7 @@ public class clickmove : MonoBehaviour {
 			Vector2 mousePosition = Input.mousePosition;
 			   Ray ray  =  cameradeful.ScreenPointToRay (mousePosition);
 			   RaycastHit hit;
-			  // The layer mask is not passed here, so these raycasts hit every layer.
-			  if(Physics.Raycast(ray, out hit, 100000)) {
+			  if(Physics.Raycast(ray, out hit, 100000, layer)) {
 				   transform.position=hit.point;
 				   click=true;
 				   
@@ -53,7 +51,7 @@ public class clickmove : MonoBehaviour {
 			         
 			         Ray ray  =  cameradeful.ScreenPointToRay (touchPosition);
 					   RaycastHit hit;
-					  if(Physics.Raycast(ray, out hit, 100000)) {
+					  if(Physics.Raycast(ray, out hit, 100000, layer)) {
 						   transform.position=hit.point;
 						   click=true;
 					   }

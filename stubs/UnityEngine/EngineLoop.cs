@@ -212,7 +212,7 @@ namespace UnityEngine
 					continue;
 				if (Object.IsNull(c.m_Owner) || !c.m_Owner.m_GameObject.activeInHierarchy)
 				{
-					c.m_Done = true;
+					c.m_Done = c.m_Stopped = true;
 					continue;
 				}
 				if (c.m_StepFrame == s_Frame)
@@ -222,7 +222,7 @@ namespace UnityEngine
 				if (wait is WaitForSeconds)
 					ready = Time.s_Time >= c.m_Until - 1E-6;
 				else if (wait is Coroutine)
-					ready = ((Coroutine)wait).m_Done;
+					ready = ((Coroutine)wait).m_Done && !((Coroutine)wait).m_Stopped;
 				else if (wait != null)
 				{
 					PropertyInfo isDone = wait.GetType().GetProperty("isDone", BindingFlags.Instance | BindingFlags.Public);
@@ -322,7 +322,7 @@ namespace UnityEngine
 			if (!mb.m_GameObject.activeInHierarchy)
 				foreach (Coroutine c in s_Coroutines)
 					if ((object)c.m_Owner == mb)
-						c.m_Done = true;
+						c.m_Done = c.m_Stopped = true;
 		}
 
 		internal static void DestroyNow(Object o)

@@ -45,7 +45,7 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in EngineLoop.s_Coroutines)
 				if ((object)c.m_Owner == this && c.m_Method == methodName)
-					c.m_Done = true;
+					c.m_Done = c.m_Stopped = true;
 		}
 
 		public static void print(object message)
@@ -64,6 +64,7 @@ namespace UnityEngine
 		internal IEnumerator m_Routine;
 		internal string m_Method;
 		internal bool m_Done;
+		internal bool m_Stopped;     // stopped, or its object went inactive: a routine waiting on it never goes on
 		internal object m_Wait;      // what the routine last yielded
 		internal double m_Until;     // for WaitForSeconds: the scaled time to go on at
 		internal int m_StepFrame;    // the frame of the last step

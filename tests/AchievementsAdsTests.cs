@@ -1,0 +1,141 @@
+// Achievements and ads (issue 12), run from the host through its scene list: J18 each achievement
+// reported once a run from its trigger, J20 the offer wall's banner, featured app and coin check.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class AchievementsAdsTests : IDisposable
+{
+	public AchievementsAdsTests()
+	{
+		Navigation_StartingDatabase.nextLevel = "Menu_Plus_Mobile_New";
+		Social.Reports.Clear();
+	}
+
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+	}
+
+	static void Run(params string[] commands)
+	{
+		foreach (string command in commands)
+			Assert.True(Program.Run(command));
+	}
+
+	static List<string> Reported()
+	{
+		return Social.Reports.ConvertAll(r => r.Key);
+	}
+
+	static CustomTrackInfo Track(int id)
+	{
+		CustomTrackInfo track = new CustomTrackInfo();
+		track.TrackID = id;
+		track.TrackDesign = "0|1|1|0|1|1|0|1|1|0|1|10";
+		track.IsClosed = true;
+		return track;
+	}
+
+	[Fact]
+	public void J18_EachAchievementIsReportedOnceARunFromItsTrigger()
+	{
+		string data = TestHost.FreshFolder();
+		using (new TestServer())
+		{
+			TestHost.StartHost(data, MainScript.loadingStartDatabase);
+
+			// The first track won.
+			Run("press CallRaceChampionship", "press Navigation_RaceChampionship.StartChampionshipRace");
+			Assert.Equal("Pista00", Application.loadedLevelName);
+			// The player's car crosses the line of the last lap first.
+			OficialTimer player = Instanciador.Instance.player;
+			player.BestLapTime = 30f;
+			player.TotalTime = 150f;
+			player.Lap = 5;
+			Run("wait 8");
+			Assert.Equal(new[] { GameCenter.first_track }, Reported());
+			Assert.Contains("Successfully reported achievement " + GameCenter.first_track, EngineLoop.TraceLines);
+
+			// Each tier finished on normal (Pro twice: reported once), and all tracks on hard.
+			MainScript.dificuldade = 1;
+			foreach (Congratulations.MESSAGE_TYPE tier in new[] { Congratulations.MESSAGE_TYPE.NOVICE, Congratulations.MESSAGE_TYPE.ADVANCED,
+				Congratulations.MESSAGE_TYPE.PRO, Congratulations.MESSAGE_TYPE.PRO })
+			{
+				Congratulations.message = tier;
+				EngineLoop.LoadScene("FinalDeJogo");
+				EngineLoop.RunFrames(1);
+			}
+			MainScript.dificuldade = 2;
+			MainScript.nivelNoviceCompletado[2] = MainScript.nivelAdvancedCompletado[2] = MainScript.nivelProCompletado[2] = 1;
+			Congratulations.message = Congratulations.MESSAGE_TYPE.EXTRA_TRACKS;
+			EngineLoop.LoadScene("FinalDeJogo");
+			EngineLoop.RunFrames(1);
+			Assert.Equal(new[] { GameCenter.first_track, GameCenter.novice_racer, GameCenter.advanced_racer, GameCenter.pro_racer,
+				GameCenter.skilled_racer }, Reported());
+			Social.Reports.Clear();
+
+			// Piece of cake: the last part bought in the garage.
+			foreach (bool[] owned in new[] { MainScript.Carenagem, MainScript.Chassi, MainScript.Roda, MainScript.Motor })
+				Array.Fill(owned, true);
+			MainScript.Motor[5] = false;
+			MainScript.setGrana(100000);
+			Navigation_Intermediate.SaveCarSettings();
+			Run("press GoToGarage", "press SelectCarSetupCategoryEngine", "press CarSetupItemPageDown", "press CallPurchaseConfirmation",
+				"press BuyThisItem");
+			Assert.True(MainScript.Motor[5]);
+			Assert.Equal(new[] { GameCenter.piece_of_cake }, Reported());
+			Social.Reports.Clear();
+
+			// 20, 50 and 100 downloads from the community screen; a track already downloaded counts no more.
+			Run("press CallMainMenu", "press CallRaceCommunity");
+			int id = 1;
+			foreach (int before in new[] { 19, 49, 99, 199 })
+			{
+				MainScript.numberTracksDownloaded = before;
+				Functionality_Community.Instance.currentTrackInfo = Track(id++);
+				Run("press DownloadThisTrack");
+			}
+			Run("press DownloadThisTrack");
+			Assert.Equal(200, MainScript.numberTracksDownloaded);
+			Assert.Equal(new[] { GameCenter.download_20_tracks, GameCenter.download_50_tracks, GameCenter.download_100_tracks }, Reported());
+			Social.Reports.Clear();
+
+			// 5 and 20 shares of the player's own tracks, as the server takes them.
+			PlayerPrefsX.SetStringArray("pistaNomes", new[] { "NewTrack1" });
+			PlayerPrefsX.SetStringArray("NewTrack1_trackInfo", Track(0).ToStringArray());
+			MainScript.isParticipatingContest = 1;
+			Run("press CallMainMenu", "press CallRaceYourTracks");
+			foreach (int before in new[] { 4, 19, 30 })
+			{
+				MainScript.numberTracksShared = before;
+				Run("press ShareThisTrack", "wait 2");
+				Assert.Equal(before + 1, MainScript.numberTracksShared);
+			}
+			Assert.Equal(new[] { GameCenter.share_5_tracks, GameCenter.share_20_tracks }, Reported());
+		}
+	}
+
+	[Fact]
+	public void J20_TheOfferWallShowsItsBannerInTheMenusAndHasNoCoinsToGive()
+	{
+		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
+		TestHost.AssertInOrder("scene Menu_Plus_Mobile_New", "show banner");
+		Run("press CallCarSetup");
+		TestHost.AssertInOrder("scene Menu_Plus_Mobile_New", "show banner", "scene Loading_Plus_Mobile_New", "hide banner");
+
+		// The older menus poll the banner too, and check the offer wall's balance: 0, nothing credited.
+		MainScript.setGrana(100);
+		EngineLoop.LoadScene("Menu_Plus");
+		EngineLoop.RunSeconds(1f);
+		Assert.Equal("show banner", EngineLoop.TraceLines.FindLast(l => l.EndsWith(" banner")));
+		EngineLoop.LoadScene("Menu_Plus_Mobile");
+		EngineLoop.RunSeconds(6f);
+		CheckEarnedCoins check = (CheckEarnedCoins)UnityEngine.Object.FindObjectsOfType(typeof(CheckEarnedCoins))[0];
+		Assert.False((bool)typeof(CheckEarnedCoins).GetField("requestedGetPoints", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(check));
+		Assert.Equal(100u, MainScript.getGrana());
+		Assert.DoesNotContain(EngineLoop.TraceLines, l => l.StartsWith("error:"));
+	}
+}

@@ -1,0 +1,328 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The jobs that talk to the game's servers (issue 5), each from the host's start with the server
+/// stand-in up: J19 statistics, J12 a lap record, J13 the ranking, J11 ghosts, J15 sharing,
+/// J16 community tracks, J17 contest tracks, L1 community track updates; then with it stopped.
+/// </summary>
+public class ServerJobsTests
+{
+	[Fact]
+	public void J19_StatisticsArriveAtTheServer()
+	{
+		using (StoredServer server = new StoredServer())
+		{
+			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
+			Program.Run("press CallCarSetup");
+
+			// The loading screen's ping for the scene it opens.
+			JsonElement stat = server.Stored("statistics").EnumerateArray().Last();
+			Assert.Equal("CarSetup_Plus_Mobile_New", stat.GetProperty("scene_item").GetString());
+			Assert.Equal(SystemInfo.deviceUniqueIdentifier, stat.GetProperty("identifier").GetString());
+			Assert.Equal(MainScript.APP_NAME, stat.GetProperty("game").GetString());
+			Assert.Equal("Android", stat.GetProperty("platform").GetString());
+		}
+	}
+
+	[Fact]
+	public void J12_ALapRecordIsSentAndStored()
+	{
+		using (StoredServer server = new StoredServer())
+		{
+			StartPractice();
+			// The lap the race's timer measured (the host's cars do not move).
+			Functionality_InGame.Instance.playerCarData.BestLapTime = 62.5f;
+			EngineLoop.RunSeconds(0.2f);
+			Program.Run("press Navigation_InGame.SendRecord");
+
+			Assert.Contains("show PANEL_IN_GAME_SEND_RECORD_SUCCESS", EngineLoop.TraceLines);
+			JsonElement record = server.Stored("records")[0];
+			Assert.Equal("HT1-00", record.GetProperty("track").GetString());
+			Assert.Equal("1:02.500", record.GetProperty("score").GetString());
+			Assert.Equal("PLAYER", record.GetProperty("name").GetString());
+			Assert.Equal("ORIENTMODEL", record.GetProperty("car").GetString());
+			Assert.Equal(SystemInfo.deviceUniqueIdentifier, record.GetProperty("ip").GetString());
+		}
+	}
+
+	[Fact]
+	public void J13_TheRankingFromARaceListsTheSentLapsWithThePlayersOwn()
+	{
+		using (StoredServer server = new StoredServer())
+		{
+			StartPractice();
+			for (int i = 1; i <= 8; i++)
+				server.Post("leaderboard/addscore_htr_plus_psvita.php", "track=HT1-00&name=RIVAL" + i + "&score=1:0" + i + ".000&ip=rival" + i + "&NomeDaBolha=LUXEMODEL");
+			server.Post("leaderboard/addscore_htr_plus_psvita.php", "track=HT1-00&name=PLAYER&score=1:04.500&ip=" + SystemInfo.deviceUniqueIdentifier + "&NomeDaBolha=ORIENTMODEL");
+
+			Program.Run("press Navigation_InGame.ViewRanking");
+
+			Assert.Equal("Ranking_Plus_Mobile_New", Application.loadedLevelName);
+			TestHost.AssertInOrder("text rankingTrackName: NOVICE TRACK 01", "http POST http://www.racinggames.example/games/htr/leaderboard/leaderboard.php",
+				"text rankPlayerName: RIVAL1", "text rankPlayerName: PLAYER", "text rankPlayerBestLap: 1:04.500", "text rankPosition: 5", "show rankingList_BottomInfo");
+			RankListItem own = Navigation_Ranking.Instance.rankList.contentContainer.transform.GetChild(4).GetComponent<RankListItem>();
+			Assert.Equal("PLAYER", own.rankPlayerName.text);
+			Assert.Equal(SimpleInterfaceManager.Instance.color_Blue, own.rankPositionBackground.color);
+		}
+	}
+
+	[Fact]
+	public void J11_TheGhostTimeAndTheGhostsReplayComeBack()
+	{
+		using (StoredServer server = new StoredServer())
+		{
+			server.Post("user_ghost_mode/add_ghost_data.php", "trackName=HT1-00&slotNumber=2&totalTime=40.25&playerName=GHOSTY&idCar=3&identifer=other"
+				+ "&rawData=" + WebUtility.UrlEncode(WebUtility.UrlEncode("0.1#1#1.00_0.00_2.00#0.00_90.00_0.00\n0.2#1#1.50_0.00_2.50#0.00_90.00_0.00\n")));
+			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
+			Program.Run("press CallRaceGhostMode");
+			Program.Run("key Escape");
+			Program.Run("press CallRaceGhostMode");
+			TestHost.AssertInOrder("http POST http://www.games-server.example/games/htr/user_ghost_mode/get_ghost_data_sample.php", "text ghostModeGhostBestLap: 0:40.250");
+
+			Program.Run("press StartGhostModeRace");
+			TestHost.AssertInOrder("http POST http://www.trackserver.example/games/htr/user_ghost_mode/get_ghost_data.php", "scene Pista00");
+			GhostModeFromServer ghost = GameObject.Find(MainScript.KEY_CURRENT_GHOST_MODE_DATA).GetComponent<GhostModeFromServer>();
+			Assert.Equal("GHOSTY", ghost.GhostData.PlayerName);
+			Assert.Equal("40.25", ghost.GhostData.TotalTime);
+			Assert.Equal(2, ghost.ReplayData.Count);
+			Assert.Equal(new Vector3(1.5f, 0f, 2.5f), ghost.ReplayData[1].position);
+		}
+	}
+
+	[Fact]
+	public void J15_SharingATrackGetsItsIdThenUpdatesItAndATakenNameIsRefused()
+	{
+		using (StoredServer server = new StoredServer())
+		{
+			server.Post("user_tracks/share_track.php", "action=CREATE&name=TAKEN&content=0|0|10&userName=OTHER&identifier=other");
+			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
+			SaveOwnTrack("TAKEN");
+			SaveOwnTrack("MYLOOP");
+			Program.Run("press CallRaceYourTracks");
+			Program.Run("press ShareThisTrack");
+
+			TestHost.AssertInOrder("text yourTracksTrackName: MYLOOP", "http POST http://www.racinggames.example/games/htr/user_tracks/share_track.php",
+				"show PANEL_RACE_YOUR_TRACKS_TRACK_SHARED_WARNING");
+			CustomTrackInfo mine = new CustomTrackInfo(PlayerPrefsX.GetStringArray("MYLOOP_trackInfo"));
+			Assert.Equal(2, mine.TrackID);
+			Assert.Equal(1, mine.TrackVersion);
+			Assert.True(mine.IsShared);
+			Assert.Equal("PLAYER", server.Stored("tracks")[1].GetProperty("createdBy").GetString());
+
+			Program.Run("key Escape");
+			Program.Run("press ShareThisTrack");
+			Assert.Equal(2, new CustomTrackInfo(PlayerPrefsX.GetStringArray("MYLOOP_trackInfo")).TrackVersion);
+			Assert.Equal(2, server.Stored("tracks").GetArrayLength());
+
+			Program.Run("key Escape");
+			Program.Run("press YourTracksTracksPageUp");
+			Program.Run("press ShareThisTrack");
+			TestHost.AssertInOrder("text errorMessage: THIS TRACK NAME IS ALREADY TAKEN\nTRY AGAIN!", "show PANEL_RACE_YOUR_TRACKS_TRACK_SHARE_FAILED");
+		}
+	}
+
+	[Fact]
+	public void J16_CommunityDownloadsAndRatingsReachTheServerAndComeBack()
+	{
+		using (StoredServer server = new StoredServer())
+		{
+			server.Post("user_tracks/share_track.php", "action=CREATE&name=OLDER&content=0|0|10&userName=ANN&identifier=ann");
+			server.Post("user_tracks/share_track.php", "action=CREATE&name=NEWER&content=0|1|10&userName=BOB&identifier=bob");
+			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
+			Program.Run("press CallRaceCommunity");
+			TestHost.AssertInOrder("http POST http://www.racinggames.example/games/htr/user_tracks/list_track.php", "text communityTrackName: NEWER");
+
+			Program.Run("press CommunityTracksPageUp");
+			Program.Run("press DownloadThisTrack");
+			Program.Run("press DoneBackMainPainel");
+			Program.Run("press Navigation_RaceCommunity.CallRateTrack");
+			Program.Run("press SetRateStarsTo4");
+			Program.Run("press RateThisTrack");
+
+			Assert.Equal(1, server.Stored("tracks")[0].GetProperty("downloaded").GetInt32());
+			JsonElement rating = server.Stored("ratings")[0];
+			Assert.Equal(new[] { "1", "4", "0" }, new[] { rating.GetProperty("trackId").ToString(), rating.GetProperty("rate").ToString(), rating.GetProperty("contest").GetString() });
+			Assert.True(Navigation_Intermediate.AlreadyDownloaded(1));
+
+			Program.Run("press DoneBackMainPainel");
+			Program.Run("press SelectCommunityCategoryTopRated");
+			Assert.Equal("OLDER", Navigation_RaceCommunity.Instance.communityTrackName.text);
+			Assert.Equal("1", Navigation_RaceCommunity.Instance.community_Track_DownloadedTimes.text);
+			Assert.Equal(4, Functionality_Community.Instance.currentTrackInfo.RateAverage);
+		}
+	}
+
+	[Fact]
+	public void J17_ContestRatingsReachTheServerAndChooseTheWinner()
+	{
+		using (StoredServer server = new StoredServer())
+		{
+			server.Post("user_tracks/share_track_contest_rules.php", "email=ann@mail.org&identifier=ann");
+			server.Post("user_tracks/share_track.php", "action=CREATE&name=FIRST&content=0|0|10&userName=ANN&identifier=ann");
+			server.Post("user_tracks/share_track.php", "action=CREATE&name=SECOND&content=0|1|10&userName=ANN&identifier=ann");
+			server.Post("user_tracks/rate_track.php", "id=1&rate=3&contest=1&identifier=bob");
+			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
+			Program.Run("press CallContest");
+			TestHost.AssertInOrder("http POST http://www.racinggames.example/games/htr/user_tracks/list_track_qualifiers.php", "text lowTxt_Contest_CurrentTrackName: FIRST");
+
+			Program.Run("press SelectContestModeQualifiers");
+			Assert.Equal("SECOND", Navigation_Contest.Instance.lowTxt_Contest_CurrentTrackName.text);
+			Program.Run("press DownloadThisTrack");
+			Program.Run("press GoBack");
+			Program.Run("press Navigation_Contest.CallRateTrack");
+			Program.Run("press SetRateStarsTo5");
+			Program.Run("press RateThisTrack");
+			Assert.True(Navigation_Intermediate.AlreadyDownloaded(2));
+			JsonElement rating = server.Stored("ratings")[1];
+			Assert.Equal(new[] { "2", "5", "1" }, new[] { rating.GetProperty("trackId").ToString(), rating.GetProperty("rate").ToString(), rating.GetProperty("contest").GetString() });
+
+			// Coming back, the track rated best is the winner.
+			Program.Run("key Escape");
+			Program.Run("press CallContest");
+			Assert.Equal("SECOND", Navigation_Contest.Instance.lowTxt_Contest_CurrentTrackName.text);
+		}
+	}
+
+	[Fact]
+	public void L1_TheOlderMenuFetchesANewerVersionOfADownloadedTrack()
+	{
+		using (StoredServer server = new StoredServer())
+		{
+			server.Post("user_tracks/share_track.php", "action=CREATE&name=LOOP&content=0|0|10&userName=ANN&identifier=ann");
+			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
+			Program.Run("press CallRaceCommunity");
+			Program.Run("press DownloadThisTrack");
+			server.Post("user_tracks/share_track.php", "action=UPDATE&id=1&name=LOOP&content=0|0|0|10&userName=ANN&identifier=ann");
+
+			Program.Start("Menu_Plus");
+			TestHost.AssertInOrder("scene Menu_Plus", "http POST http://www.racinggames.example/games/htr/user_tracks/check_track_versions.php", "text updateNumberLabel: 1");
+			Program.Run("press UpdatingCommunityTracks");
+			CustomTrackInfo track = new CustomTrackInfo(PlayerPrefsX.GetStringArray("trackInfo_1"));
+			Assert.Equal(2, track.TrackVersion);
+			Assert.Equal("0|0|0|10", track.TrackDesign);
+			Assert.False(PlayerPrefsX.HasKey("trackInfo_1_tmp"));
+		}
+	}
+
+	[Fact]
+	public void ServerStopped_TheConnectionErrorPanelsShowAtOnce()
+	{
+		StoredServer stopped = new StoredServer();
+		stopped.Dispose();
+		Environment.SetEnvironmentVariable("GAME_SERVER", stopped.Url);
+		try
+		{
+			Stopwatch clock = Stopwatch.StartNew();
+			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
+			SaveOwnTrack("MYLOOP");
+			foreach (string line in new[] { "press CallRanking", "press CallRankingOfThisTrack", "key Escape", "key Escape", "press CallRaceCommunity",
+				"key Escape", "press CallContest", "key Escape", "press CallRaceYourTracks", "press ShareThisTrack", "key Escape", "key Escape",
+				"press CallRacePractice", "press StartPractice", "key Space", "press Navigation_InGame.SendRecord" })
+				Program.Run(line);
+
+			TestHost.AssertInOrder("show PANEL_RANKING_REQUEST_ERROR", "show PANEL_RACE_COMMNITY_ERROR", "show PANEL_RACE_CONTEST_ERROR",
+				"text errorMessage: AN ERROR OCCURRED. PLEASE CHECK YOUR INTERNET CONNECTION.", "show PANEL_RACE_YOUR_TRACKS_TRACK_SHARE_FAILED",
+				"show PANEL_IN_GAME_SEND_RECORD_FAIL");
+			Assert.True(clock.Elapsed.TotalSeconds < 30, "took " + clock.Elapsed);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER", null);
+		}
+	}
+
+	// From the main menu to a practice race on the first track, its intro skipped by a key.
+	internal static void StartPractice()
+	{
+		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
+		Program.Run("press CallRacePractice");
+		Program.Run("press StartPractice");
+		Program.Run("key Space");
+		Assert.Equal("Pista00", Application.loadedLevelName);
+	}
+
+	// A closed track of the player's, saved as the track editor saves one.
+	internal static void SaveOwnTrack(string name)
+	{
+		CustomTrackInfo track = new CustomTrackInfo();
+		track.TrackName = name;
+		track.TrackDesign = "0|0|0|10";
+		track.IsClosed = true;
+		track.IsPlayer = true;
+		PlayerPrefsX.SetStringArray(name + "_trackInfo", track.ToStringArray());
+		PlayerPrefsX.SetStringArray("pistaNomes", PlayerPrefsX.GetStringArray("pistaNomes", string.Empty, 0).Concat(new[] { name }).ToArray());
+	}
+}
+
+/// <summary>
+/// The server stand-in on a free port with a data file, so a test can read back what it stored
+/// (optionally starting from a seed of that file), and post as another player's device would.
+/// GAME_SERVER points at it while it runs.
+/// </summary>
+sealed class StoredServer : IDisposable
+{
+	public readonly string Url;
+	readonly Process process;
+	readonly string file = Path.Combine(TestHost.FreshFolder(), "server.json");
+	static readonly HttpClient Client = new HttpClient();
+
+	public StoredServer(string seed = null)
+	{
+		if (seed != null)
+			File.WriteAllText(file, seed);
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		string dll = Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "bin"), Path.Combine("stubs", "server", "bin")), "Server.dll");
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + port + " --data \"" + file + "\"");
+		start.RedirectStandardOutput = true;
+		process = Process.Start(start);
+		process.BeginOutputReadLine();
+		Url = "http://127.0.0.1:" + port;
+		for (int i = 0; i < 100; i++)
+		{
+			try
+			{
+				using (new TcpClient("127.0.0.1", port))
+					break;
+			}
+			catch (SocketException)
+			{
+				Thread.Sleep(100);
+			}
+		}
+		Environment.SetEnvironmentVariable("GAME_SERVER", Url);
+	}
+
+	// One list of what the server stored ("statistics", "records", "ghosts", "tracks", "ratings").
+	public JsonElement Stored(string list)
+	{
+		return JsonDocument.Parse(File.ReadAllText(file)).RootElement.GetProperty(list);
+	}
+
+	// A form post to a path below /games/htr/; the form's values as the server reads them.
+	public string Post(string path, string form)
+	{
+		StringContent body = new StringContent(form.Replace("|", "%7C"), Encoding.UTF8, "application/x-www-form-urlencoded");
+		return Client.PostAsync(Url + "/games/htr/" + path, body).Result.Content.ReadAsStringAsync().Result;
+	}
+
+	public void Dispose()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER", null);
+		process.Kill();
+		process.WaitForExit();
+	}
+}
