@@ -84,6 +84,8 @@ public static class Program
 		foreach (Object o in Object.FindObjectsOfType(typeof(MonoBehaviour)))
 			if (!scripts.Contains((MonoBehaviour)o))
 				scripts.Add((MonoBehaviour)o);
+		// A button's method takes what was typed: scripts whose method has as many parameters come first.
+		foreach (int count in new[] { arg == null ? 0 : 1, -1 })
 		foreach (MonoBehaviour mb in scripts)
 		{
 			if (mb == null || !mb.enabled || !mb.gameObject.activeInHierarchy)
@@ -91,7 +93,7 @@ public static class Program
 			if (className != null && mb.GetType().Name != className)
 				continue;
 			MethodInfo m = Method(mb.GetType(), methodName);
-			if (m == null)
+			if (m == null || (count >= 0 && m.GetParameters().Length != count))
 				continue;
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = ps.Length == 0 ? new object[0] : new[] { Convert(arg, ps[0].ParameterType) };

@@ -43,6 +43,10 @@ public class OlderMenusGaragesTests : IDisposable
 
 	static HUDController StartOlderRace(string track)
 	{
+		// A championship race, no ghost, not come from the leaderboard's record button.
+		MainScript.currentGameMode = MainScript.GameModes.Championship;
+		MainScript.GhostModeEnabled = false;
+		NetworkRecords.viewRecordBT = false;
 		EngineLoop.SceneBuilder = scene => SceneFill.Build(scene == track ? OlderRace : Scenes.RootsOf(scene));
 		EngineLoop.LoadScene(track);
 		foreach (string button in new[] { "btnSendRecord", "btnViewRecord" })

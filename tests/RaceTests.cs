@@ -20,12 +20,10 @@ public class RaceTests : IDisposable
 	}
 
 	// A start of the program on fresh saves: AdMob's exit counter at its start value too.
-	internal static string FreshStart(string scene)
+	internal static void FreshStart(string scene)
 	{
-		string data = TestHost.FreshFolder();
 		typeof(Navigation_InGame).GetField("playsWithoutInterstitial", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 1);
-		TestHost.StartHost(data, scene);
-		return data;
+		TestHost.StartHost(TestHost.FreshFolder(), scene);
 	}
 
 	// The player taps through the intro and the countdown runs out (5 units at 1/8 per scaled second).
@@ -165,6 +163,8 @@ public class RaceTests : IDisposable
 		PistaPlayerEd.customTrackInfo = track;
 		MainScript.currentGameMode = MainScript.GameModes.YourTracks;
 		MainScript.isCustomTrack = true;
+		// On hard the rivals look for the config's slots of a track this scene has none of.
+		MainScript.dificuldade = 2;
 		EngineLoop.LoadScene("PistaPlayer_plus");
 
 		for (int race = 0; race < 2; race++)
@@ -172,14 +172,14 @@ public class RaceTests : IDisposable
 			Instanciador inst = SkipIntroAndCountDown();
 			CrossLine(Car(inst, inst.playercar), 5);
 			EngineLoop.RunSeconds(4f);
-			uint bonus = race == 0 ? (uint)MainScript.CoinsEarnedCustom(1, 1) : 0;
+			uint bonus = race == 0 ? (uint)MainScript.CoinsEarnedCustom(1, 2) : 0;
 			Assert.Equal("text endGame_EarnedCoins_Total: " + bonus, EngineLoop.TraceLines.FindLast(l => l.StartsWith("text endGame_EarnedCoins_Total")));
 			if (race == 0)
 				Assert.Equal(Functionality_InGame.Instance.playerCarData.BestLapTime, track.BestLap);
 			Run("press RestartRaceAfterEnd");
 			Assert.Equal("PistaPlayer_plus", Application.loadedLevelName);
 		}
-		Assert.Equal((uint)MainScript.CoinsEarnedCustom(1, 1), MainScript.getGrana());
+		Assert.Equal((uint)MainScript.CoinsEarnedCustom(1, 2), MainScript.getGrana());
 		Assert.Equal(track.ToStringArray(), PlayerPrefsX.GetStringArray("MYTRACK_trackInfo"));
 		Assert.DoesNotContain(EngineLoop.TraceLines, l => l.StartsWith("error:"));
 	}
@@ -187,7 +187,7 @@ public class RaceTests : IDisposable
 	[Fact]
 	public void WinningATiersLastTrackRoutesToTheCongratulationsPrizeAndExitsTryAnAdInTurn()
 	{
-		string data = FreshStart(MainScript.loadingStartDatabase);
+		FreshStart(MainScript.loadingStartDatabase);
 		for (int i = 0; i < 5; i++)
 			MainScript.Colocacoes[1][i] = 1;
 		MainScript.currentGameMode = MainScript.GameModes.Championship;

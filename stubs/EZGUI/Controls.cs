@@ -14,10 +14,8 @@ public class ControlBase : MonoBehaviour, IUIObject
 		get { return shown; }
 		set
 		{
-			if (value == shown)
-				return;
 			shown = value;
-			EngineLoop.Trace("text " + gameObject.name + ": " + value);
+			GameObject.TraceText(this, value);
 		}
 	}
 

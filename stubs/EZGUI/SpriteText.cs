@@ -1,4 +1,4 @@
-// Stand-in for EZGUI's SpriteText: a text label; nothing is drawn, a change of its text is traced.
+// Stand-in for EZGUI's SpriteText: a text label; nothing is drawn, a change of its text is traced once a frame.
 using UnityEngine;
 
 public class SpriteText : MonoBehaviour
@@ -12,10 +12,8 @@ public class SpriteText : MonoBehaviour
 		get { return shown; }
 		set
 		{
-			if (value == shown)
-				return;
 			shown = value;
-			EngineLoop.Trace("text " + gameObject.name + ": " + value);
+			GameObject.TraceText(this, value);
 		}
 	}
 

@@ -75,6 +75,7 @@ namespace UnityEngine
 			s_PendingDestroy.Clear();
 			s_NextFrame.Clear();
 			GameObject.FlushActiveTrace();
+			GameObject.s_TextShown.Clear();
 			s_PendingLevel = null;
 			s_Levels.Clear();
 			s_Frame = 0;

@@ -90,8 +90,27 @@ namespace UnityEngine
 
 		private static readonly Dictionary<GameObject, bool> s_ActiveChanges = new Dictionary<GameObject, bool>();
 
+		// A text a player reads changes once a frame too: the end of the frame prints the last text
+		// set on a label, if it differs from the one printed before.
+		internal static void TraceText(Component label, string text)
+		{
+			s_TextChanges[label] = text ?? "";
+		}
+
+		private static readonly Dictionary<Component, string> s_TextChanges = new Dictionary<Component, string>();
+		internal static readonly Dictionary<Component, string> s_TextShown = new Dictionary<Component, string>();
+
 		internal static void FlushActiveTrace()
 		{
+			foreach (KeyValuePair<Component, string> change in s_TextChanges)
+			{
+				string shown;
+				if (Object.IsNull(change.Key) || (s_TextShown.TryGetValue(change.Key, out shown) ? shown : "") == change.Value)
+					continue;
+				s_TextShown[change.Key] = change.Value;
+				EngineLoop.Trace("text " + change.Key.gameObject.name + ": " + change.Value);
+			}
+			s_TextChanges.Clear();
 			foreach (KeyValuePair<GameObject, bool> change in s_ActiveChanges)
 				if (!Object.IsNull(change.Key) && change.Key.m_ActiveSelf != change.Value)
 					EngineLoop.Trace((change.Key.m_ActiveSelf ? "show " : "hide ") + change.Key.name);

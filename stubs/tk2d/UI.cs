@@ -84,10 +84,8 @@ public class tk2dUITextInput : MonoBehaviour
 		get { return shown; }
 		set
 		{
-			if (value == shown)
-				return;
 			shown = value;
-			EngineLoop.Trace("text " + gameObject.name + ": " + value);
+			GameObject.TraceText(this, value);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for 2D Toolkit's tk2dTextMesh: a text label; nothing is drawn, a change of its text is traced.
+// Stand-in for 2D Toolkit's tk2dTextMesh: a text label; nothing is drawn, a change of its text is traced once a frame.
 using UnityEngine;
 
 public class tk2dTextMesh : MonoBehaviour
@@ -7,7 +7,6 @@ public class tk2dTextMesh : MonoBehaviour
 	public int maxChars = 16;
 
 	private string shown = "";
-	private string traced = "";
 
 	public string text
 	{
@@ -15,10 +14,7 @@ public class tk2dTextMesh : MonoBehaviour
 		set
 		{
 			shown = value;
-			if (value == traced)
-				return;
-			traced = value;
-			EngineLoop.Trace("text " + gameObject.name + ": " + value);
+			GameObject.TraceText(this, value);
 		}
 	}
 
