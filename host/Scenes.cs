@@ -65,13 +65,13 @@ public static class Scenes
 		// Older screens
 		{ "Menu_Plus", new[] { "MenuInicial", "MenuLateral", "MenuStoreMobile", "BillingFacadeObject", "Estrela" } },
 		{ "Menu_Plus_Mobile", new[] { "MenuInicialMobile", "MenuStoreMobile", "BillingFacadeObject", "CheckEarnedCoins" } },
-		// (the store's earned-coins pop-up slides in through a car-less MenuInicialMobile)
+		// (the store's earned-coins pop-up slides in through a car-less MenuInicialMobile, here and in the editors)
 		{ "Garage_Plus", new[] { "Garage", "GarageButton", "MenuLateral", "MenuStoreMobile", "BillingFacadeObject", "MenuInicialMobile" } },
 		{ "Garage_Plus_Mobile", new[] { "GaragePlusMobile", "MenuStoreMobile", "BillingFacadeObject", "CheckEarnedCoins" } },
 		{ "Editor_plus", new[] { "TrackEditor", "TestaTrack", "HUDController", "FolowCar", "Podium", "OrbitCam", "MenuLateral",
-			"MenuStoreMobile", "EditorStore", "BillingFacadeObject" } },
+			"MenuStoreMobile", "EditorStore", "BillingFacadeObject", "MenuInicialMobile" } },
 		{ "Editor_plus_Mobile", new[] { "TrackEditorMobile", "TestaTrackMobile", "HUDController", "FolowCar", "Podium", "OrbitCam",
-			"MenuStoreMobile", "EditorStore", "BillingFacadeObject" } },
+			"MenuStoreMobile", "EditorStore", "BillingFacadeObject", "MenuInicialMobile" } },
 		{ "Editor", new[] { "TrackEditorNetwork2" } },
 		{ "contest_plus", new[] { "Contest", "MenuLateral" } },
 		{ "LeaderBoard_plus", new[] { "NetworkRecordsView", "MenuLateral" } },

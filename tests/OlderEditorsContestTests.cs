@@ -126,6 +126,7 @@ public class OlderEditorsContestTests
 		Run("press UnlockSet1");
 		Assert.False(PlayerPrefsX.HasKey("editorExtraSet1"));
 		TestHost.AssertInOrder("> press UnlockSet1", "text earnedMessage: AN ERROR OCCURED WHILE\nPROCESSING YOUR PURCHASE.", "show BUYING NOTIFICATION");
+		Run("press MenuStoreMobile.Fechar");
 		Billing.AnswerPaid = true;
 		try
 		{
