@@ -19,12 +19,6 @@ public class AchievementsAdsTests : IDisposable
 		EngineLoop.Reset();
 	}
 
-	static void Run(params string[] commands)
-	{
-		foreach (string command in commands)
-			Assert.True(Program.Run(command));
-	}
-
 	static List<string> Reported()
 	{
 		return Social.Reports.ConvertAll(r => r.Key);
@@ -48,14 +42,14 @@ public class AchievementsAdsTests : IDisposable
 			TestHost.StartHost(data, MainScript.loadingStartDatabase);
 
 			// The first track won.
-			Run("press CallRaceChampionship", "press Navigation_RaceChampionship.StartChampionshipRace");
+			TestHost.Run("press CallRaceChampionship", "press Navigation_RaceChampionship.StartChampionshipRace");
 			Assert.Equal("Pista00", Application.loadedLevelName);
 			// The player's car crosses the line of the last lap first.
 			OficialTimer player = Instanciador.Instance.player;
 			player.BestLapTime = 30f;
 			player.TotalTime = 150f;
 			player.Lap = 5;
-			Run("wait 8");
+			TestHost.Run("wait 8");
 			Assert.Equal(new[] { GameCenter.first_track }, Reported());
 			Assert.Contains("Successfully reported achievement " + GameCenter.first_track, EngineLoop.TraceLines);
 
@@ -83,22 +77,22 @@ public class AchievementsAdsTests : IDisposable
 			MainScript.Motor[5] = false;
 			MainScript.setGrana(100000);
 			Navigation_Intermediate.SaveCarSettings();
-			Run("press GoToGarage", "press SelectCarSetupCategoryEngine", "press CarSetupItemPageDown", "press CallPurchaseConfirmation",
+			TestHost.Run("press GoToGarage", "press SelectCarSetupCategoryEngine", "press CarSetupItemPageDown", "press CallPurchaseConfirmation",
 				"press BuyThisItem");
 			Assert.True(MainScript.Motor[5]);
 			Assert.Equal(new[] { GameCenter.piece_of_cake }, Reported());
 			Social.Reports.Clear();
 
 			// 20, 50 and 100 downloads from the community screen; a track already downloaded counts no more.
-			Run("press CallMainMenu", "press CallRaceCommunity");
+			TestHost.Run("press CallMainMenu", "press CallRaceCommunity");
 			int id = 1;
 			foreach (int before in new[] { 19, 49, 99, 199 })
 			{
 				MainScript.numberTracksDownloaded = before;
 				Functionality_Community.Instance.currentTrackInfo = Track(id++);
-				Run("press DownloadThisTrack");
+				TestHost.Run("press DownloadThisTrack");
 			}
-			Run("press DownloadThisTrack");
+			TestHost.Run("press DownloadThisTrack");
 			Assert.Equal(200, MainScript.numberTracksDownloaded);
 			Assert.Equal(new[] { GameCenter.download_20_tracks, GameCenter.download_50_tracks, GameCenter.download_100_tracks }, Reported());
 			Social.Reports.Clear();
@@ -107,11 +101,11 @@ public class AchievementsAdsTests : IDisposable
 			PlayerPrefsX.SetStringArray("pistaNomes", new[] { "NewTrack1" });
 			PlayerPrefsX.SetStringArray("NewTrack1_trackInfo", Track(0).ToStringArray());
 			MainScript.isParticipatingContest = 1;
-			Run("press CallMainMenu", "press CallRaceYourTracks");
+			TestHost.Run("press CallMainMenu", "press CallRaceYourTracks");
 			foreach (int before in new[] { 4, 19, 30 })
 			{
 				MainScript.numberTracksShared = before;
-				Run("press ShareThisTrack", "wait 2");
+				TestHost.Run("press ShareThisTrack", "wait 2");
 				Assert.Equal(before + 1, MainScript.numberTracksShared);
 			}
 			Assert.Equal(new[] { GameCenter.share_5_tracks, GameCenter.share_20_tracks }, Reported());
@@ -123,7 +117,7 @@ public class AchievementsAdsTests : IDisposable
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 		TestHost.AssertInOrder("scene Menu_Plus_Mobile_New", "show banner");
-		Run("press CallCarSetup");
+		TestHost.Run("press CallCarSetup");
 		TestHost.AssertInOrder("scene Menu_Plus_Mobile_New", "show banner", "scene Loading_Plus_Mobile_New", "hide banner");
 
 		// The older menus poll the banner too, and check the offer wall's balance: 0, nothing credited.

@@ -27,12 +27,6 @@ public class EditorYourTracksTests
 		}
 	}
 
-	static void Run(params string[] commands)
-	{
-		foreach (string command in commands)
-			Program.Run(command);
-	}
-
 	// The editor's design up to its first empty slot.
 	static string Design()
 	{
@@ -77,7 +71,7 @@ public class EditorYourTracksTests
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 		PlayerPrefsX.SetInt("editorExtraSet1", 1);
-		Run("press CallTrackEditor");
+		TestHost.Run("press CallTrackEditor");
 		Assert.Equal("TrackEditor_Plus_Mobile_New", Application.loadedLevelName);
 		Assert.Equal(1, PlayerPrefsX.GetInt("editorExtraSet1"));
 
@@ -87,7 +81,7 @@ public class EditorYourTracksTests
 		Assert.Equal(-1600f, Navigation_TrackEditor.Instance.piecesScroll.contentContainer.transform.localPosition.x);
 		Build(1, 0);
 		Assert.Equal("0|1|1|0", Design());
-		Run("press DeletePiece");
+		TestHost.Run("press DeletePiece");
 		Assert.Equal("0|1|1", Design());
 
 		// A drop from the ground goes under the floor: a warning, and the piece is not kept.
@@ -95,55 +89,55 @@ public class EditorYourTracksTests
 		Build(17);
 		Assert.Contains("show PANEL_EDITOR_LIMITS_WARNING", EngineLoop.TraceLines.GetRange(mark, EngineLoop.TraceLines.Count - mark));
 		Assert.Equal("0|1|1", Design());
-		Run("press InitializeTrackEditor");
+		TestHost.Run("press InitializeTrackEditor");
 
 		// The end meets the start: the track may close; closed, it can be reopened.
 		Build(0, 1, 1, 0, 1, 1, 0, 1);
 		Assert.False(Navigation_TrackEditor.Instance.btn_CloseTrack.activeSelf);
 		Build(1);
 		Assert.True(Navigation_TrackEditor.Instance.btn_CloseTrack.activeSelf);
-		Run("press CloseThisTrack");
+		TestHost.Run("press CloseThisTrack");
 		Assert.Equal(ClosedSquare, Design());
 		Assert.True(Navigation_TrackEditor.Instance.TRACK_IS_CLOSED);
-		Run("press EditThisTrack");
+		TestHost.Run("press EditThisTrack");
 		Assert.Equal(string.Join("|", Square), Design());
 		Assert.False(Navigation_TrackEditor.Instance.TRACK_IS_CLOSED);
-		Run("press CloseThisTrack");
+		TestHost.Run("press CloseThisTrack");
 
 		// Saved under a typed name; saving over it asks first.
-		Run("press SelectEditorCategorySave", "text input_SaveTrackName Loop", "press SaveThisTrack");
+		TestHost.Run("press SelectEditorCategorySave", "text input_SaveTrackName Loop", "press SaveThisTrack");
 		Assert.Equal("show PANEL_EDITOR_SAVE_SUCCESS", LastShown());
 		Assert.Equal(ClosedSquare, Saved("Loop").TrackDesign);
 		Assert.True(Saved("Loop").IsClosed);
-		Run("press SaveThisTrack");
+		TestHost.Run("press SaveThisTrack");
 		Assert.Equal("show PANEL_EDITOR_SAVE_OVERWRITE", LastShown());
-		Run("press SavingConfirmed", "press InitializeTrackEditor");
+		TestHost.Run("press SavingConfirmed", "press InitializeTrackEditor");
 		Assert.Equal(new[] { "Loop" }, PlayerPrefsX.GetStringArray("pistaNomes"));
 
 		// Changed, then loaded back from the list.
-		Run("press EditThisTrack", "press DeletePiece", "press DeletePiece");
+		TestHost.Run("press EditThisTrack", "press DeletePiece", "press DeletePiece");
 		Assert.Equal("0|1|1|0|1|1|0|1|1|0", Design());
-		Run("press SelectEditorCategoryLoad");
+		TestHost.Run("press SelectEditorCategoryLoad");
 		TestHost.AssertInOrder("text Label: Loop", "show PANEL_EDITOR_LOAD");
 		Assert.Single(Navigation_TrackEditor.Instance.trackLoadButtons);
 		Assert.Equal("Loop", Functionality_TrackEditor.Instance.currentTrackInfo.TrackName);
-		Run("press CallLoadConfirm", "press LoadThisTrack");
+		TestHost.Run("press CallLoadConfirm", "press LoadThisTrack");
 		Assert.Equal(ClosedSquare, Design());
 		Assert.True(Navigation_TrackEditor.Instance.TRACK_IS_CLOSED);
 
 		// A test drive with the equipped car, and back to editing.
-		Run("press TestThisTrack");
+		TestHost.Run("press TestThisTrack");
 		Assert.True(Functionality_TrackEditor.Instance.isTestingTrack);
 		Assert.NotNull(Functionality_TrackEditor.Instance.playerCarMechanic);
 		TestHost.AssertInOrder("show PANEL_EDITOR_TEST_HUD", "hide trackCam", "show FolowCar");
-		Run("press TestTrack_Mobile.EndTest");
+		TestHost.Run("press TestTrack_Mobile.EndTest");
 		Assert.False(Functionality_TrackEditor.Instance.isTestingTrack);
 		Assert.Equal("show PANEL_EDITOR_MAIN", LastShown());
 
 		// Left to the screen it came from.
-		Run("press CallExitConfirm");
+		TestHost.Run("press CallExitConfirm");
 		Assert.Equal("show PANEL_EDITOR_EXIT_CONFIRM", LastShown());
-		Run("press CallMainMenu");
+		TestHost.Run("press CallMainMenu");
 		Assert.Equal("Menu_Plus_Mobile_New", Application.loadedLevelName);
 		Assert.DoesNotContain(EngineLoop.TraceLines, l => l.StartsWith("error:"));
 	}
@@ -157,14 +151,14 @@ public class EditorYourTracksTests
 		SaveTrack("New", ClosedSquare, true, 0f);
 
 		// The closed tracks, newest first, each with its best lap.
-		Run("press CallRaceYourTracks");
+		TestHost.Run("press CallRaceYourTracks");
 		Assert.Equal(new[] { "New", "Old" }, Functionality_YourTracks.Instance.customTrackList.ConvertAll(t => t.TrackName));
 		TestHost.AssertInOrder("scene YourTracks_Plus_Mobile_New", "text yourTracksTrackName: New", "text yourTracksPlayerBestLap: 0:00.000");
-		Run("press YourTracksTracksPageDown");
+		TestHost.Run("press YourTracksTracksPageDown");
 		TestHost.AssertInOrder("text yourTracksTrackName: Old", "text yourTracksPlayerBestLap: 0:41.250");
 
 		// Raced: PistaPlayerEd hands the design to TrackEd, which lays the pieces and links the lanes.
-		Run("press StartYourTracksRace", "wait 2");
+		TestHost.Run("press StartYourTracksRace", "wait 2");
 		Assert.Equal("PistaPlayer_plus", Application.loadedLevelName);
 		TrackEd builder = GameObject.Find("TrackEd").GetComponent<TrackEd>();
 		Assert.Equal(PlayerPrefsX.ConvertStringtoIntArray(ClosedSquare), builder.pistavec);
@@ -181,17 +175,17 @@ public class EditorYourTracksTests
 		Functionality_InGame.Instance.playerCarData.BestLapTime = 38.5f;
 		Functionality_InGame.Instance.playerCarData.position = 1;
 		Navigation_InGame.Instance.CallEndGame();
-		Run("wait 5");
+		TestHost.Run("wait 5");
 		Assert.Equal(38.5f, Saved("Old").BestLap);
-		Run("press Navigation_InGame.CallMainMenu", "press CallRaceYourTracks", "press YourTracksTracksPageDown");
+		TestHost.Run("press Navigation_InGame.CallMainMenu", "press CallRaceYourTracks", "press YourTracksTracksPageDown");
 		TestHost.AssertInOrder("text yourTracksPlayerBestLap: 0:38.500");
 
 		// Edited: the editor opens on it, closed, and leaving goes back to Your Tracks.
-		Run("press Navigation_RaceYourTracks.EditThisTrack");
+		TestHost.Run("press Navigation_RaceYourTracks.EditThisTrack");
 		Assert.Equal("TrackEditor_Plus_Mobile_New", Application.loadedLevelName);
 		Assert.Equal(ClosedSquare, Design());
 		Assert.True(Navigation_TrackEditor.Instance.TRACK_IS_CLOSED);
-		Run("press CallMainMenu");
+		TestHost.Run("press CallMainMenu");
 		Assert.Equal("YourTracks_Plus_Mobile_New", Application.loadedLevelName);
 	}
 
@@ -202,7 +196,7 @@ public class EditorYourTracksTests
 		{
 			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 			SaveTrack("Loop", ClosedSquare, true, 0f);
-			Run("press CallRaceYourTracks", "press ShareThisTrack");
+			TestHost.Run("press CallRaceYourTracks", "press ShareThisTrack");
 			CustomTrackInfo shared = Saved("Loop");
 			Assert.True(shared.TrackID > 0);
 			Assert.Equal(1, shared.TrackVersion);
@@ -210,17 +204,17 @@ public class EditorYourTracksTests
 			TestHost.AssertInOrder("show PANEL_RACE_YOUR_TRACKS_TRACK_SHARED_WARNING", "show yourTracks_SharedLabel");
 
 			// Changed and saved again under its name: it may be shared again, as an update.
-			Run("press CancelPopups", "press Navigation_RaceYourTracks.EditThisTrack", "press EditThisTrack", "press CloseThisTrack",
+			TestHost.Run("press CancelPopups", "press Navigation_RaceYourTracks.EditThisTrack", "press EditThisTrack", "press CloseThisTrack",
 				"press SelectEditorCategorySave", "text input_SaveTrackName Loop", "press SaveThisTrack", "press SavingConfirmed",
 				"press CallMainMenu");
 			Assert.False(Saved("Loop").IsShared);
 
 			// The contest: an invalid e-mail is refused; a valid one signs up and shares the track.
-			Run("press CallRegisterInContestAndShareThisTrack", "text yourTracks_Popup_PlayerEmail not-an-email",
+			TestHost.Run("press CallRegisterInContestAndShareThisTrack", "text yourTracks_Popup_PlayerEmail not-an-email",
 				"press RegisterInContestAndShareThisTrack");
 			Assert.Equal("show yourTracks_ContestInvalidEmailInfo", EngineLoop.TraceLines[EngineLoop.TraceLines.Count - 1]);
 			Assert.Equal(0, MainScript.isParticipatingContest);
-			Run("text yourTracks_Popup_PlayerEmail me@example.com", "press RegisterInContestAndShareThisTrack");
+			TestHost.Run("text yourTracks_Popup_PlayerEmail me@example.com", "press RegisterInContestAndShareThisTrack");
 			Assert.Equal(1, MainScript.isParticipatingContest);
 			Assert.Equal(shared.TrackID, Saved("Loop").TrackID);
 			Assert.Equal(2, Saved("Loop").TrackVersion);
@@ -232,15 +226,15 @@ public class EditorYourTracksTests
 	public void ASavedDesignLoadsBackTheSame()
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
-		Run("press CallTrackEditor");
+		TestHost.Run("press CallTrackEditor");
 		// Straights, a rise and a drop, curves of each side and radius: an open track.
 		int[] pieces = { 0, 9, 3, 2, 13, 11, 12, 4, 25 };
 		Build(pieces);
-		Run("press SelectEditorCategorySave", "text input_SaveTrackName Mixed", "press SaveThisTrack", "press CallMainMenu",
+		TestHost.Run("press SelectEditorCategorySave", "text input_SaveTrackName Mixed", "press SaveThisTrack", "press CallMainMenu",
 			"press CallTrackEditor");
 		Assert.Equal("", Design());
 
-		Run("press SelectEditorCategoryLoad", "press CallLoadConfirm", "press LoadThisTrack");
+		TestHost.Run("press SelectEditorCategoryLoad", "press CallLoadConfirm", "press LoadThisTrack");
 		Assert.Equal(string.Join("|", pieces), Design());
 		Assert.False(Navigation_TrackEditor.Instance.TRACK_IS_CLOSED);
 		CustomTrackInfo info = Saved("Mixed");
@@ -254,7 +248,7 @@ public class EditorYourTracksTests
 	public void ATrackMayCloseOnlyWhenItsEndComesBackToTheStart()
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
-		Run("press CallTrackEditor");
+		TestHost.Run("press CallTrackEditor");
 		Functionality_TrackEditor editor = Functionality_TrackEditor.Instance;
 		Func<int[], bool> mayClose = pieces => {
 			while (Design() != "")
@@ -281,7 +275,7 @@ public class EditorYourTracksTests
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 		SaveTrack("Loop", ClosedSquare, true, 0f);
-		Run("press CallRaceYourTracks");
+		TestHost.Run("press CallRaceYourTracks");
 		Functionality_YourTracks yourTracks = Functionality_YourTracks.Instance;
 		MethodInfo changed = typeof(Functionality_YourTracks).GetMethod("MessageSharingTrack", BindingFlags.Instance | BindingFlags.NonPublic);
 		Action<ServerManager.SMStates, MessageJSON> state = (s, m) => { changed.Invoke(yourTracks, new object[] { s, m }); EngineLoop.RunFrames(1); };

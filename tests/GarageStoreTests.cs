@@ -13,12 +13,6 @@ public class GarageStoreTests : IDisposable
 		EngineLoop.Reset();
 	}
 
-	static void Run(params string[] commands)
-	{
-		foreach (string command in commands)
-			Assert.True(Program.Run(command));
-	}
-
 	static bool Shown(GameObject panel)
 	{
 		return panel.activeSelf;
@@ -39,26 +33,26 @@ public class GarageStoreTests : IDisposable
 		TestHost.StartHost(data, MainScript.loadingStartDatabase);
 		MainScript.setGrana(5000);
 		Navigation_Intermediate.SaveMoney();
-		Run("press CallCarSetup");
+		TestHost.Run("press CallCarSetup");
 
 		// Each category pages, and the bars show a gain only for a part better than the equipped one.
 		foreach (string category in new[] { "Car", "Engine", "Chassi", "Wheel" })
 		{
-			Run("press SelectCarSetupCategory" + category);
+			TestHost.Run("press SelectCarSetupCategory" + category);
 			Assert.Equal(0.03f, Gain(), 3);
-			Run("press CarSetupItemPageUp", "press CarSetupItemPageUp");
+			TestHost.Run("press CarSetupItemPageUp", "press CarSetupItemPageUp");
 			Assert.True(Gain() > 0.04f, category);
 		}
 		TestHost.AssertInOrder("text carSetupItemsName: LUXE", "text carSetupItemsName: ENGINE03",
 			"text carSetupItemsName: CHASSI03", "text carSetupItemsName: TIRE03");
 
-		Run("press SelectCarSetupCategoryEngine", "press CarSetupItemPageUp", "press CallPurchaseConfirmation");
+		TestHost.Run("press SelectCarSetupCategoryEngine", "press CarSetupItemPageUp", "press CallPurchaseConfirmation");
 		Assert.True(Shown(Navigation_CarSetup.Instance.PANEL_CAR_SETUP_MAIN_PURCHASE_CONFIRMATION));
-		Run("press BuyThisItem");
+		TestHost.Run("press BuyThisItem");
 		TestHost.AssertInOrder("text carSetupItemsPrice: x3,000", "text carSetupItemsName: ENGINE02",
 			"show PANEL_CAR_SETUP_MAIN_PURCHASE_CONFIRMATION", "text carSetup_playerCoins: 2,000", "text carSetupItemsPrice: BOUGHT",
 			"show PANEL_CAR_SETUP_MAIN_CONFIRM_AND_EQUIP");
-		Run("press EquipThisItem", "press CancelPopup");
+		TestHost.Run("press EquipThisItem", "press CancelPopup");
 		Assert.Equal("text carSetupItemsPrice: EQUIPPED", EngineLoop.TraceLines.FindLast(l => l.StartsWith("text carSetupItemsPrice:")));
 		Assert.Equal(1, MainScript.Equipamentos[8]);
 
@@ -67,7 +61,7 @@ public class GarageStoreTests : IDisposable
 		MainScript.Motor[1] = false;
 		MainScript.Equipamentos[8] = 0;
 		TestHost.StartHost(data, MainScript.loadingStartDatabase);
-		Run("press CallCarSetup", "press SelectCarSetupCategoryEngine", "press CarSetupItemPageUp");
+		TestHost.Run("press CallCarSetup", "press SelectCarSetupCategoryEngine", "press CarSetupItemPageUp");
 		TestHost.AssertInOrder("text carSetup_playerCoins: 2,000", "text carSetupItemsPrice: BOUGHT", "text carSetupItemsName: ENGINE01",
 			"text carSetupItemsPrice: EQUIPPED", "text carSetupItemsName: ENGINE02");
 		Assert.True(MainScript.Motor[1]);
@@ -80,18 +74,18 @@ public class GarageStoreTests : IDisposable
 		TestHost.StartHost(TestHost.FreshFolder(), "CarSetup_Plus_Mobile_New");
 		Navigation_CarSetup nav = Navigation_CarSetup.Instance;
 		MainScript.setGrana(2999);
-		Run("press SelectCarSetupCategoryEngine", "press CarSetupItemPageUp", "press CallPurchaseConfirmation");
+		TestHost.Run("press SelectCarSetupCategoryEngine", "press CarSetupItemPageUp", "press CallPurchaseConfirmation");
 		Assert.True(Shown(nav.PANEL_CAR_SETUP_MAIN_PURCHASE_NOT_ENOUGHT_COINS));
 		Assert.False(Shown(nav.PANEL_CAR_SETUP_MAIN_PURCHASE_CONFIRMATION));
 
 		MainScript.setGrana(3000);
-		Run("press CancelPopup", "press CallPurchaseConfirmation");
+		TestHost.Run("press CancelPopup", "press CallPurchaseConfirmation");
 		Assert.True(Shown(nav.PANEL_CAR_SETUP_MAIN_PURCHASE_CONFIRMATION));
 		Assert.False(Shown(nav.PANEL_CAR_SETUP_MAIN_PURCHASE_NOT_ENOUGHT_COINS));
 
 		// A special car is paid with money: no coins needed to confirm.
 		MainScript.setGrana(0);
-		Run("press CancelPopup", "press SelectCarSetupCategoryCar", "press CarSetupItemPageDown", "press CallPurchaseConfirmation");
+		TestHost.Run("press CancelPopup", "press SelectCarSetupCategoryCar", "press CarSetupItemPageDown", "press CallPurchaseConfirmation");
 		Assert.True(Functionality_CarSetup.Instance.currentItem.isSpecial);
 		Assert.True(Shown(nav.PANEL_CAR_SETUP_MAIN_PURCHASE_CONFIRMATION));
 		Assert.False(Shown(nav.PANEL_CAR_SETUP_MAIN_PURCHASE_NOT_ENOUGHT_COINS));
@@ -104,27 +98,27 @@ public class GarageStoreTests : IDisposable
 		TestHost.StartHost(data, MainScript.loadingStartDatabase);
 
 		// Unpaid (the default): the restore fails, a coin pack is cancelled.
-		Run("press CallOptions", "press Navigation_Options.RestorePurchases");
+		TestHost.Run("press CallOptions", "press Navigation_Options.RestorePurchases");
 		Assert.Contains("show PANEL_OPTIONS_RESTORE_FAILED", EngineLoop.TraceLines);
 		MainScript.setGrana(5000);
-		Run("press CallCarSetup", "press CallCoinsPurchase", "press BuyCoinPackGreat");
+		TestHost.Run("press CallCarSetup", "press CallCoinsPurchase", "press BuyCoinPackGreat");
 		TestHost.AssertInOrder("scene CarSetup_Plus_Mobile_New", "show PANEL_CAR_SETUP_STORE_PURCHASE_CANCEL");
 		Assert.Equal(5000u, MainScript.getGrana());
 
 		// Paid: the pack adds its coins, each special car unlocks, the levels and the track set are granted.
 		Billing.AnswerPaid = true;
-		Run("press CancelPopup", "press CallCoinsPurchase", "press BuyCoinPackGreat");
+		TestHost.Run("press CancelPopup", "press CallCoinsPurchase", "press BuyCoinPackGreat");
 		Assert.Contains("show PANEL_CAR_SETUP_STORE_PURCHASE_SUCCESS", EngineLoop.TraceLines);
 		Assert.Equal(75000u, MainScript.getGrana());
-		Run("press CancelPopup");
+		TestHost.Run("press CancelPopup");
 		for (int car = 19; car >= 16; car--)
 		{
-			Run("press CarSetupItemPageDown", "press BuyPresetCar");
+			TestHost.Run("press CarSetupItemPageDown", "press BuyPresetCar");
 			Assert.True(MainScript.Carenagem[car], "car " + car);
 			Assert.True(Shown(Navigation_CarSetup.Instance.PANEL_CAR_SETUP_MAIN_CONFIRM_AND_EQUIP_SPECIAL));
-			Run("press CancelPopup");
+			TestHost.Run("press CancelPopup");
 		}
-		Run("press Store_Mobile.BuyItem 7", "press Store_Mobile.BuyItem 8", "press Store_Mobile.BuyItem 9");
+		TestHost.Run("press Store_Mobile.BuyItem 7", "press Store_Mobile.BuyItem 8", "press Store_Mobile.BuyItem 9");
 		Assert.Equal(1, MainScript.UnlockedAdvancedLevel);
 		Assert.Equal(1, MainScript.UnlockedProLevel);
 		Assert.True(SimpleInterfaceManager.Instance.DIFFICULTY_PRO_UNLOCKED);
@@ -135,7 +129,7 @@ public class GarageStoreTests : IDisposable
 		foreach (string item in new[] { "great_coins_pack", "special_car_1", "special_car_2", "special_car_3", "special_car_4",
 			"unlock_advanced_level", "unlock_pro_level", "trackset1" })
 			Billing.Refund("BillingFacadeObject", "com.galbelor.mobile.htrplus." + item);
-		Run("wait 1");
+		TestHost.Run("wait 1");
 		Assert.Equal(5000u, MainScript.getGrana());
 		for (int car = 16; car <= 19; car++)
 			Assert.False(MainScript.Carenagem[car], "car " + car);
@@ -145,7 +139,7 @@ public class GarageStoreTests : IDisposable
 		Assert.False(TrackEditor.extraSetUnlocked[0]);
 
 		// A paid restore gives the special cars back.
-		Run("key Escape", "wait 2", "press CallOptions", "press Navigation_Options.RestorePurchases");
+		TestHost.Run("key Escape", "wait 2", "press CallOptions", "press Navigation_Options.RestorePurchases");
 		Assert.Contains("show PANEL_OPTIONS_RESTORE_SUCCESS", EngineLoop.TraceLines);
 		for (int car = 16; car <= 19; car++)
 			Assert.True(MainScript.Carenagem[car], "car " + car);

@@ -14,12 +14,6 @@ public class GhostTests : IDisposable
 		EngineLoop.Reset();
 	}
 
-	static void Run(params string[] commands)
-	{
-		foreach (string command in commands)
-			Assert.True(Program.Run(command));
-	}
-
 	// Another player's ghost of Pista00, sent as RecordGameplay sends one (most values escaped once
 	// more), with its replay lines: time#action#position#rotation.
 	static void SeedGhost(TestServer server, int slot, string name, string totalTime, string rawData)
@@ -40,10 +34,10 @@ public class GhostTests : IDisposable
 	// ends, the frame the ghost gets StartEngine and its replay starts. Returns that real time.
 	static float StartGhostRace()
 	{
-		Run("press StartGhostModeRace");
+		TestHost.Run("press StartGhostModeRace");
 		Assert.Equal("Pista00", Application.loadedLevelName);
 		Assert.True(MainScript.GhostDataLoadedSucessful);
-		Run("key Space");
+		TestHost.Run("key Space");
 		while (Instanciador.Instance.countdown > 0)
 			EngineLoop.RunFrames(1);
 		return Time.realtimeSinceStartup;
@@ -77,7 +71,7 @@ public class GhostTests : IDisposable
 			RaceTests.FreshStart(MainScript.loadingStartDatabase);
 			MainScript.TotalTimes[0] = 50f;
 			MainScript.Colocacoes[1][0] = 1;
-			Run("press CallRaceGhostMode", "press CallRaceGhostMode");
+			TestHost.Run("press CallRaceGhostMode", "press CallRaceGhostMode");
 			TestHost.AssertInOrder("show PANEL_RACE_GHOST_MODE_FIRST_TIME", "show PANEL_RACE_GHOST_MODE_MAIN",
 				"text ghostModePlayerBestLap: 0:50.000", "text ghostModeGhostBestLap: 1:00.500", "show ghostBeatedLabel");
 
@@ -106,7 +100,7 @@ public class GhostTests : IDisposable
 			for (int slot = 0; slot < 4; slot++)
 				SeedGhost(server, slot, "RIVAL", "60", "0#1#0_0_0#0_0_0\n");
 			RaceTests.FreshStart(MainScript.loadingStartDatabase);
-			Run("press CallRaceGhostMode", "press CallRaceGhostMode");
+			TestHost.Run("press CallRaceGhostMode", "press CallRaceGhostMode");
 
 			SameDrawOfTheSlot();
 			StartGhostRace();
@@ -135,7 +129,7 @@ public class GhostTests : IDisposable
 			Assert.Equal((uint)Functionality_InGame.Instance.EarnedCoinsByGameLevel(), MainScript.getGrana());
 
 			// The ghost panel now shows the player's lap as the fastest, stored in the player's slot.
-			Run("press CallMainMenuAfterEnd", "press CallRaceGhostMode", "wait 1");
+			TestHost.Run("press CallMainMenuAfterEnd", "press CallRaceGhostMode", "wait 1");
 			Assert.Equal("text ghostModeGhostBestLap: " + HTRUtils.FmtTime(time), EngineLoop.TraceLines.FindLast(l => l.StartsWith("text ghostModeGhostBestLap")));
 			for (int slot = 0; slot < 4; slot++)
 				Assert.Equal(slot == slot1 ? "PLAYER" : "RIVAL", GhostModeRequestManager.Instance.GetFastestPlayerData(slot).PlayerName);

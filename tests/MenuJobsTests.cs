@@ -19,12 +19,6 @@ public class MenuJobsTests : IDisposable
 		EngineLoop.Reset();
 	}
 
-	static void Run(params string[] commands)
-	{
-		foreach (string command in commands)
-			Assert.True(Program.Run(command));
-	}
-
 	// The menu on a fresh saves folder whose difficulty-1 placings and best laps are these.
 	static void MenuWith(Dictionary<int, int> placings, Dictionary<int, float> bestLaps)
 	{
@@ -49,12 +43,12 @@ public class MenuJobsTests : IDisposable
 	{
 		string data = TestHost.FreshFolder();
 		TestHost.StartHost(data, MainScript.loadingStartDatabase);
-		Run("press CallOptions", "press SetCameraToPerspective", "press SetDifficultyToHard");
+		TestHost.Run("press CallOptions", "press SetCameraToPerspective", "press SetDifficultyToHard");
 		// A drag of each slider sets its value, and the slider calls its method.
 		Navigation_Options.Instance.progressBar_Music.Value = 0.4f;
-		Run("press SetMusicPercent");
+		TestHost.Run("press SetMusicPercent");
 		Navigation_Options.Instance.progressBar_SoundFX.Value = 0.25f;
-		Run("press SetSoundFXPercent", "text playerNameInput ACE", "press Navigation_Options.CallMainMenu");
+		TestHost.Run("press SetSoundFXPercent", "text playerNameInput ACE", "press Navigation_Options.CallMainMenu");
 		TestHost.AssertInOrder("text progressBarPercent_Music: 40%", "text progressBarPercent_SoundFX: 25%", "text playerNameInput: ACE",
 			"show PANEL_MAIN_MENU");
 		Assert.Equal(0.4f, MusicControl.Instance.audio.volume);
@@ -64,7 +58,7 @@ public class MenuJobsTests : IDisposable
 		Assert.Equal(2, MainScript.dificuldade);
 		Assert.Equal(2, MainScript.cameraSec);
 		Assert.Equal(0.25f, MainScript.volumefx);
-		Run("press CallOptions");
+		TestHost.Run("press CallOptions");
 		TestHost.AssertInOrder("show PANEL_MENU_OPTIONS", "text playerNameInput: ACE", "text progressBarPercent_Music: 40%",
 			"text progressBarPercent_SoundFX: 25%");
 		Navigation_Options options = Navigation_Options.Instance;
@@ -82,7 +76,7 @@ public class MenuJobsTests : IDisposable
 		Navigation_RaceChampionship nav = Navigation_RaceChampionship.Instance;
 
 		// It opens on the first track not won: Advanced 02 (track 7), second place, Advanced open, Pro locked.
-		Run("press CallRaceMenu", "press CallRaceChampionship");
+		TestHost.Run("press CallRaceMenu", "press CallRaceChampionship");
 		TestHost.AssertInOrder("show PANEL_RACE_CHAMPIONSHIP", "text championshipTrackName: ADVANCED TRACK 02",
 			"show championship_Rank_PlayerPosition_second", "hide topBtn_Championship_Advanced_Padlock");
 		Assert.Equal("text championshipBestLap: 1:11.234", Last("text championshipBestLap"));
@@ -90,23 +84,23 @@ public class MenuJobsTests : IDisposable
 		Assert.True(nav.championship_Btn_Race.activeSelf);
 
 		// Track 8 needs track 7 won.
-		Run("press ChampionshipTracksPageUp");
+		TestHost.Run("press ChampionshipTracksPageUp");
 		TestHost.AssertInOrder("text championshipTrackName: ADVANCED TRACK 03", "text championshipBestLap: 0:00.000",
 			"hide championship_Btn_Race", "show championship_TrackInfo_trackLocked");
 
 		// The last open track is 10: paging wraps to Novice 01 and back; the locked Pro tab does nothing.
-		Run("press ChampionshipTracksPageUp", "press ChampionshipTracksPageUp", "press ChampionshipTracksPageUp");
+		TestHost.Run("press ChampionshipTracksPageUp", "press ChampionshipTracksPageUp", "press ChampionshipTracksPageUp");
 		Assert.Equal("text championshipTrackName: NOVICE TRACK 01", Last("text championshipTrackName"));
 		Assert.True(nav.championship_Rank_PlayerPosition_first.activeSelf);
-		Run("press Navigation_RaceChampionship.OnTabPro");
+		TestHost.Run("press Navigation_RaceChampionship.OnTabPro");
 		Assert.Equal(Functionality_Championship.CategoryTab.Novice, Functionality_Championship.Instance.currentTab);
-		Run("press ChampionshipTracksPageDown");
+		TestHost.Run("press ChampionshipTracksPageDown");
 		Assert.Equal("text championshipTrackName: ADVANCED TRACK 05", Last("text championshipTrackName"));
 		Assert.Equal(10, Functionality_Championship.Instance.currentTrackInfo);
 
-		Run("press Navigation_RaceChampionship.OnTabAdvanced");
+		TestHost.Run("press Navigation_RaceChampionship.OnTabAdvanced");
 		Assert.Equal("text championshipTrackName: ADVANCED TRACK 01", Last("text championshipTrackName"));
-		Run("press Navigation_RaceChampionship.StartChampionshipRace");
+		TestHost.Run("press Navigation_RaceChampionship.StartChampionshipRace");
 		TestHost.AssertInOrder("> press Navigation_RaceChampionship.StartChampionshipRace", "scene Loading_Plus_Mobile_New", "scene Pista06");
 		Assert.Equal(MainScript.GameModes.Championship, MainScript.currentGameMode);
 	}
@@ -116,14 +110,14 @@ public class MenuJobsTests : IDisposable
 	{
 		MenuWith(new Dictionary<int, int> { { 0, 1 } }, new Dictionary<int, float>());
 		MainScript.isCustomTrack = true;
-		Run("press CallRaceMenu", "press CallRacePractice", "press PracticeTracksPageUp");
+		TestHost.Run("press CallRaceMenu", "press CallRacePractice", "press PracticeTracksPageUp");
 		Assert.Equal("text practiceTrackName: NOVICE TRACK 02", Last("text practiceTrackName"));
 		Assert.True(Navigation_RacePractice.Instance.lowerBtn_Practice.activeSelf);
 		Assert.True(Navigation_RacePractice.Instance.topBtn_Practice_Advanced_Padlock.activeSelf);
-		Run("press PracticeTracksPageUp");
+		TestHost.Run("press PracticeTracksPageUp");
 		Assert.False(Navigation_RacePractice.Instance.lowerBtn_Practice.activeSelf);
 
-		Run("press PracticeTracksPageDown", "press StartPractice");
+		TestHost.Run("press PracticeTracksPageDown", "press StartPractice");
 		TestHost.AssertInOrder("scene Loading_Plus_Mobile_New", "scene Pista01");
 		Assert.Equal(MainScript.GameModes.Practice, MainScript.currentGameMode);
 		Assert.False(MainScript.isCustomTrack);
@@ -133,12 +127,12 @@ public class MenuJobsTests : IDisposable
 	public void J9_ExtraTracksShowTheirRecordsPageRoundAndStartTheTrack()
 	{
 		MenuWith(new Dictionary<int, int> { { 19, 3 } }, new Dictionary<int, float> { { 19, 65.5f } });
-		Run("press CallRaceMenu", "press CallRaceExtraTracks");
+		TestHost.Run("press CallRaceMenu", "press CallRaceExtraTracks");
 		TestHost.AssertInOrder("text extraTracksTrackName: EXTRA TRACK 01", "show PANEL_RACE_EXTRA_TRACKS");
-		Run("press ExtraTracksTracksPageDown");
+		TestHost.Run("press ExtraTracksTracksPageDown");
 		TestHost.AssertInOrder("text extraTracksTrackName: EXTRA TRACK 06", "text extraTracksBestLap: 1:05.500",
 			"show extraTracks_Rank_PlayerPosition_third");
-		Run("press StartExtraTracksRace");
+		TestHost.Run("press StartExtraTracksRace");
 		TestHost.AssertInOrder("scene Loading_Plus_Mobile_New", "scene Pista19");
 		Assert.Equal(MainScript.GameModes.ExtraTracks, MainScript.currentGameMode);
 	}
@@ -159,19 +153,19 @@ public class MenuJobsTests : IDisposable
 			Assert.Equal(launch, PlayerPrefsX.GetInt("RateStars_contador"));
 			Assert.Equal(launch == 5, GameObject.Find("rateus") != null);
 		}
-		Run("press OkBotao");
+		TestHost.Run("press OkBotao");
 		TestHost.StartHost(data, MainScript.loadingStartDatabase);
 		Assert.Null(GameObject.Find("rateus"));
 
 		// The Facebook page pays 5000 coins once: the button is gone after a restart, the coins stay.
-		Run("press CallFacebookLikeUs");
+		TestHost.Run("press CallFacebookLikeUs");
 		TestHost.AssertInOrder("url https://www.facebook.com/examplestudio?fref=ts", "hide facebookBTN");
 		Assert.Equal(5000u, MainScript.getGrana());
 		TestHost.StartHost(data, MainScript.loadingStartDatabase);
 		Assert.Equal(5000u, MainScript.getGrana());
 		Assert.False(Navigation_MainMenu.Instance.facebookBTN.activeSelf);
 
-		Run("press CallMoreGames", "press CallCredits", "press CallMainMenu", "press CallHowToUse", "press CallRateUs");
+		TestHost.Run("press CallMoreGames", "press CallCredits", "press CallMainMenu", "press CallHowToUse", "press CallRateUs");
 		TestHost.AssertInOrder("url http://www.studio.example/site/", "show PANEL_MENU_CREDITS", "show PANEL_MAIN_MENU",
 			"show gameplayTouch", "show PANEL_MENU_HOW_TO_USE", "url http://market.android.com/details?id=com.galbelor.htr",
 			"show PANEL_MAIN_MENU");
@@ -181,7 +175,7 @@ public class MenuJobsTests : IDisposable
 	public void UnlockRules_EachTrackNeedsThePreviousWon_AdvancedTrack5_ProTrack10_PerDifficulty()
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
-		Run("press CallRaceChampionship");
+		TestHost.Run("press CallRaceChampionship");
 		Navigation_RaceChampionship nav = Navigation_RaceChampionship.Instance;
 		Functionality_Championship championship = Functionality_Championship.Instance;
 		Func<int, bool> open = n =>
@@ -203,9 +197,9 @@ public class MenuJobsTests : IDisposable
 		Assert.False(MainScript.IsProLevelUnLocked());
 		championship.UpdateMaxNavigable();
 		Assert.Equal(10, championship.maxNavigableIndex);
-		Run("press Navigation_RaceChampionship.OnTabPro");
+		TestHost.Run("press Navigation_RaceChampionship.OnTabPro");
 		Assert.NotEqual(Functionality_Championship.CategoryTab.Pro, championship.currentTab);
-		Run("press Navigation_RaceChampionship.OnTabAdvanced");
+		TestHost.Run("press Navigation_RaceChampionship.OnTabAdvanced");
 		Assert.Equal(Functionality_Championship.CategoryTab.Advanced, championship.currentTab);
 		Assert.Equal(6, championship.currentTrackInfo);
 
@@ -213,7 +207,7 @@ public class MenuJobsTests : IDisposable
 		Assert.True(MainScript.IsProLevelUnLocked());
 		Functionality_Practice.Instance.UpdateMaxNavigable();
 		Assert.Equal(13, Functionality_Practice.Instance.maxNavigableIndex);
-		Run("press Navigation_RaceChampionship.OnTabPro");
+		TestHost.Run("press Navigation_RaceChampionship.OnTabPro");
 		Assert.Equal(Functionality_Championship.CategoryTab.Pro, championship.currentTab);
 		Assert.Equal(11, championship.currentTrackInfo);
 

@@ -21,12 +21,6 @@ public class OlderEditorsContestTests
 		"press SelecionaPeca_45R1_dir", "press Avancar", "press Avancar", "press Avancar", "press Avancar" };
 	const string ClosedLoop = "0|1|1|1|1|0|0|1|1|1|1|10";
 
-	static void Run(params string[] commands)
-	{
-		foreach (string command in commands)
-			Program.Run(command);
-	}
-
 	static T Find<T>() where T : Object
 	{
 		Object[] found = Object.FindObjectsOfType(typeof(T));
@@ -94,43 +88,43 @@ public class OlderEditorsContestTests
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), "Menu_Plus");
 		TrackEditor.extraSetUnlocked[0] = false;
-		Run("press Editore");
+		TestHost.Run("press Editore");
 		Assert.Equal("Editor_plus", Application.loadedLevelName);
 		TrackEditor editor = Find<TrackEditor>();
 
-		Run(BuildLoop);
+		TestHost.Run(BuildLoop);
 		TestHost.AssertInOrder("scene Editor_plus", "show botaoCloseTrack");
-		Run("press closeTrack", "press SaveDialog", "text pistalabel Loop", "press SaveConfirm");
+		TestHost.Run("press closeTrack", "press SaveDialog", "text pistalabel Loop", "press SaveConfirm");
 		Assert.Equal(ClosedLoop, Saved("Loop").TrackDesign);
 		Assert.True(Saved("Loop").IsClosed);
 		Assert.Equal(new[] { "Loop" }, PlayerPrefsX.GetStringArray("pistaNomes", string.Empty, 0));
 
-		Run("press NewTrack");
+		TestHost.Run("press NewTrack");
 		Assert.Equal("0", Design(editor.pistavec));
-		Run("press LoadSaveDialog", "press LoadDialog", "press UIScrollList.SetSelectedItem 0", "press LoadConfirmDialog", "press LoadConfirm");
+		TestHost.Run("press LoadSaveDialog", "press LoadDialog", "press UIScrollList.SetSelectedItem 0", "press LoadConfirmDialog", "press LoadConfirm");
 		Assert.Equal(ClosedLoop, Design(editor.pistavec));
 		TestHost.AssertInOrder("text itemDaLista(Clone): Loop", "show LOAD CONFIRM", "show botaoTestTrack");
 
 		// The drive test puts the equipped car on the track behind the camera, then takes it away.
-		Run("press StartTest");
+		TestHost.Run("press StartTest");
 		GameObject car = GameObject.Find("carrosList0(Clone)player");
 		Assert.NotNull(car);
 		Assert.True(car.GetComponent<acelera>().player);
 		Assert.Same(car, Find<FolowCar>().target);
 		Assert.False(editor.enabled);
-		Run("press EndTest");
+		TestHost.Run("press EndTest");
 		Assert.Null(GameObject.Find("carrosList0(Clone)player"));
 		Assert.True(editor.enabled);
 
 		// The extra set: billing answers unpaid from the host; paid only in a test.
-		Run("press UnlockSet1");
+		TestHost.Run("press UnlockSet1");
 		Assert.False(PlayerPrefsX.HasKey("editorExtraSet1"));
 		TestHost.AssertInOrder("> press UnlockSet1", "text earnedMessage: AN ERROR OCCURED WHILE\nPROCESSING YOUR PURCHASE.", "show BUYING NOTIFICATION");
-		Run("press MenuStoreMobile.Fechar");
+		TestHost.Run("press MenuStoreMobile.Fechar");
 		Billing.AnswerPaid = true;
 		try
 		{
-			Run("press UnlockSet1");
+			TestHost.Run("press UnlockSet1");
 		}
 		finally
 		{
@@ -139,7 +133,7 @@ public class OlderEditorsContestTests
 		Assert.Equal(1, PlayerPrefsX.GetInt("editorExtraSet1"));
 		Assert.True(TrackEditor.extraSetUnlocked[0]);
 
-		Run("press QuitDialog", "press ConfirmQuit");
+		TestHost.Run("press QuitDialog", "press ConfirmQuit");
 		Assert.Equal("Menu_Plus", Application.loadedLevelName);
 		NoErrorsFrom("TrackEditor", "TestaTrack");
 	}
@@ -148,22 +142,22 @@ public class OlderEditorsContestTests
 	public void L3_MobileEditorBuildsClosesSavesLoadsAndTestDrives()
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), "Menu_Plus_Mobile");
-		Run("press MenuInicialMobile.Editore");
+		TestHost.Run("press MenuInicialMobile.Editore");
 		Assert.Equal("Editor_plus_Mobile", Application.loadedLevelName);
 		TrackEditorMobile editor = Find<TrackEditorMobile>();
 
-		Run(BuildLoop);
+		TestHost.Run(BuildLoop);
 		TestHost.AssertInOrder("scene Editor_plus_Mobile", "show botaoCloseTrack");
-		Run("press closeTrack", "press SaveDialog", "text pistalabel Loop", "press SaveConfirm", "press NewTrack");
+		TestHost.Run("press closeTrack", "press SaveDialog", "text pistalabel Loop", "press SaveConfirm", "press NewTrack");
 		Assert.Equal(ClosedLoop, Saved("Loop").TrackDesign);
 		Assert.Equal("0", Design(editor.pistavec));
-		Run("press LoadDialog", "press LoadSelectTrackOnList itemDaLista(Clone)", "press LoadConfirmDialog", "press LoadConfirm");
+		TestHost.Run("press LoadDialog", "press LoadSelectTrackOnList itemDaLista(Clone)", "press LoadConfirmDialog", "press LoadConfirm");
 		Assert.Equal(ClosedLoop, Design(editor.pistavec));
 
-		Run("press StartTest");
+		TestHost.Run("press StartTest");
 		Assert.NotNull(GameObject.Find("carrosList0(Clone)player"));
 		TestHost.AssertInOrder("show botaoBackTest", "hide editorPanel");
-		Run("press EndTest", "press QuitDialog", "press ConfirmQuit");
+		TestHost.Run("press EndTest", "press QuitDialog", "press ConfirmQuit");
 		TestHost.AssertInOrder("show editorPanel", "scene Menu_Plus_Mobile");
 		NoErrorsFrom("TrackEditorMobile", "TestaTrackMobile");
 	}
@@ -174,13 +168,13 @@ public class OlderEditorsContestTests
 		TestHost.StartHost(TestHost.FreshFolder(), "Editor");
 		TrackEditorNetwork2 editor = Find<TrackEditorNetwork2>();
 		// A straight, then the next piece of the picker (a curve), then closed.
-		Run("press Avancar", "press ProximaPeca", "press Avancar", "press closeTrack");
+		TestHost.Run("press Avancar", "press ProximaPeca", "press Avancar", "press closeTrack");
 		TestHost.AssertInOrder("text modeText: BUILD MODE", "show PIECE2", "text modeText: VIEW MODE", "show botaoTestTrack");
-		Run("press SaveDialog", "text pistalabel Net", "press SaveConfirm", "press reopenTrack");
+		TestHost.Run("press SaveDialog", "text pistalabel Net", "press SaveConfirm", "press reopenTrack");
 		Assert.Equal(new[] { 0, 1, 10 }, PlayerPrefsX.GetIntArray("Net"));
 		Assert.Equal("0|1|1", Design(editor.pistavec));
 
-		Run("press LoadDialog", "press UIScrollList.SetSelectedItem 0", "press LoadConfirmDialog", "press LoadConfirm");
+		TestHost.Run("press LoadDialog", "press UIScrollList.SetSelectedItem 0", "press LoadConfirmDialog", "press LoadConfirm");
 		Assert.Equal("0|1|10", Design(editor.pistavec));
 		TestHost.AssertInOrder("text itemDaLista(Clone): Net", "text loadConfirmDialog: LOAD TRACK Net?\nANY UNSAVED ACTIONS\nWILL BE LOST.",
 			"show botaoReopenTrack");
@@ -196,7 +190,7 @@ public class OlderEditorsContestTests
 			PlayerPrefsX.SetIntArray("Old_track", PlayerPrefsX.ConvertStringtoIntArray(ClosedLoop));
 			PlayerPrefsX.SetFloat("Old_record", 12.5f);
 			PlayerPrefsX.SetStringArray("pistaNomes", new[] { "Old" });
-			Run("press Editore", "press LoadDialog", "press UIScrollList.SetSelectedItem 0", "press LoadConfirmDialog", "press LoadConfirm");
+			TestHost.Run("press Editore", "press LoadDialog", "press UIScrollList.SetSelectedItem 0", "press LoadConfirmDialog", "press LoadConfirm");
 
 			Assert.False(PlayerPrefsX.HasKey("Old_track"));
 			Assert.False(PlayerPrefsX.HasKey("Old_record"));
@@ -232,7 +226,7 @@ public class OlderEditorsContestTests
 			TestHost.StartHost(TestHost.FreshFolder(), scene);
 			GameObject left = new GameObject("freio_orient_esq");
 			GameObject right = new GameObject("freio_orient_dir");
-			Run("press StartTest");
+			TestHost.Run("press StartTest");
 			Assert.False(left.activeSelf);
 			Assert.False(right.activeSelf);
 		}
@@ -246,7 +240,7 @@ public class OlderEditorsContestTests
 			TrackEditor.Pistanome = null;
 			TrackEditor.PistaInfo = null;
 			TestHost.StartHost(TestHost.FreshFolder(), scene);
-			Run("press Avancar", "press Avancar");
+			TestHost.Run("press Avancar", "press Avancar");
 			MonoBehaviour editor = scene == "Editor_plus" ? (MonoBehaviour)Find<TrackEditor>() : Find<TrackEditorMobile>();
 			FieldInfo index = editor.GetType().GetField("index", BindingFlags.Instance | BindingFlags.NonPublic);
 			index.SetValue(editor, -1);
@@ -275,7 +269,7 @@ public class OlderEditorsContestTests
 		Billing.AnswerPaid = true;
 		try
 		{
-			Run("press UnlockSet1");
+			TestHost.Run("press UnlockSet1");
 		}
 		finally
 		{
@@ -284,7 +278,7 @@ public class OlderEditorsContestTests
 		Assert.True(TrackEditorMobile.extraSetUnlocked[0]);
 
 		// The menu clears the track before opening the editor: it opens on a new track.
-		Run("press ConfirmQuit", "press MenuInicialMobile.Editore");
+		TestHost.Run("press ConfirmQuit", "press MenuInicialMobile.Editore");
 		Assert.Equal("0", Design(Find<TrackEditorMobile>().pistavec));
 	}
 
@@ -297,27 +291,27 @@ public class OlderEditorsContestTests
 		{
 			ShareContestTracks(server);
 			TestHost.StartHost(TestHost.FreshFolder(), "Menu_Plus");
-			Run("press contest", "wait 2");
+			TestHost.Run("press contest", "wait 2");
 			Assert.Equal(1, Requests("/games/htr/user_tracks/list_track_qualifiers.php"));
 			TestHost.AssertInOrder("scene contest_plus", "text playerNameWinner: Ann3", "text trackNameWinner: Track3", "text countryWinner: BR");
 			Contest contest = Find<Contest>();
 
-			Run("press Downloaded", "press fecharPopUp");
+			TestHost.Run("press Downloaded", "press fecharPopUp");
 			Assert.Equal(new[] { "3" }, PlayerPrefsX.GetStringArray("pistaNomes_downloaded", string.Empty, 0));
 			TestHost.AssertInOrder("show Panel_Dialog_Download", "show botaoRace", "hide botaoDownload");
 
 			// The qualifiers, then a tap on the second one and its download.
-			Run("press telaQualifiers");
+			TestHost.Run("press telaQualifiers");
 			SetState(contest.botoesMouseScroll[1], UIButton.CONTROL_STATE.ACTIVE);
 			SetState(contest.botoesMouseScroll[1], UIButton.CONTROL_STATE.NORMAL);
-			Run("press Downloaded", "press fecharPopUp");
+			TestHost.Run("press Downloaded", "press fecharPopUp");
 			Assert.Equal(new[] { "3", "5" }, PlayerPrefsX.GetStringArray("pistaNomes_downloaded", string.Empty, 0));
 
-			Run("press community");
+			TestHost.Run("press community");
 			Assert.Equal("SelectionPistasPlayers_plus", Application.loadedLevelName);
-			Run("press next");
+			TestHost.Run("press next");
 			TestHost.AssertInOrder("scene SelectionPistasPlayers_plus", "text Titulo: Track3", "text Titulo: Track5", "show prev");
-			Run("press run");
+			TestHost.Run("press run");
 			Assert.Equal("PistaPlayer", Application.loadedLevelName);
 			Assert.Equal("Track5", PistaPlayerEd.customTrackInfo.TrackName);
 			Assert.Equal(ClosedLoop, string.Join("|", PistaPlayerEd.pistaPlayerVec));
@@ -333,7 +327,7 @@ public class OlderEditorsContestTests
 		{
 			ShareContestTracks(server);
 			TestHost.StartHost(TestHost.FreshFolder(), "contest_plus");
-			Run("wait 2", "press telaQualifiers");
+			TestHost.Run("wait 2", "press telaQualifiers");
 			Contest contest = Find<Contest>();
 			Assert.Equal(new[] { "Track6", "Track5", "Track4" }, Array.ConvertAll(contest.nomePistaQualifiers, t => t.text));
 
@@ -354,11 +348,11 @@ public class OlderEditorsContestTests
 			own.TrackName = "Track3";
 			own.TrackDesign = ClosedLoop;
 			PlayerPrefsX.SetStringArray("Track3_trackInfo", own.ToStringArray());
-			Run("wait 2", "press telaQualifiers");
+			TestHost.Run("wait 2", "press telaQualifiers");
 			Contest contest = Find<Contest>();
 			SetState(contest.botoesMouseScroll[1], UIButton.CONTROL_STATE.OVER);
 			SetState(contest.botoesMouseScroll[1], UIButton.CONTROL_STATE.NORMAL);
-			Run("press telaWinner", "press run");
+			TestHost.Run("press telaWinner", "press run");
 			Assert.Equal("PistaPlayer_plus", Application.loadedLevelName);
 			Assert.Equal("Track3", TrackEditor.Pistanome);
 		}
@@ -371,13 +365,13 @@ public class OlderEditorsContestTests
 		{
 			ShareContestTracks(server);
 			TestHost.StartHost(TestHost.FreshFolder(), "contest_plus");
-			Run("wait 2");
+			TestHost.Run("wait 2");
 			Contest contest = Find<Contest>();
 			SetState(contest.ratedButton[2], UIButton.CONTROL_STATE.ACTIVE);
 			SetState(contest.ratedButton[2], UIButton.CONTROL_STATE.NORMAL);
 			Assert.Equal(1, Requests("/games/htr/user_tracks/rate_track.php"));
 
-			Run("press telaQualifiers");
+			TestHost.Run("press telaQualifiers");
 			SetState(contest.botoesMouseScroll[0], UIButton.CONTROL_STATE.OVER);
 			SetState(contest.ratedButton[2], UIButton.CONTROL_STATE.ACTIVE);
 			Assert.Equal(2, Requests("/games/htr/user_tracks/rate_track.php"));
@@ -406,19 +400,19 @@ public class OlderEditorsContestTests
 					"ip", "dev-" + lap[0], "NomeDaBolha", "ORIENT");
 			TestHost.StartHost(TestHost.FreshFolder(), "Pista03");
 			// The older race's end: the player asks to see the records.
-			Run("press NetworkRecords.ViewRecord", "wait 2");
+			TestHost.Run("press NetworkRecords.ViewRecord", "wait 2");
 			Assert.Equal("LeaderBoard_plus", Application.loadedLevelName);
 			Assert.Equal(1, Requests("/games/htr/leaderboard/leaderboard.php"));
 			TestHost.AssertInOrder("scene LeaderBoard_plus", "text AvisoMsg: CONNECTING TO THE\nLEADERBOARD\nPLEASE WAIT...",
 				"text name: Bob", "text best lap: 1:12.250", "text pos.: 1", "text name: Ann", "text pos.: 2", "text name: Cid", "text pos.: 3");
 
-			Run("press ViewPlace02");
+			TestHost.Run("press ViewPlace02");
 			TestHost.AssertInOrder("text nameText: Ann", "text positionText: 2", "text bestLapText: 1:15.500", "text carText: ORIENT",
 				"show CARRO SELECIONADO");
-			Run("key Escape");
+			TestHost.Run("key Escape");
 			TestHost.AssertInOrder("show CARRO SELECIONADO", "show RECORDS");
 			Assert.Equal("LeaderBoard_plus", Application.loadedLevelName);
-			Run("key Escape");
+			TestHost.Run("key Escape");
 			Assert.NotEqual("LeaderBoard_plus", Application.loadedLevelName);
 			NoErrorsFrom("NetworkRecordsView", "RecordViewer");
 		}

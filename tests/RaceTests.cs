@@ -13,12 +13,6 @@ public class RaceTests : IDisposable
 		EngineLoop.Reset();
 	}
 
-	static void Run(params string[] commands)
-	{
-		foreach (string command in commands)
-			Assert.True(Program.Run(command));
-	}
-
 	// A start of the program on fresh saves: AdMob's exit counter at its start value too.
 	internal static void FreshStart(string scene)
 	{
@@ -29,7 +23,7 @@ public class RaceTests : IDisposable
 	// The player taps through the intro and the countdown runs out (5 units at 1/8 per scaled second).
 	internal static Instanciador SkipIntroAndCountDown()
 	{
-		Run("key Space");
+		TestHost.Run("key Space");
 		EngineLoop.RunSeconds(7f);
 		Assert.True(Instanciador.Instance.Started);
 		return Instanciador.Instance;
@@ -66,7 +60,7 @@ public class RaceTests : IDisposable
 		MainScript.Equipamentos[1] = 2;
 		MainScript.Equipamentos[4] = 3;
 		MainScript.Equipamentos[8] = 4;
-		Run("press SetDifficultyToHard", "press CallRaceChampionship", "press StartChampionshipRace");
+		TestHost.Run("press SetDifficultyToHard", "press CallRaceChampionship", "press StartChampionshipRace");
 		Assert.Equal("Pista00", Application.loadedLevelName);
 		Instanciador race = SkipIntroAndCountDown();
 
@@ -83,26 +77,26 @@ public class RaceTests : IDisposable
 			"text currentGameMode: CHAMPIONSHIP", "text currentGameDifficultyAndTrackName: HARD / NOVICE TRACK 01",
 			"text playerCurrentLap: 1", "hide carReslotStatusOff");
 
-		Run("press PauseGame", "wait 1");
+		TestHost.Run("press PauseGame", "wait 1");
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal("show PANEL_IN_GAME_PAUSE", EngineLoop.TraceLines.FindLast(l => l.StartsWith("show PANEL_")));
-		Run("press PauseGame");
+		TestHost.Run("press PauseGame");
 		Assert.Equal(MainScript.DEFAULT_TIME_SCALE, Time.timeScale);
 		Assert.Equal("show PANEL_IN_GAME_MAIN_DEFAULT", EngineLoop.TraceLines.FindLast(l => l.StartsWith("show PANEL_")));
 
 		// The car goes back onto its slot at the last reslot point and gets power again.
 		int from = EngineLoop.TraceLines.Count;
-		Run("press ReslotCar", "wait 2");
+		TestHost.Run("press ReslotCar", "wait 2");
 		Assert.False(player.thiswayfolow.recovery);
 		Assert.True(player.energized);
 		Assert.Equal(new[] { "show tapToReslot", "hide tapToReslot" },
 			EngineLoop.TraceLines.Skip(from).Where(l => l.EndsWith(" tapToReslot")));
 
-		Run("press SetCameraToRacer");
+		TestHost.Run("press SetCameraToRacer");
 		Assert.Equal(1, MainScript.cameraSec);
 		Assert.Equal(1, ((FolowCar)UnityEngine.Object.FindObjectsOfType(typeof(FolowCar))[0]).cameran);
 
-		Run("press PauseGame", "press CallMainMenu");
+		TestHost.Run("press PauseGame", "press CallMainMenu");
 		Assert.Equal("Menu_Plus_Mobile_New", Application.loadedLevelName);
 		Assert.Equal(MainScript.DEFAULT_TIME_SCALE, Time.timeScale);
 		Assert.DoesNotContain(EngineLoop.TraceLines, l => l.StartsWith("error:"));
@@ -112,7 +106,7 @@ public class RaceTests : IDisposable
 	public void PlacesFollowTheLapsAndTheFourthLapEndsTheRaceWithRecordsAndCoinsPaidOnce()
 	{
 		FreshStart(MainScript.loadingStartDatabase);
-		Run("press CallRaceChampionship", "press StartChampionshipRace");
+		TestHost.Run("press CallRaceChampionship", "press StartChampionshipRace");
 		Instanciador race = SkipIntroAndCountDown();
 		acelera player = Car(race, race.playercar);
 		int[] rivals = Rivals(race);
@@ -143,7 +137,7 @@ public class RaceTests : IDisposable
 		EngineLoop.RunSeconds(4f);
 		Assert.Equal((uint)coins, MainScript.getGrana());
 
-		Run("press NextTrack");
+		TestHost.Run("press NextTrack");
 		Assert.Equal("Pista01", Application.loadedLevelName);
 		Assert.Equal(1, MainScript.Colocacoes[1][0]);
 		Assert.DoesNotContain(EngineLoop.TraceLines, l => l.StartsWith("error:"));
@@ -176,7 +170,7 @@ public class RaceTests : IDisposable
 			Assert.Equal("text endGame_EarnedCoins_Total: " + bonus, EngineLoop.TraceLines.FindLast(l => l.StartsWith("text endGame_EarnedCoins_Total")));
 			if (race == 0)
 				Assert.Equal(Functionality_InGame.Instance.playerCarData.BestLapTime, track.BestLap);
-			Run("press RestartRaceAfterEnd");
+			TestHost.Run("press RestartRaceAfterEnd");
 			Assert.Equal("PistaPlayer_plus", Application.loadedLevelName);
 		}
 		Assert.Equal((uint)MainScript.CoinsEarnedCustom(1, 2), MainScript.getGrana());
@@ -206,12 +200,12 @@ public class RaceTests : IDisposable
 		EngineLoop.RunSeconds(4f);
 		uint before = MainScript.getGrana();
 
-		Run("press RestartRaceAfterEnd");
+		TestHost.Run("press RestartRaceAfterEnd");
 		Assert.Equal("FinalDeJogo", Application.loadedLevelName);
 		Assert.Equal(before + 5000, MainScript.getGrana());
 		Assert.Equal(1, MainScript.nivelNoviceCompletado[1]);
 		TestHost.AssertInOrder("achievement " + GameCenter.novice_racer + " 100", "text levelFinishedTxt: You finished the Novice levels on Normal.");
-		Run("press GoToLevel");
+		TestHost.Run("press GoToLevel");
 		Assert.Equal("Pista05", Application.loadedLevelName);
 
 		// Won again, the tier is done: the menu button goes to the menu. The exit counter starts at
@@ -221,7 +215,7 @@ public class RaceTests : IDisposable
 		CrossLine(Car(race, race.playercar), 5);
 		EngineLoop.RunSeconds(4f);
 		Assert.DoesNotContain("Ad Timeout", EngineLoop.TraceLines);
-		Run("press CallMainMenuAfterEnd");
+		TestHost.Run("press CallMainMenuAfterEnd");
 		Assert.Equal("Menu_Plus_Mobile_New", Application.loadedLevelName);
 		Assert.Contains("Ad Timeout", EngineLoop.TraceLines);
 		Assert.DoesNotContain(EngineLoop.TraceLines, l => l.StartsWith("error:"));

@@ -40,4 +40,11 @@ public static class TestHost
 			Assert.True(at >= 0, "trace lacks, in order: " + line + "\n" + string.Join("\n", EngineLoop.TraceLines));
 		}
 	}
+
+	// Typed commands, as a player types them into the host.
+	public static void Run(params string[] commands)
+	{
+		foreach (string command in commands)
+			Assert.True(Program.Run(command));
+	}
 }
