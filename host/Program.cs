@@ -131,7 +131,7 @@ public static class Program
 			return Enum.Parse(type, arg, true);
 		if (type == typeof(GameObject))
 			return GameObject.Find(arg);
-		if (typeof(Component).IsAssignableFrom(type))
+		if (typeof(Component).IsAssignableFrom(type) || type.IsInterface)
 		{
 			GameObject go = GameObject.Find(arg);
 			return go == null ? null : go.GetComponent(type);
