@@ -1,4 +1,4 @@
-// The engine stand-in's driver (not Unity API; see notes/common.md): loads scenes, runs frames in Unity's order, presses keys, keeps the trace.
+// The engine stand-in's driver (not Unity API; the host and the tests call it): loads scenes, runs frames in Unity's order, presses keys, keeps the trace.
 using System;
 using System.Collections;
 using System.Collections.Generic;
