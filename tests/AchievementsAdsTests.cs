@@ -37,7 +37,7 @@ public class AchievementsAdsTests : IDisposable
 	public void J18_EachAchievementIsReportedOnceARunFromItsTrigger()
 	{
 		string data = TestHost.FreshFolder();
-		using (new TestServer())
+		using (new StoredServer())
 		{
 			TestHost.StartHost(data, MainScript.loadingStartDatabase);
 

@@ -192,7 +192,7 @@ public class EditorYourTracksTests
 	[Fact]
 	public void J15_SharingCreatesThenUpdatesAndTheContestTakesAValidEmail()
 	{
-		using (new TestServer())
+		using (new StoredServer())
 		{
 			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 			SaveTrack("Loop", ClosedSquare, true, 0f);

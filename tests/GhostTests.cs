@@ -16,7 +16,7 @@ public class GhostTests : IDisposable
 
 	// Another player's ghost of Pista00, sent as RecordGameplay sends one (most values escaped once
 	// more), with its replay lines: time#action#position#rotation.
-	static void SeedGhost(TestServer server, int slot, string name, string totalTime, string rawData)
+	static void SeedGhost(StoredServer server, int slot, string name, string totalTime, string rawData)
 	{
 		Dictionary<string, string> form = new Dictionary<string, string> {
 			{ "identifer", "other-device" }, { "playerCountry", "BR" }, { "totalTime", totalTime }, { "idCar", "3" },
@@ -65,7 +65,7 @@ public class GhostTests : IDisposable
 	[Fact]
 	public void J11_GhostPanelShowsTheFastestGhostAndTheRaceReplaysItOnTheTrack()
 	{
-		using (TestServer server = new TestServer())
+		using (StoredServer server = new StoredServer())
 		{
 			SeedGhost(server, 0, "RIVAL", "60.5", "0#1#0_0_0#0_0_0\n1#1#0_0_10#0_90_0\n2#1#0_0_20#0_180_0\n3#1#0_0_30#0_270_0\n");
 			RaceTests.FreshStart(MainScript.loadingStartDatabase);
@@ -95,7 +95,7 @@ public class GhostTests : IDisposable
 	[Fact]
 	public void ThePlayersFasterLapIsRecordedUploadedToItsSlotDownloadedAndReplayed()
 	{
-		using (TestServer server = new TestServer())
+		using (StoredServer server = new StoredServer())
 		{
 			for (int slot = 0; slot < 4; slot++)
 				SeedGhost(server, slot, "RIVAL", "60", "0#1#0_0_0#0_0_0\n");

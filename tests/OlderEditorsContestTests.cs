@@ -67,7 +67,7 @@ public class OlderEditorsContestTests
 
 	// Six tracks shared by players signed up for the contest; Track3 gets the best rating, so the
 	// server lists it first as the winner, then the others newest first: 3, 6, 5, 4, 2, 1.
-	static void ShareContestTracks(TestServer server)
+	static void ShareContestTracks(StoredServer server)
 	{
 		for (int i = 1; i <= 6; i++)
 			Post(server.Url + "/games/htr/user_tracks/share_track.php", "action", "CREATE", "name", "Track" + i, "content", ClosedLoop,
@@ -287,7 +287,7 @@ public class OlderEditorsContestTests
 	[Fact]
 	public void L5_ContestDownloadsTheWinnerAndAQualifierAndTheDownloadedListRacesThem()
 	{
-		using (TestServer server = new TestServer())
+		using (StoredServer server = new StoredServer())
 		{
 			ShareContestTracks(server);
 			TestHost.StartHost(TestHost.FreshFolder(), "Menu_Plus");
@@ -323,7 +323,7 @@ public class OlderEditorsContestTests
 	[Fact]
 	public void TheQualifierSlotsSkipTheWinnerOnceAndAHoverPicksTheTrackItsSlotShows()
 	{
-		using (TestServer server = new TestServer())
+		using (StoredServer server = new StoredServer())
 		{
 			ShareContestTracks(server);
 			TestHost.StartHost(TestHost.FreshFolder(), "contest_plus");
@@ -339,7 +339,7 @@ public class OlderEditorsContestTests
 	[Fact]
 	public void RacingFromTheWinnerTabUsesTheWinnerAfterAQualifierWasPicked()
 	{
-		using (TestServer server = new TestServer())
+		using (StoredServer server = new StoredServer())
 		{
 			ShareContestTracks(server);
 			TestHost.StartHost(TestHost.FreshFolder(), "contest_plus");
@@ -361,7 +361,7 @@ public class OlderEditorsContestTests
 	[Fact]
 	public void TheSameStarsOnAnotherTrackAreSentToo()
 	{
-		using (TestServer server = new TestServer())
+		using (StoredServer server = new StoredServer())
 		{
 			ShareContestTracks(server);
 			TestHost.StartHost(TestHost.FreshFolder(), "contest_plus");
@@ -393,7 +393,7 @@ public class OlderEditorsContestTests
 	[Fact]
 	public void L6_LeaderboardShowsTheServersRowsAndARecordsDetails()
 	{
-		using (TestServer server = new TestServer())
+		using (StoredServer server = new StoredServer())
 		{
 			foreach (string[] lap in new[] { new[] { "Ann", "1:15.500" }, new[] { "Bob", "1:12.250" }, new[] { "Cid", "1:20.000" } })
 				Post(server.Url + "/games/htr/leaderboard/addscore_htr_plus_psvita.php", "track", "HT1-03", "name", lap[0], "score", lap[1],

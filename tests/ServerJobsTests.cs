@@ -1,20 +1,15 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
-using System.Net.Sockets;
-using System.Text;
 using System.Text.Json;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The jobs that talk to the game's servers (issue 5), each from the host's start with the server
-/// stand-in up: J19 statistics, J12 a lap record, J13 the ranking, J11 ghosts, J15 sharing,
+/// stand-in up: J19 statistics, J12 a lap record, J13 the ranking, J15 a refused share,
 /// J16 community tracks, J17 contest tracks, L1 community track updates; then with it stopped.
+/// (J11 ghosts: GhostTests.)
 /// </summary>
 public class ServerJobsTests
 {
@@ -77,58 +72,21 @@ public class ServerJobsTests
 		}
 	}
 
+	// The share round trip itself (CREATE, then UPDATE) runs in EditorYourTracksTests; here the
+	// server's error reply for a name another player holds.
 	[Fact]
-	public void J11_TheGhostTimeAndTheGhostsReplayComeBack()
-	{
-		using (StoredServer server = new StoredServer())
-		{
-			server.Post("user_ghost_mode/add_ghost_data.php", "trackName=HT1-00&slotNumber=2&totalTime=40.25&playerName=GHOSTY&idCar=3&identifer=other"
-				+ "&rawData=" + WebUtility.UrlEncode(WebUtility.UrlEncode("0.1#1#1.00_0.00_2.00#0.00_90.00_0.00\n0.2#1#1.50_0.00_2.50#0.00_90.00_0.00\n")));
-			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
-			Program.Run("press CallRaceGhostMode");
-			Program.Run("key Escape");
-			Program.Run("press CallRaceGhostMode");
-			TestHost.AssertInOrder("http POST http://www.games-server.example/games/htr/user_ghost_mode/get_ghost_data_sample.php", "text ghostModeGhostBestLap: 0:40.250");
-
-			Program.Run("press StartGhostModeRace");
-			TestHost.AssertInOrder("http POST http://www.trackserver.example/games/htr/user_ghost_mode/get_ghost_data.php", "scene Pista00");
-			GhostModeFromServer ghost = GameObject.Find(MainScript.KEY_CURRENT_GHOST_MODE_DATA).GetComponent<GhostModeFromServer>();
-			Assert.Equal("GHOSTY", ghost.GhostData.PlayerName);
-			Assert.Equal("40.25", ghost.GhostData.TotalTime);
-			Assert.Equal(2, ghost.ReplayData.Count);
-			Assert.Equal(new Vector3(1.5f, 0f, 2.5f), ghost.ReplayData[1].position);
-		}
-	}
-
-	[Fact]
-	public void J15_SharingATrackGetsItsIdThenUpdatesItAndATakenNameIsRefused()
+	public void J15_ATakenTrackNameIsRefusedWithTheServersMessage()
 	{
 		using (StoredServer server = new StoredServer())
 		{
 			server.Post("user_tracks/share_track.php", "action=CREATE&name=TAKEN&content=0|0|10&userName=OTHER&identifier=other");
 			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 			SaveOwnTrack("TAKEN");
-			SaveOwnTrack("MYLOOP");
 			Program.Run("press CallRaceYourTracks");
 			Program.Run("press ShareThisTrack");
-
-			TestHost.AssertInOrder("text yourTracksTrackName: MYLOOP", "http POST http://www.racinggames.example/games/htr/user_tracks/share_track.php",
-				"show PANEL_RACE_YOUR_TRACKS_TRACK_SHARED_WARNING");
-			CustomTrackInfo mine = new CustomTrackInfo(PlayerPrefsX.GetStringArray("MYLOOP_trackInfo"));
-			Assert.Equal(2, mine.TrackID);
-			Assert.Equal(1, mine.TrackVersion);
-			Assert.True(mine.IsShared);
-			Assert.Equal("PLAYER", server.Stored("tracks")[1].GetProperty("createdBy").GetString());
-
-			Program.Run("key Escape");
-			Program.Run("press ShareThisTrack");
-			Assert.Equal(2, new CustomTrackInfo(PlayerPrefsX.GetStringArray("MYLOOP_trackInfo")).TrackVersion);
-			Assert.Equal(2, server.Stored("tracks").GetArrayLength());
-
-			Program.Run("key Escape");
-			Program.Run("press YourTracksTracksPageUp");
-			Program.Run("press ShareThisTrack");
-			TestHost.AssertInOrder("text errorMessage: THIS TRACK NAME IS ALREADY TAKEN\nTRY AGAIN!", "show PANEL_RACE_YOUR_TRACKS_TRACK_SHARE_FAILED");
+			TestHost.AssertInOrder("text yourTracksTrackName: TAKEN", "http POST http://www.racinggames.example/games/htr/user_tracks/share_track.php",
+				"text errorMessage: THIS TRACK NAME IS ALREADY TAKEN\nTRY AGAIN!", "show PANEL_RACE_YOUR_TRACKS_TRACK_SHARE_FAILED");
+			Assert.False(new CustomTrackInfo(PlayerPrefsX.GetStringArray("TAKEN_trackInfo")).IsShared);
 		}
 	}
 
@@ -262,67 +220,5 @@ public class ServerJobsTests
 		track.IsPlayer = true;
 		PlayerPrefsX.SetStringArray(name + "_trackInfo", track.ToStringArray());
 		PlayerPrefsX.SetStringArray("pistaNomes", PlayerPrefsX.GetStringArray("pistaNomes", string.Empty, 0).Concat(new[] { name }).ToArray());
-	}
-}
-
-/// <summary>
-/// The server stand-in on a free port with a data file, so a test can read back what it stored
-/// (optionally starting from a seed of that file), and post as another player's device would.
-/// GAME_SERVER points at it while it runs.
-/// </summary>
-sealed class StoredServer : IDisposable
-{
-	public readonly string Url;
-	readonly Process process;
-	readonly string file = Path.Combine(TestHost.FreshFolder(), "server.json");
-	static readonly HttpClient Client = new HttpClient();
-
-	public StoredServer(string seed = null)
-	{
-		if (seed != null)
-			File.WriteAllText(file, seed);
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		string dll = Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "bin"), Path.Combine("stubs", "server", "bin")), "Server.dll");
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + port + " --data \"" + file + "\"");
-		start.RedirectStandardOutput = true;
-		process = Process.Start(start);
-		process.BeginOutputReadLine();
-		Url = "http://127.0.0.1:" + port;
-		for (int i = 0; i < 100; i++)
-		{
-			try
-			{
-				using (new TcpClient("127.0.0.1", port))
-					break;
-			}
-			catch (SocketException)
-			{
-				Thread.Sleep(100);
-			}
-		}
-		Environment.SetEnvironmentVariable("GAME_SERVER", Url);
-	}
-
-	// One list of what the server stored ("statistics", "records", "ghosts", "tracks", "ratings").
-	public JsonElement Stored(string list)
-	{
-		return JsonDocument.Parse(File.ReadAllText(file)).RootElement.GetProperty(list);
-	}
-
-	// A form post to a path below /games/htr/; the form's values as the server reads them.
-	public string Post(string path, string form)
-	{
-		StringContent body = new StringContent(form.Replace("|", "%7C"), Encoding.UTF8, "application/x-www-form-urlencoded");
-		return Client.PostAsync(Url + "/games/htr/" + path, body).Result.Content.ReadAsStringAsync().Result;
-	}
-
-	public void Dispose()
-	{
-		Environment.SetEnvironmentVariable("GAME_SERVER", null);
-		process.Kill();
-		process.WaitForExit();
 	}
 }

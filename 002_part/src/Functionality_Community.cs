@@ -130,6 +130,7 @@ public class Functionality_Community : MonoBehaviour
 				// totalPag counts server pages (numPages), as the pagcontrol it is compared with.
 				int.TryParse((message as ListTrackMessageJSON).numPages, out totalPag);
 				int.TryParse((message as ListTrackMessageJSON).totalTracks, out totalPistas);
+				int.TryParse((message as ListTrackMessageJSON).totalTracks, out totalPistas);
 				pistasAvailable = listTrackMessage.listTracks.Count;
 
 				//Cada vez que eu entro aqui eu preciso limpar a list. Pq eu peco de 10 em 10 com o total real de pag

@@ -7,7 +7,7 @@ using UnityEngine;
 public class Navigation_Loading : MonoBehaviour {
 	private const string REQUEST_GET_GHOST_DATA_URL = "http://www.trackserver.example/games/htr/user_ghost_mode/get_ghost_data.php";
 
-    static int MAX_REQUEST_TIME = 60;
+    static int MAX_REQUEST_TIME = 2000;
 	[NonSerialized] public static string nextLevel = "Menu_Plus_Mobile_New";
 
     const float maxLoadTime = 20f;
@@ -107,8 +107,8 @@ public class Navigation_Loading : MonoBehaviour {
 		
 		manager.Submit();
 		int countPoints = 0;
-		// MAX_REQUEST_TIME is compared against seconds from realtimeSinceStartup.
-		while(!manager.IsDone() && ((Time.realtimeSinceStartup- requestStartTime)<= MAX_REQUEST_TIME))
+		// MAX_REQUEST_TIME is in milliseconds, realtimeSinceStartup in seconds.
+		while(!manager.IsDone() && ((Time.realtimeSinceStartup- requestStartTime)*1000<= MAX_REQUEST_TIME))
 		{	
 			loadingFeedbackPaging.StartCoroutine(loadingFeedbackPaging.CallCoUpdate());
 			

@@ -974,8 +974,6 @@ public class TrackEditor : MonoBehaviour {
             PistaInfo.BestLap = bestLap;
             PistaInfo.TrackDesign = HTRUtils.IntArrayToString(loadTrack);
             PlayerPrefsX.SetStringArray(Pistanome + "_trackInfo", PistaInfo.ToStringArray());
-            tamanhoVetor = loadTrack.Length;
-            index = ultimo = guardaUltimoIndexPeca = loadTrack.Length - 1;
         }
         centralizarCam = true;
     }

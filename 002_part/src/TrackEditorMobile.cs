@@ -1398,8 +1398,6 @@ public class TrackEditorMobile : MonoBehaviour
 
 			PistaInfo.TrackDesign = HTRUtils.IntArrayToString(pistavecTemp);
 			PlayerPrefsX.SetStringArray (Pistanome + "_trackInfo", PistaInfo.ToStringArray());
-			tamanhoVetor = pistavecTemp.Length;
-			index = ultimo = guardaUltimoIndexPeca = pistavecTemp.Length - 1;
 		}
 	}
 	
