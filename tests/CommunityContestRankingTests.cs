@@ -159,11 +159,11 @@ public class CommunityContestRankingTests
 	[Fact]
 	public void J13_RankingShowsEachPeriodsRowsAndARowsDetails()
 	{
-		string old = "{\"records\":[{\"track\":\"HT1-01\",\"name\":\"OLDTIMER\",\"score\":\"0:59.000\",\"ip\":\"old\",\"car\":\"LUXEMODEL\","
+		string old = "{\"records\":[{\"track\":\"TR1-01\",\"name\":\"OLDTIMER\",\"score\":\"0:59.000\",\"ip\":\"old\",\"car\":\"LUXEMODEL\","
 			+ "\"chassi\":\"1\",\"motor\":\"2\",\"pneu\":\"1\",\"seconds\":59,\"date\":\"2000-01-01T00:00:00\"}]}";
 		using (StoredServer server = new StoredServer(old))
 		{
-			server.Post("leaderboard/addscore_htr_plus_psvita.php", "track=HT1-01&name=NEWBIE&score=1:01.000&ip=new&NomeDaBolha=ORIENTMODEL");
+			server.Post("leaderboard/addscore_htr_plus_psvita.php", "track=TR1-01&name=NEWBIE&score=1:01.000&ip=new&NomeDaBolha=ORIENTMODEL");
 			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 			Program.Run("press CallRanking");
 			Program.Run("press RankingTracksPageUp");

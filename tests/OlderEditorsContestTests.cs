@@ -396,7 +396,7 @@ public class OlderEditorsContestTests
 		using (StoredServer server = new StoredServer())
 		{
 			foreach (string[] lap in new[] { new[] { "Ann", "1:15.500" }, new[] { "Bob", "1:12.250" }, new[] { "Cid", "1:20.000" } })
-				Post(server.Url + "/games/htr/leaderboard/addscore_htr_plus_psvita.php", "track", "HT1-03", "name", lap[0], "score", lap[1],
+				Post(server.Url + "/games/htr/leaderboard/addscore_htr_plus_psvita.php", "track", "TR1-03", "name", lap[0], "score", lap[1],
 					"ip", "dev-" + lap[0], "NomeDaBolha", "ORIENT");
 			TestHost.StartHost(TestHost.FreshFolder(), "Pista03");
 			// The older race's end: the player asks to see the records.

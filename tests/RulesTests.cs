@@ -58,7 +58,7 @@ public class RulesTests
 	[Fact]
 	public void SavedSettingsComeBackFromTheSavesFile()
 	{
-		string folder = Path.Combine(Path.GetTempPath(), "htr-rules-" + Guid.NewGuid().ToString("N"));
+		string folder = Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA", folder);
 		try
 		{

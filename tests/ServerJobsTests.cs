@@ -43,7 +43,7 @@ public class ServerJobsTests
 
 			Assert.Contains("show PANEL_IN_GAME_SEND_RECORD_SUCCESS", EngineLoop.TraceLines);
 			JsonElement record = server.Stored("records")[0];
-			Assert.Equal("HT1-00", record.GetProperty("track").GetString());
+			Assert.Equal("TR1-00", record.GetProperty("track").GetString());
 			Assert.Equal("1:02.500", record.GetProperty("score").GetString());
 			Assert.Equal("PLAYER", record.GetProperty("name").GetString());
 			Assert.Equal("ORIENTMODEL", record.GetProperty("car").GetString());
@@ -58,8 +58,8 @@ public class ServerJobsTests
 		{
 			StartPractice();
 			for (int i = 1; i <= 8; i++)
-				server.Post("leaderboard/addscore_htr_plus_psvita.php", "track=HT1-00&name=RIVAL" + i + "&score=1:0" + i + ".000&ip=rival" + i + "&NomeDaBolha=LUXEMODEL");
-			server.Post("leaderboard/addscore_htr_plus_psvita.php", "track=HT1-00&name=PLAYER&score=1:04.500&ip=" + SystemInfo.deviceUniqueIdentifier + "&NomeDaBolha=ORIENTMODEL");
+				server.Post("leaderboard/addscore_htr_plus_psvita.php", "track=TR1-00&name=RIVAL" + i + "&score=1:0" + i + ".000&ip=rival" + i + "&NomeDaBolha=LUXEMODEL");
+			server.Post("leaderboard/addscore_htr_plus_psvita.php", "track=TR1-00&name=PLAYER&score=1:04.500&ip=" + SystemInfo.deviceUniqueIdentifier + "&NomeDaBolha=ORIENTMODEL");
 
 			Program.Run("press Navigation_InGame.ViewRanking");
 

@@ -69,7 +69,7 @@ public static class HTRUtils
 	}
 
 	/// <summary>
-	/// The server's key for a game track: "HT" + tier + "-" + number, e.g. "Pista07" gives "HT2-07".
+	/// The server's key for a game track: "TR" + tier + "-" + number, e.g. "Pista07" gives "TR2-07".
 	/// The third character is the tier: 1 Novice (tracks 0-5), 2 Advanced (6-10), 3 Pro (11-13),
 	/// 4 Extra (14-19). Any other scene name is its own key.
 	/// </summary>
@@ -81,7 +81,7 @@ public static class HTRUtils
 			return sceneName;
 		}
 		int tier = index < 6 ? 1 : index < 11 ? 2 : index < 14 ? 3 : 4;
-		return "HT" + tier + "-" + index.ToString("00");
+		return "TR" + tier + "-" + index.ToString("00");
 	}
 
 	/// <summary>

@@ -34,7 +34,7 @@ namespace UnityEngine
 			{
 				string path = Environment.GetEnvironmentVariable("GAME_DATA");
 				if (string.IsNullOrEmpty(path))
-					path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".htr-game-data");
+					path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".racing-game-data");
 				Directory.CreateDirectory(path);
 				return path;
 			}
