@@ -10,7 +10,6 @@ public class AchievementsAdsTests : IDisposable
 {
 	public AchievementsAdsTests()
 	{
-		Navigation_StartingDatabase.nextLevel = "Menu_Plus_Mobile_New";
 		Social.Reports.Clear();
 	}
 

@@ -8,12 +8,6 @@ using Xunit;
 
 public class MenuJobsTests : IDisposable
 {
-	// A new run of the program: the splash (run by another test) leaves the saves' screen pointed at the intro.
-	public MenuJobsTests()
-	{
-		Navigation_StartingDatabase.nextLevel = "Menu_Plus_Mobile_New";
-	}
-
 	public void Dispose()
 	{
 		EngineLoop.Reset();

@@ -5,7 +5,6 @@ using System.Reflection;
 using com.galbelor.plugins.android_billing;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
 
 /// <summary>
 /// The older screens of issue 13 run from the host: the older editors (L3), the older contest and
@@ -20,12 +19,6 @@ public class OlderEditorsContestTests
 		"press Avancar", "press Avancar", "press SelecionaPeca_reta", "press Avancar", "press Avancar",
 		"press SelecionaPeca_45R1_dir", "press Avancar", "press Avancar", "press Avancar", "press Avancar" };
 	const string ClosedLoop = "0|1|1|1|1|0|0|1|1|1|1|10";
-
-	static T Find<T>() where T : Object
-	{
-		Object[] found = Object.FindObjectsOfType(typeof(T));
-		return found.Length > 0 ? (T)found[0] : null;
-	}
 
 	// A design up to its first empty slot.
 	static string Design(int[] pistavec)
@@ -90,7 +83,7 @@ public class OlderEditorsContestTests
 		TrackEditor.extraSetUnlocked[0] = false;
 		TestHost.Run("press Editore");
 		Assert.Equal("Editor_plus", Application.loadedLevelName);
-		TrackEditor editor = Find<TrackEditor>();
+		TrackEditor editor = TestHost.Find<TrackEditor>();
 
 		TestHost.Run(BuildLoop);
 		TestHost.AssertInOrder("scene Editor_plus", "show botaoCloseTrack");
@@ -110,7 +103,7 @@ public class OlderEditorsContestTests
 		GameObject car = GameObject.Find("carrosList0(Clone)player");
 		Assert.NotNull(car);
 		Assert.True(car.GetComponent<acelera>().player);
-		Assert.Same(car, Find<FolowCar>().target);
+		Assert.Same(car, TestHost.Find<FolowCar>().target);
 		Assert.False(editor.enabled);
 		TestHost.Run("press EndTest");
 		Assert.Null(GameObject.Find("carrosList0(Clone)player"));
@@ -144,7 +137,7 @@ public class OlderEditorsContestTests
 		TestHost.StartHost(TestHost.FreshFolder(), "Menu_Plus_Mobile");
 		TestHost.Run("press MenuInicialMobile.Editore");
 		Assert.Equal("Editor_plus_Mobile", Application.loadedLevelName);
-		TrackEditorMobile editor = Find<TrackEditorMobile>();
+		TrackEditorMobile editor = TestHost.Find<TrackEditorMobile>();
 
 		TestHost.Run(BuildLoop);
 		TestHost.AssertInOrder("scene Editor_plus_Mobile", "show botaoCloseTrack");
@@ -166,7 +159,7 @@ public class OlderEditorsContestTests
 	public void L3_PrototypeEditorBuildsClosesSavesAndLoads()
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), "Editor");
-		TrackEditorNetwork2 editor = Find<TrackEditorNetwork2>();
+		TrackEditorNetwork2 editor = TestHost.Find<TrackEditorNetwork2>();
 		// A straight, then the next piece of the picker (a curve), then closed.
 		TestHost.Run("press Avancar", "press ProximaPeca", "press Avancar", "press closeTrack");
 		TestHost.AssertInOrder("text modeText: BUILD MODE", "show PIECE2", "text modeText: VIEW MODE", "show botaoTestTrack");
@@ -197,7 +190,7 @@ public class OlderEditorsContestTests
 			Assert.Equal(ClosedLoop, Saved("Old").TrackDesign);
 			Assert.Equal("Old", Saved("Old").TrackName);
 			Assert.Equal(12.5f, Saved("Old").BestLap);
-			int[] shown = menu == "Menu_Plus" ? Find<TrackEditor>().pistavec : Find<TrackEditorMobile>().pistavec;
+			int[] shown = menu == "Menu_Plus" ? TestHost.Find<TrackEditor>().pistavec : TestHost.Find<TrackEditorMobile>().pistavec;
 			Assert.Equal(ClosedLoop, Design(shown));
 		}
 	}
@@ -208,7 +201,7 @@ public class OlderEditorsContestTests
 		TrackEditor.Pistanome = null;
 		TrackEditor.PistaInfo = null;
 		TestHost.StartHost(TestHost.FreshFolder(), "Editor_plus");
-		TrackEditor editor = Find<TrackEditor>();
+		TrackEditor editor = TestHost.Find<TrackEditor>();
 		SetState(editor.botoesPecasOver[4], UIButton.CONTROL_STATE.OVER);
 		Assert.Equal(11, editor.pistavec[0]);
 		SetState(editor.botoesPecasOver[4], UIButton.CONTROL_STATE.NORMAL);
@@ -241,7 +234,7 @@ public class OlderEditorsContestTests
 			TrackEditor.PistaInfo = null;
 			TestHost.StartHost(TestHost.FreshFolder(), scene);
 			TestHost.Run("press Avancar", "press Avancar");
-			MonoBehaviour editor = scene == "Editor_plus" ? (MonoBehaviour)Find<TrackEditor>() : Find<TrackEditorMobile>();
+			MonoBehaviour editor = scene == "Editor_plus" ? (MonoBehaviour)TestHost.Find<TrackEditor>() : TestHost.Find<TrackEditorMobile>();
 			FieldInfo index = editor.GetType().GetField("index", BindingFlags.Instance | BindingFlags.NonPublic);
 			index.SetValue(editor, -1);
 			EngineLoop.RunFrames(2);
@@ -264,7 +257,7 @@ public class OlderEditorsContestTests
 		// As the tracks screens do before opening the editor on a track.
 		TrackEditor.Pistanome = "Loop";
 		Program.Start("Editor_plus_Mobile");
-		Assert.Equal(ClosedLoop, Design(Find<TrackEditorMobile>().pistavec));
+		Assert.Equal(ClosedLoop, Design(TestHost.Find<TrackEditorMobile>().pistavec));
 
 		Billing.AnswerPaid = true;
 		try
@@ -279,7 +272,7 @@ public class OlderEditorsContestTests
 
 		// The menu clears the track before opening the editor: it opens on a new track.
 		TestHost.Run("press ConfirmQuit", "press MenuInicialMobile.Editore");
-		Assert.Equal("0", Design(Find<TrackEditorMobile>().pistavec));
+		Assert.Equal("0", Design(TestHost.Find<TrackEditorMobile>().pistavec));
 	}
 
 	// ---- L5 older contest and downloaded tracks ----
@@ -294,7 +287,7 @@ public class OlderEditorsContestTests
 			TestHost.Run("press contest", "wait 2");
 			Assert.Equal(1, Requests("/games/htr/user_tracks/list_track_qualifiers.php"));
 			TestHost.AssertInOrder("scene contest_plus", "text playerNameWinner: Ann3", "text trackNameWinner: Track3", "text countryWinner: BR");
-			Contest contest = Find<Contest>();
+			Contest contest = TestHost.Find<Contest>();
 
 			TestHost.Run("press Downloaded", "press fecharPopUp");
 			Assert.Equal(new[] { "3" }, PlayerPrefsX.GetStringArray("pistaNomes_downloaded", string.Empty, 0));
@@ -328,7 +321,7 @@ public class OlderEditorsContestTests
 			ShareContestTracks(server);
 			TestHost.StartHost(TestHost.FreshFolder(), "contest_plus");
 			TestHost.Run("wait 2", "press telaQualifiers");
-			Contest contest = Find<Contest>();
+			Contest contest = TestHost.Find<Contest>();
 			Assert.Equal(new[] { "Track6", "Track5", "Track4" }, Array.ConvertAll(contest.nomePistaQualifiers, t => t.text));
 
 			SetState(contest.botoesMouseScroll[1], UIButton.CONTROL_STATE.OVER);
@@ -349,7 +342,7 @@ public class OlderEditorsContestTests
 			own.TrackDesign = ClosedLoop;
 			PlayerPrefsX.SetStringArray("Track3_trackInfo", own.ToStringArray());
 			TestHost.Run("wait 2", "press telaQualifiers");
-			Contest contest = Find<Contest>();
+			Contest contest = TestHost.Find<Contest>();
 			SetState(contest.botoesMouseScroll[1], UIButton.CONTROL_STATE.OVER);
 			SetState(contest.botoesMouseScroll[1], UIButton.CONTROL_STATE.NORMAL);
 			TestHost.Run("press telaWinner", "press run");
@@ -366,7 +359,7 @@ public class OlderEditorsContestTests
 			ShareContestTracks(server);
 			TestHost.StartHost(TestHost.FreshFolder(), "contest_plus");
 			TestHost.Run("wait 2");
-			Contest contest = Find<Contest>();
+			Contest contest = TestHost.Find<Contest>();
 			SetState(contest.ratedButton[2], UIButton.CONTROL_STATE.ACTIVE);
 			SetState(contest.ratedButton[2], UIButton.CONTROL_STATE.NORMAL);
 			Assert.Equal(1, Requests("/games/htr/user_tracks/rate_track.php"));

@@ -12,12 +12,6 @@ public class OlderMenusGaragesTests : IDisposable
 		EngineLoop.Reset();
 	}
 
-	static T Find<T>() where T : Object
-	{
-		Object[] found = Object.FindObjectsOfType(typeof(T));
-		return found.Length > 0 ? (T)found[0] : null;
-	}
-
 	// A tap on one radio button of a group: the group unchecks the others, then checks it.
 	static void Tap(UIRadioBtn[] group, int i)
 	{
@@ -59,7 +53,7 @@ public class OlderMenusGaragesTests : IDisposable
 		// The HUD shows the player's car; the current race's music (it plays the end through the
 		// current race's screens) is not part of it.
 		Object.DestroyImmediate(MusicControl.Instance.gameObject);
-		HUDController hud = Find<HUDController>();
+		HUDController hud = TestHost.Find<HUDController>();
 		hud.PlayerStatus = Instanciador.Instance.player;
 		hud.Playercar = hud.PlayerStatus.GetComponent<acelera>();
 		return hud;
@@ -82,7 +76,7 @@ public class OlderMenusGaragesTests : IDisposable
 	{
 		string data = TestHost.FreshFolder();
 		TestHost.StartHost(data, MenuInicial.menu);
-		MenuInicial menu = Find<MenuInicial>();
+		MenuInicial menu = TestHost.Find<MenuInicial>();
 		Program.Run("press Options");
 		Tap(menu.dificuldadeSelec, 2);
 		Tap(menu.cameraSelec, 1);
@@ -106,7 +100,7 @@ public class OlderMenusGaragesTests : IDisposable
 
 		// The mobile menu: difficulty and profile, and a quick race on the first track.
 		TestHost.StartHost(data, MenuInicial.menuMobile);
-		MenuInicialMobile mobile = Find<MenuInicialMobile>();
+		MenuInicialMobile mobile = TestHost.Find<MenuInicialMobile>();
 		Program.Run("press Options");
 		Tap(mobile.dificuldadeSelec, 0, "ChangeValueOptionsDificult1");
 		Program.Run("press GoToProfile");
@@ -232,7 +226,7 @@ public class OlderMenusGaragesTests : IDisposable
 		Array.Clear(MainScript.Colocacoes[1]);
 		for (int i = 0; i < 10; i++)
 			MainScript.Colocacoes[1][i] = 1;
-		MenuInicial menu = Find<MenuInicial>();
+		MenuInicial menu = TestHost.Find<MenuInicial>();
 		int highest = 0;
 		for (int i = 0; i < 20; i++)
 		{
@@ -296,7 +290,7 @@ public class OlderMenusGaragesTests : IDisposable
 		MainScript.Carenagem[18] = true;
 		MainScript.setGrana(1000);
 		// The scene's car panels: ArrumaPaineisCarros keeps the owned special cars' panels (17 up).
-		Garage garage = Find<Garage>();
+		Garage garage = TestHost.Find<Garage>();
 		ArrumaPaineisCarros arrange = new GameObject("ArrumaPaineisCarros").AddComponent<ArrumaPaineisCarros>();
 		arrange.panelManager = garage.carpanel;
 		arrange.carrosFeaturedStartPanelIndex = 17;
@@ -321,7 +315,7 @@ public class OlderMenusGaragesTests : IDisposable
 		MainScript.Equipamentos[0] = 0;
 		MainScript.setGrana(1000);
 		TestHost.StartHost(TestHost.FreshFolder(), MenuInicial.gar);
-		GarageButton garage = Find<GarageButton>();
+		GarageButton garage = TestHost.Find<GarageButton>();
 		for (int i = 0; i < 14; i++)
 			garage.barraVerticalBotaoBaixo();
 		// The pointer over the third slot, the first special car: its button tells the garage.
@@ -346,7 +340,7 @@ public class OlderMenusGaragesTests : IDisposable
 		MainScript.Motor[5] = true;
 		MainScript.Equipamentos[8] = 5;
 		TestHost.StartHost(TestHost.FreshFolder(), MenuInicialMobile.garMobile);
-		GaragePlusMobile garage = Find<GaragePlusMobile>();
+		GaragePlusMobile garage = TestHost.Find<GaragePlusMobile>();
 		Program.Run("press BringChooseEnginePanel");
 		Assert.False(garage.setaItemDir.activeSelf);
 		Program.Run("press SubtrairItemAtualId");

@@ -18,7 +18,8 @@ public static class TestHost
 	}
 
 	// A start of the program on the saves in that folder: the engine empty, the saves read again,
-	// the game's "loaded once per run" flag down, then the host's first scene and a second of frames.
+	// the game's "loaded once per run" flag down, the saves' screen pointed at the menu again (a
+	// splash run leaves it at the intro), then the host's first scene and a second of frames.
 	public static void StartHost(string data, string scene)
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA", data);
@@ -46,5 +47,12 @@ public static class TestHost
 	{
 		foreach (string command in commands)
 			Assert.True(Program.Run(command));
+	}
+
+	// The scene's first active script of that type.
+	public static T Find<T>() where T : UnityEngine.Object
+	{
+		UnityEngine.Object[] found = UnityEngine.Object.FindObjectsOfType(typeof(T));
+		return found.Length > 0 ? (T)found[0] : null;
 	}
 }
