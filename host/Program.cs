@@ -2,11 +2,9 @@
 // the game loads from the scene list, and takes typed commands (one a line) in place of taps.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
-using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 
 public static class Program
@@ -85,39 +83,23 @@ public static class Program
 			if (!scripts.Contains((MonoBehaviour)o))
 				scripts.Add((MonoBehaviour)o);
 		// A button's method takes what was typed: scripts whose method has as many parameters come first.
-		foreach (int count in new[] { arg == null ? 0 : 1, -1 })
+		int typed = arg == null ? 0 : 1;
+		foreach (int count in new[] { typed, 1 - typed })
 		foreach (MonoBehaviour mb in scripts)
 		{
 			if (mb == null || !mb.enabled || !mb.gameObject.activeInHierarchy)
 				continue;
 			if (className != null && mb.GetType().Name != className)
 				continue;
-			MethodInfo m = Method(mb.GetType(), methodName);
-			if (m == null || (count >= 0 && m.GetParameters().Length != count))
+			MethodInfo m = EngineLoop.FindMethod(mb.GetType(), methodName, count);
+			if (m == null)
 				continue;
-			ParameterInfo[] ps = m.GetParameters();
-			object[] args = ps.Length == 0 ? new object[0] : new[] { Convert(arg, ps[0].ParameterType) };
-			try
-			{
-				m.Invoke(mb, args);
-			}
-			catch (TargetInvocationException e)
-			{
-				Debug.LogError(Describe(e.InnerException ?? e));
-			}
+			object[] args = count == 0 ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+			// As the engine sends a message: an exception is logged and the frames go on.
+			EngineLoop.Call(mb, m, args);
 			return;
 		}
 		EngineLoop.Trace("no " + name + " here");
-	}
-
-	// A method of the script's own classes by name, private ones too, with no or one parameter.
-	static MethodInfo Method(System.Type type, string name)
-	{
-		for (System.Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition)
-					return m;
-		return null;
 	}
 
 	// The typed argument as the parameter's type; an object by its name.
@@ -139,7 +121,8 @@ public static class Program
 		return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
 	}
 
-	// Typing into a text input: a UITextField, a tk2dUITextInput or a SpriteText on the named object.
+	// Typing into a text input (a UITextField, a tk2dUITextInput or a SpriteText) on the named object,
+	// or dragging its slider (a tk2dUIScrollbar or a UISlider) to that value.
 	static void TypeText(string objectName, string words)
 	{
 		GameObject go = GameObject.Find(objectName);
@@ -158,21 +141,5 @@ public static class Program
 			go.GetComponent<UISlider>().Value = float.Parse(words, CultureInfo.InvariantCulture);
 		else
 			EngineLoop.Trace("no text input " + objectName + " here");
-	}
-
-	// As the engine logs an exception: its type and message, and where in the game it happened.
-	static string Describe(Exception e)
-	{
-		string where = "";
-		foreach (StackFrame frame in new StackTrace(e, false).GetFrames())
-		{
-			MethodBase m = frame.GetMethod();
-			if (m != null && m.DeclaringType != null && m.DeclaringType.Assembly == typeof(MainScript).Assembly)
-			{
-				where = " (at " + m.DeclaringType.FullName + "." + m.Name + ")";
-				break;
-			}
-		}
-		return e.GetType().Name + ": " + e.Message.Replace("\r", "").Replace('\n', ' ') + where;
 	}
 }

@@ -4,6 +4,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+
+// The host taps a button as the engine sends a message: through FindMethod and Call.
+[assembly: InternalsVisibleTo("Host")]
 
 namespace UnityEngine
 {
