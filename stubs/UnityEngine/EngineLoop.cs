@@ -208,7 +208,7 @@ namespace UnityEngine
 		}
 
 		// Resumes each routine whose wait is over: null or anything else after a frame, WaitForSeconds in scaled
-		// time, a Coroutine when it ends, an object with a bool isDone (a WWW) when that is true.
+		// time, a Coroutine when it ends, a WWW when its reply is in.
 		private static void RunCoroutines()
 		{
 			foreach (Coroutine c in s_Coroutines.ToArray())
@@ -228,12 +228,8 @@ namespace UnityEngine
 					ready = Time.s_Time >= c.m_Until - 1E-6;
 				else if (wait is Coroutine)
 					ready = ((Coroutine)wait).m_Done && !((Coroutine)wait).m_Stopped;
-				else if (wait != null)
-				{
-					PropertyInfo isDone = wait.GetType().GetProperty("isDone", BindingFlags.Instance | BindingFlags.Public);
-					if (isDone != null && isDone.PropertyType == typeof(bool))
-						ready = (bool)isDone.GetValue(wait);
-				}
+				else if (wait is WWW)
+					ready = ((WWW)wait).isDone;
 				if (ready)
 					Step(c);
 			}
