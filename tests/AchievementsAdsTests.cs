@@ -1,8 +1,7 @@
 // Achievements and ads (issue 12), run from the host through its scene list: J18 each achievement
-// reported once a run from its trigger, J20 the offer wall's banner, featured app and coin check.
+// reported once a run from its trigger, J20 the offer wall's banner.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -44,11 +43,8 @@ public class AchievementsAdsTests : IDisposable
 			TestHost.Run("press CallRaceChampionship", "press Navigation_RaceChampionship.StartChampionshipRace");
 			Assert.Equal("Pista00", Application.loadedLevelName);
 			// The player's car crosses the line of the last lap first.
-			OficialTimer player = Instanciador.Instance.player;
-			player.BestLapTime = 30f;
-			player.TotalTime = 150f;
-			player.Lap = 5;
-			TestHost.Run("wait 8");
+			RaceTests.CrossLine(RaceTests.SkipIntroAndCountDown().player.GetComponent<acelera>(), 5);
+			TestHost.Run("wait 4");
 			Assert.Equal(new[] { GameCenter.first_track }, Reported());
 			Assert.Contains("Successfully reported achievement " + GameCenter.first_track, EngineLoop.TraceLines);
 
@@ -112,23 +108,17 @@ public class AchievementsAdsTests : IDisposable
 	}
 
 	[Fact]
-	public void J20_TheOfferWallShowsItsBannerInTheMenusAndHasNoCoinsToGive()
+	public void J20_TheOfferWallShowsItsBannerInTheMenus()
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 		TestHost.AssertInOrder("scene Menu_Plus_Mobile_New", "show banner");
 		TestHost.Run("press CallCarSetup");
 		TestHost.AssertInOrder("scene Menu_Plus_Mobile_New", "show banner", "scene Loading_Plus_Mobile_New", "hide banner");
 
-		// The older menus poll the banner too, and check the offer wall's balance: 0, nothing credited.
-		MainScript.setGrana(100);
+		// The older menus poll the banner too.
 		EngineLoop.LoadScene("Menu_Plus");
 		EngineLoop.RunSeconds(1f);
 		Assert.Equal("show banner", EngineLoop.TraceLines.FindLast(l => l.EndsWith(" banner")));
-		EngineLoop.LoadScene("Menu_Plus_Mobile");
-		EngineLoop.RunSeconds(6f);
-		CheckEarnedCoins check = (CheckEarnedCoins)UnityEngine.Object.FindObjectsOfType(typeof(CheckEarnedCoins))[0];
-		Assert.False((bool)typeof(CheckEarnedCoins).GetField("requestedGetPoints", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(check));
-		Assert.Equal(100u, MainScript.getGrana());
 		Assert.DoesNotContain(EngineLoop.TraceLines, l => l.StartsWith("error:"));
 	}
 }

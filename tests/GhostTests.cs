@@ -125,8 +125,8 @@ public class GhostTests : IDisposable
 			Assert.True(time > 3f && time < 60f);
 			// Second place in ghost mode: the ghost-mode prize for it (none) and the best-lap coins.
 			Assert.Equal(2, MainScript.Colocacoes[1][0]);
-			Assert.Equal("text endGame_EarnedCoins_Position: " + MainScript.CoinsEarnedGhost(2, 1), EngineLoop.TraceLines.FindLast(l => l.StartsWith("text endGame_EarnedCoins_Position")));
-			Assert.Equal((uint)Functionality_InGame.Instance.EarnedCoinsByGameLevel(), MainScript.getGrana());
+			Assert.Equal("text endGame_EarnedCoins_Position: 0", EngineLoop.TraceLines.FindLast(l => l.StartsWith("text endGame_EarnedCoins_Position")));
+			Assert.Equal(200u, MainScript.getGrana());
 
 			// The ghost panel now shows the player's lap as the fastest, stored in the player's slot.
 			TestHost.Run("press CallMainMenuAfterEnd", "press CallRaceGhostMode", "wait 1");

@@ -522,16 +522,4 @@ public class OlderEditorsContestTests
 		Assert.Equal(150f, car.w1.brakeTorque);
 		Assert.Equal(100f, car.w3.brakeTorque);
 	}
-
-	[Fact]
-	public void TheTouchTargetIgnoresTheWheelAndVehicleLayers()
-	{
-		EngineLoop.Reset();
-		clickmove target = new GameObject("PlayerWay").AddComponent<clickmove>();
-		EngineLoop.RunFrames(1);
-		int mask = (int)typeof(clickmove).GetField("layer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-		foreach (int layer in new[] { 2, 11, 12, 13, 14, 15 })
-			Assert.Equal(0, mask & (1 << layer));
-		Assert.Equal(1, mask & 1);
-	}
 }

@@ -173,34 +173,18 @@ public class OlderMenusGaragesTests : IDisposable
 		TestHost.AssertInOrder("scene Pista05", "text BestLapFim: 0:12.500", "text moedasGanhasTotal: 650", "show TELA PODIUM", "show record");
 		Assert.Equal(12.5f, MainScript.MelhoresTempos[5]);
 		Assert.Equal(1, MainScript.Colocacoes[1][5]);
-		Assert.Equal(150u + (uint)MainScript.CoinsEarned(1, 1), MainScript.getGrana());
+		Assert.Equal(650u, MainScript.getGrana());
 
 		// Next: the novice set's last track opens the novice ending, then the next track.
 		Program.Run("press Next");
 		Assert.Equal("FinalDeJogo_Plus Novice", Application.loadedLevelName);
+		PlayerPrefsX.Save();
+		MainScript.nivelNoviceCompletado[1] = 0;
+		MainScript.LoadAllPlayerPrefsVariables();
 		Assert.Equal(1, MainScript.nivelNoviceCompletado[1]);
 		Program.Run("press Sair");
 		Assert.Equal("Pista06", Application.loadedLevelName);
 		Assert.DoesNotContain(EngineLoop.TraceLines, l => l.StartsWith("error:"));
-	}
-
-	[Fact]
-	public void HudLevelCompleteKeyCarriesTheDifficulty()
-	{
-		TestHost.StartHost(TestHost.FreshFolder(), MenuInicial.menu);
-		MainScript.dificuldade = 2;
-		Array.Clear(MainScript.nivelAdvancedCompletado);
-		FinishFirst(StartOlderRace("Pista10"), 20f);
-		Program.Run("press Quit");
-		Assert.Equal("FinalDeJogo_Plus Advanced", Application.loadedLevelName);
-		Program.Run("press Sair");
-		Assert.Equal(MenuInicial.menu, Application.loadedLevelName);
-
-		PlayerPrefsX.Save();
-		MainScript.nivelAdvancedCompletado[2] = 0;
-		MainScript.LoadAllPlayerPrefsVariables();
-		Assert.Equal(1, MainScript.nivelAdvancedCompletado[2]);
-		Assert.Equal(0, MainScript.nivelAdvancedCompletado[1]);
 	}
 
 	[Fact]

@@ -128,14 +128,13 @@ public class RaceTests : IDisposable
 		Assert.Equal(result.BestLapTime, MainScript.MelhoresTempos[0]);
 		Assert.Equal(result.TotalTime, MainScript.TotalTimes[0]);
 		Assert.Equal(1, MainScript.Colocacoes[1][0]);
-		int coins = MainScript.CoinsEarned(1, 1) + Functionality_InGame.Instance.EarnedCoinsByGameLevel();
-		Assert.Equal((uint)coins, MainScript.getGrana());
-		TestHost.AssertInOrder("achievement " + GameCenter.first_track + " 100", "text endGame_EarnedCoins_Total: " + coins,
+		Assert.Equal(700u, MainScript.getGrana());
+		TestHost.AssertInOrder("achievement " + GameCenter.first_track + " 100", "text endGame_EarnedCoins_Total: 700",
 			"show PANEL_IN_GAME_RESULTS", "show rankFirst");
 		Assert.True(Navigation_InGame.Instance.btnNextTrack.activeSelf);
 		Navigation_InGame.Instance.CallEndGame();
 		EngineLoop.RunSeconds(4f);
-		Assert.Equal((uint)coins, MainScript.getGrana());
+		Assert.Equal(700u, MainScript.getGrana());
 
 		TestHost.Run("press NextTrack");
 		Assert.Equal("Pista01", Application.loadedLevelName);
@@ -166,14 +165,14 @@ public class RaceTests : IDisposable
 			Instanciador inst = SkipIntroAndCountDown();
 			CrossLine(Car(inst, inst.playercar), 5);
 			EngineLoop.RunSeconds(4f);
-			uint bonus = race == 0 ? (uint)MainScript.CoinsEarnedCustom(1, 2) : 0;
+			uint bonus = race == 0 ? 500u : 0;
 			Assert.Equal("text endGame_EarnedCoins_Total: " + bonus, EngineLoop.TraceLines.FindLast(l => l.StartsWith("text endGame_EarnedCoins_Total")));
 			if (race == 0)
 				Assert.Equal(Functionality_InGame.Instance.playerCarData.BestLapTime, track.BestLap);
 			TestHost.Run("press RestartRaceAfterEnd");
 			Assert.Equal("PistaPlayer_plus", Application.loadedLevelName);
 		}
-		Assert.Equal((uint)MainScript.CoinsEarnedCustom(1, 2), MainScript.getGrana());
+		Assert.Equal(500u, MainScript.getGrana());
 		Assert.Equal(track.ToStringArray(), PlayerPrefsX.GetStringArray("MYTRACK_trackInfo"));
 		Assert.DoesNotContain(EngineLoop.TraceLines, l => l.StartsWith("error:"));
 	}

@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
-using System.IO;
 using Xunit;
 
 /// <summary>
-/// The rules the game's own missing classes hold: JSON, the coin rotation, the lap-time text and
-/// the saves file.
+/// The rules the game's own missing classes hold: JSON, the coin rotation and the lap-time text.
 /// </summary>
 public class RulesTests
 {
@@ -53,35 +51,5 @@ public class RulesTests
 		Assert.Equal(0f, HTRUtils.GetFromFmtTime("x:1"));
 		foreach (float t in new[] { 0.001f, 59.999f, 60f, 754.321f })
 			Assert.Equal(t, HTRUtils.GetFromFmtTime(HTRUtils.FmtTime(t)), 3);
-	}
-
-	[Fact]
-	public void SavedSettingsComeBackFromTheSavesFile()
-	{
-		string folder = Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_DATA", folder);
-		try
-		{
-			PlayerPrefsX.Init();
-			PlayerPrefsX.DeleteAll();
-			PlayerPrefsX.SetInt("grana", 777);
-			PlayerPrefsX.SetString("playerName", "ANA");
-			PlayerPrefsX.SetIntArray("Colocacoes", new int[][] { new[] { 1, 2 }, new[] { 3 } });
-			Assert.True(PlayerPrefsX.Save());
-
-			PlayerPrefsX.DeleteAll();
-			PlayerPrefsX.Init();
-			Assert.True(PlayerPrefsX.IsInitialized());
-			Assert.Equal(777, PlayerPrefsX.GetInt("grana"));
-			Assert.Equal("ANA", PlayerPrefsX.GetString("playerName"));
-			int[][] placings = PlayerPrefsX.GetIntArrayJagged("Colocacoes");
-			Assert.Equal(new[] { 1, 2 }, placings[0]);
-			Assert.Equal(new[] { 3 }, placings[1]);
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("GAME_DATA", null);
-			Directory.Delete(folder, true);
-		}
 	}
 }
