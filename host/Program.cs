@@ -28,6 +28,9 @@ public static class Program
 	public static void Start(string scene)
 	{
 		EngineLoop.LoadScene(scene);
+		// The PS Vita build's first scene held the network sign-in service, kept across scenes.
+		if (Application.platform == RuntimePlatform.PSP2 && GameObject.Find(MainScript.KEY_SONY_NP) == null)
+			new GameObject(MainScript.KEY_SONY_NP).AddComponent<SonyNP>();
 		EngineLoop.RunSeconds(Settle);
 	}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
 using UnityEngine;
 using Xunit;
@@ -8,8 +9,8 @@ using Xunit;
 /// <summary>
 /// The jobs that talk to the game's servers (issue 5), each from the host's start with the server
 /// stand-in up: J19 statistics, J12 a lap record, J13 the ranking, J15 a refused share,
-/// J16 community tracks, J17 contest tracks, L1 community track updates; then with it stopped.
-/// (J11 ghosts: GhostTests.)
+/// J16 community tracks, J17 contest tracks, L1 community track updates; then with it stopped; on the
+/// PS Vita a record after the network sign-in (issue 20). (J11 ghosts: GhostTests.)
 /// </summary>
 public class ServerJobsTests
 {
@@ -48,6 +49,49 @@ public class ServerJobsTests
 			Assert.Equal("PLAYER", record.GetProperty("name").GetString());
 			Assert.Equal("ORIENTMODEL", record.GetProperty("car").GetString());
 			Assert.Equal(SystemInfo.deviceUniqueIdentifier, record.GetProperty("ip").GetString());
+		}
+	}
+
+	// On the PS Vita (issue 20) the player signs in to the network first.
+	[Fact]
+	public void J12_OnThePSVitaTheRecordIsSentOnceThePlayerHasSignedIn()
+	{
+		using (StoredServer server = new StoredServer())
+		{
+			try
+			{
+				StartPracticeOnPSVita();
+				Functionality_InGame.Instance.playerCarData.BestLapTime = 62.5f;
+				EngineLoop.RunSeconds(0.2f);
+				Program.Run("press Navigation_InGame.SendRecord");
+
+				TestHost.AssertInOrder("> press Navigation_InGame.SendRecord", "signed in",
+					"http POST http://leaderboard.example/games/htr/leaderboard/addscore_htr_plus_psvita.php", "show PANEL_IN_GAME_SEND_RECORD_SUCCESS");
+				Assert.Equal("1:02.500", server.Stored("records")[0].GetProperty("score").GetString());
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
+			}
+		}
+	}
+
+	[Fact]
+	public void J12_OnThePSVitaAFailedSignInShowsItsPanelAndSendsNothing()
+	{
+		Sony.NP.User.RefuseSignIn = true;
+		try
+		{
+			StartPracticeOnPSVita();
+			Program.Run("press Navigation_InGame.SendRecord");
+
+			TestHost.AssertInOrder("> press Navigation_InGame.SendRecord", "sign-in failed", "show PANEL_IN_GAME_PSN_FAIL");
+			Assert.DoesNotContain(EngineLoop.TraceLines, line => line.StartsWith("http POST http://leaderboard.example"));
+		}
+		finally
+		{
+			Sony.NP.User.RefuseSignIn = false;
+			Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
 		}
 	}
 
@@ -208,6 +252,14 @@ public class ServerJobsTests
 		Program.Run("press StartPractice");
 		Program.Run("key Space");
 		Assert.Equal("Pista00", Application.loadedLevelName);
+	}
+
+	// StartPractice with GAME_PLATFORM=PSP2 (the saves keep the platform the first test met).
+	static void StartPracticeOnPSVita()
+	{
+		RuntimeHelpers.RunClassConstructor(typeof(PlayerPrefsX).TypeHandle);
+		Environment.SetEnvironmentVariable("GAME_PLATFORM", "PSP2");
+		StartPractice();
 	}
 
 	// A closed track of the player's, saved as the track editor saves one.

@@ -1,6 +1,9 @@
-// Stand-in for Sony's PS Vita NP toolkit plug-in (Sony.NP): these paths run only on PS Vita; nobody is signed in, trophies are ignored.
+// Stand-in for Sony's PS Vita NP toolkit plug-in (Sony.NP): a sign-in service (nobody signed in at the start; a sign-in answers a frame later, traced); trophies are ignored.
 
-#pragma warning disable 67 // most events are never raised: there is no PSN here
+using System;
+using System.Collections.Generic;
+
+#pragma warning disable 67 // most events are never raised: only a sign-in's answers are
 
 namespace Sony.NP.Messages
 {
@@ -37,8 +40,27 @@ namespace Sony.NP
 			return ErrorCode.NP_OK;
 		}
 
+		// The plug-in's answers, raised by Update from the frame after the call that asked.
+		private static readonly List<Action> s_Answers = new List<Action>();
+
+		internal static void Answer(Action raise)
+		{
+			UnityEngine.EngineLoop.s_NextFrame.Add(() => s_Answers.Add(raise));
+		}
+
 		public static void Update()
 		{
+			Action[] due = s_Answers.ToArray();
+			s_Answers.Clear();
+			foreach (Action raise in due)
+				raise();
+		}
+
+		// A new start of the program: nobody is signed in, no answer is pending.
+		internal static void Reset()
+		{
+			s_Answers.Clear();
+			User.s_SignedIn = false;
 		}
 	}
 
@@ -82,17 +104,39 @@ namespace Sony.NP
 		public static event Messages.EventHandler OnSignedOut;
 		public static event Messages.EventHandler OnSignInError;
 
+		internal static bool s_SignedIn;
+		// Set by a test's own call: a sign-in fails.
+		internal static bool RefuseSignIn;
+
 		public static bool IsSignedIn
 		{
-			get { return false; }
+			get { return s_SignedIn; }
 		}
 
-		// Signing in fails at once: there is no PSN.
+		// Signs the player in: OnSignedIn (or, refused, OnSignInError) is raised by Main.Update a frame later.
 		public static ErrorCode SignIn()
 		{
-			if (OnSignInError != null)
-				OnSignInError(new Messages.PluginMessage { Text = "not signed in" });
+			Main.Answer(() =>
+			{
+				s_SignedIn = !RefuseSignIn;
+				UnityEngine.EngineLoop.Trace(s_SignedIn ? "signed in" : "sign-in failed");
+				Messages.EventHandler answer = s_SignedIn ? OnSignedIn : OnSignInError;
+				if (answer != null)
+					answer(new Messages.PluginMessage());
+			});
 			return ErrorCode.NP_OK;
+		}
+
+		// A test's own call: the player is signed out; OnSignedOut is raised a frame later.
+		internal static void SignOut()
+		{
+			s_SignedIn = false;
+			Main.Answer(() =>
+			{
+				UnityEngine.EngineLoop.Trace("signed out");
+				if (OnSignedOut != null)
+					OnSignedOut(new Messages.PluginMessage());
+			});
 		}
 
 		// No profile ever arrives.

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Application, Screen and SystemInfo (Unity 4 engine API): an Android device; level loads go through EngineLoop.
+// Stand-in for UnityEngine's Application, Screen and SystemInfo (Unity 4 engine API): an Android device (a PS Vita with the setting GAME_PLATFORM=PSP2); level loads go through EngineLoop.
 using System;
 using System.IO;
 
@@ -24,7 +24,11 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = "";
 		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		// The setting GAME_PLATFORM=PSP2 makes it the PS Vita.
+		public static RuntimePlatform platform
+		{
+			get { return Environment.GetEnvironmentVariable("GAME_PLATFORM") == "PSP2" ? RuntimePlatform.PSP2 : RuntimePlatform.Android; }
+		}
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
 		// The setting GAME_DATA, else a folder in the user's home; made if missing.

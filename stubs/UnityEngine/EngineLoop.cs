@@ -90,6 +90,7 @@ namespace UnityEngine
 			Time.Reset();
 			UnityEngine.Random.Reset();
 			Resources.Reset();
+			Sony.NP.Main.Reset();
 			Application.loadedLevelName = "";
 			Application.loadedLevel = 0;
 			lock (TraceLines)
