@@ -59,9 +59,26 @@ public static class SceneFill
 		}
 		foreach (MonoBehaviour root in ctx.roots.ToArray())
 			FillObject(root.gameObject, 0, ctx);
+		foreach (MonoBehaviour root in ctx.roots)
+			Gather(root, holder);
 		Scripts = ctx.roots;
 		foreach (Transform top in tops)
 			top.parent = null;
+	}
+
+	// Fills the root's lists of the scene's objects by their names' start (Scenes.Gathered).
+	static void Gather(MonoBehaviour root, Transform scene)
+	{
+		foreach (KeyValuePair<string, string> gathered in Scenes.Gathered)
+		{
+			string owner = root.GetType().Name + ".";
+			if (!gathered.Key.StartsWith(owner))
+				continue;
+			System.Collections.IList list = (System.Collections.IList)root.GetType().GetField(gathered.Key.Substring(owner.Length)).GetValue(root);
+			foreach (Transform t in scene.gameObject.GetComponentsInChildren<Transform>(true))
+				if (t.name.StartsWith(gathered.Value))
+					list.Add(t.gameObject);
+		}
 	}
 
 	static GameObject NewChild(string name, Transform parent)
@@ -167,6 +184,12 @@ public static class SceneFill
 				string key = t.Name + "." + f.Name;
 				if (Scenes.RuntimeSet.Contains(key))
 					continue;
+				object set;
+				if (Scenes.Values.TryGetValue(key, out set) || Scenes.Values.TryGetValue(c.name + "." + f.Name, out set))
+				{
+					f.SetValue(c, set);
+					continue;
+				}
 				Type ft = f.FieldType;
 				object value = f.GetValue(c);
 				(int n, Scenes.Kind kind, string[] parts) art;
@@ -322,7 +345,8 @@ public static class SceneFill
 	}
 
 	// One entry of the scene's art: a scene object (shown or hidden), or a placeholder prefab that
-	// stays outside the scene and is the same object each time the scene loads.
+	// stays outside the scene and is the same object each time the scene loads (filled in full
+	// wherever the scene first reaches it).
 	static Object MakeArt(Type type, string name, (int n, Scenes.Kind kind, string[] parts) art, Component owner, int depth, Context ctx)
 	{
 		GameObject go;
@@ -335,7 +359,7 @@ public static class SceneFill
 				if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform))
 					Add(go, type);
 				AddParts(go, art.parts);
-				FillObject(go, depth + 1, inPrefab);
+				FillObject(go, 0, inPrefab);
 			}
 		}
 		else

@@ -19,7 +19,7 @@ public static class Scenes
 	static readonly string[] Race = {
 		"SimpleInterfaceManager", "SimplePanelTransitionManager", "Instanciador", "PositionControl",
 		"Navigation_InGame", "Functionality_InGame", "NetworkRecords", "GhostInstanciador", "FolowCar",
-		"RaceIntro/Paths/CameraFadeEX", "First", "Second", "Tird", "Forth", "Podium" };
+		"RaceIntro/Paths/CameraFadeEX", "First", "Second", "Tird", "Forth", "Podium", "ControlaVolume" };
 
 	// A screen with track previews.
 	static readonly string[] Previews = { "TrackPreviewManager", "MontaPista", "ListaPecas" };
@@ -63,8 +63,8 @@ public static class Scenes
 		{ "PistaPlayer_plus", Join(Race, "ListaPecas", "TrackEd", "PistaPlayerEd") },
 		{ "FinalDeJogo", Join(NewScreen, "CarModelHelper", "Congratulations") },
 		// Older screens
-		{ "Menu_Plus", new[] { "MenuInicial", "MenuLateral", "MenuStoreMobile", "BillingFacadeObject", "Estrela" } },
-		{ "Menu_Plus_Mobile", new[] { "MenuInicialMobile", "MenuStoreMobile", "BillingFacadeObject", "CheckEarnedCoins" } },
+		{ "Menu_Plus", new[] { "MenuInicial", "MenuLateral", "MenuStoreMobile", "BillingFacadeObject", "Estrela", "musicavolume" } },
+		{ "Menu_Plus_Mobile", new[] { "MenuInicialMobile", "MenuStoreMobile", "BillingFacadeObject", "CheckEarnedCoins", "musicavolume" } },
 		// (the store's earned-coins pop-up slides in through a car-less MenuInicialMobile, here and in the editors)
 		{ "Garage_Plus", new[] { "Garage", "GarageButton", "MenuLateral", "MenuStoreMobile", "BillingFacadeObject", "MenuInicialMobile" } },
 		{ "Garage_Plus_Mobile", new[] { "GaragePlusMobile", "MenuStoreMobile", "BillingFacadeObject", "CheckEarnedCoins" } },
@@ -253,6 +253,20 @@ public static class Scenes
 	// Objects the scene held hidden ("Class.field") beside the panels (named "PANEL_...").
 	internal static readonly HashSet<string> Hidden = new HashSet<string> {
 		"Navigation_RaceYourTracks.yourTracks_ContestInvalidEmailInfo",
+	};
+
+	// Lists the scene filled with its objects whose names start so ("Class.field" -> the start): a
+	// screen's panel manager knows the screen's panels.
+	internal static readonly Dictionary<string, string> Gathered = new Dictionary<string, string> {
+		{ "SimplePanelTransitionManager.panels", "PANEL_" },
+	};
+
+	// Values the inspector set: "Class.field", or "object.field" on the object made for a field.
+	internal static readonly Dictionary<string, object> Values = new Dictionary<string, object> {
+		{ "Estrela.urlAndroidMarket", "http://market.android.com/details?id=com.galbelor.htr" },
+		{ "input_SaveTrackName.emptyDisplayText", "NewTrack1" },
+		// (the race's sound effects)
+		{ "ControlaVolume.tipo", ControlaVolume.Tipo.Efeito },
 	};
 
 	// Where the scene placed these objects ("Class.field"): the editor's floor and ceiling.

@@ -104,6 +104,10 @@ public class EditorYourTracksTests
 		Assert.False(Navigation_TrackEditor.Instance.TRACK_IS_CLOSED);
 		TestHost.Run("press CloseThisTrack");
 
+		// Saved with no name typed: under the field's placeholder.
+		TestHost.Run("press SelectEditorCategorySave", "press SaveThisTrack", "press InitializeTrackEditor");
+		Assert.Equal(ClosedSquare, Saved("NewTrack1").TrackDesign);
+
 		// Saved under a typed name; saving over it asks first.
 		TestHost.Run("press SelectEditorCategorySave", "text input_SaveTrackName Loop", "press SaveThisTrack");
 		Assert.Equal("show PANEL_EDITOR_SAVE_SUCCESS", LastShown());
@@ -112,14 +116,14 @@ public class EditorYourTracksTests
 		TestHost.Run("press SaveThisTrack");
 		Assert.Equal("show PANEL_EDITOR_SAVE_OVERWRITE", LastShown());
 		TestHost.Run("press SavingConfirmed", "press InitializeTrackEditor");
-		Assert.Equal(new[] { "Loop" }, PlayerPrefsX.GetStringArray("pistaNomes"));
+		Assert.Equal(new[] { "NewTrack1", "Loop" }, PlayerPrefsX.GetStringArray("pistaNomes"));
 
 		// Changed, then loaded back from the list.
 		TestHost.Run("press EditThisTrack", "press DeletePiece", "press DeletePiece");
 		Assert.Equal("0|1|1|0|1|1|0|1|1|0", Design());
 		TestHost.Run("press SelectEditorCategoryLoad");
-		TestHost.AssertInOrder("text Label: Loop", "show PANEL_EDITOR_LOAD");
-		Assert.Single(Navigation_TrackEditor.Instance.trackLoadButtons);
+		TestHost.AssertInOrder("text Label: NewTrack1", "text Label: Loop", "show PANEL_EDITOR_LOAD");
+		Assert.Equal(2, Navigation_TrackEditor.Instance.trackLoadButtons.Count);
 		Assert.Equal("Loop", Functionality_TrackEditor.Instance.currentTrackInfo.TrackName);
 		TestHost.Run("press CallLoadConfirm", "press LoadThisTrack");
 		Assert.Equal(ClosedSquare, Design());

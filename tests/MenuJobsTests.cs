@@ -148,6 +148,7 @@ public class MenuJobsTests : IDisposable
 			Assert.Equal(launch == 5, GameObject.Find("rateus") != null);
 		}
 		TestHost.Run("press OkBotao");
+		Assert.Equal("url http://market.android.com/details?id=com.galbelor.htr", Last("url "));
 		TestHost.StartHost(data, MainScript.loadingStartDatabase);
 		Assert.Null(GameObject.Find("rateus"));
 
@@ -163,6 +164,16 @@ public class MenuJobsTests : IDisposable
 		TestHost.AssertInOrder("url http://www.studio.example/site/", "show PANEL_MENU_CREDITS", "show PANEL_MAIN_MENU",
 			"show gameplayTouch", "show PANEL_MENU_HOW_TO_USE", "url http://market.android.com/details?id=com.galbelor.htr",
 			"show PANEL_MAIN_MENU");
+
+		// The saved volumes, after a restart: the older menu's music and the race's sound effects.
+		PlayerPrefsX.SetFloat("volumemusic", 0.4f);
+		PlayerPrefsX.SetFloat("volumefx", 0.25f);
+		PlayerPrefsX.Save();
+		TestHost.StartHost(data, "Menu_Plus");
+		Assert.Equal(0.4f, TestHost.Find<musicavolume>().audio.volume);
+		TestHost.StartHost(data, MainScript.loadingStartDatabase);
+		TestHost.Run("press CallRaceChampionship", "press StartChampionshipRace");
+		Assert.Equal(0.25f, TestHost.Find<ControlaVolume>().audio.volume);
 	}
 
 	[Fact]

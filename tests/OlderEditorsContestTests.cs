@@ -309,7 +309,7 @@ public class OlderEditorsContestTests
 			Assert.Equal("Track5", PistaPlayerEd.customTrackInfo.TrackName);
 			Assert.Equal(ClosedLoop, string.Join("|", PistaPlayerEd.pistaPlayerVec));
 			Assert.True(MainScript.isCustomTrack);
-			NoErrorsFrom("Contest", "DownloadedTrackLoad");
+			Assert.DoesNotContain(EngineLoop.TraceLines, l => l.StartsWith("error:"));
 		}
 	}
 

@@ -97,6 +97,7 @@ public class RaceTests : IDisposable
 		Assert.Equal(1, ((FolowCar)UnityEngine.Object.FindObjectsOfType(typeof(FolowCar))[0]).cameran);
 
 		TestHost.Run("press PauseGame", "press CallMainMenu");
+		Assert.DoesNotContain("show PANEL_IN_GAME_MAIN_PRACTICE", EngineLoop.TraceLines);
 		Assert.Equal("Menu_Plus_Mobile_New", Application.loadedLevelName);
 		Assert.Equal(MainScript.DEFAULT_TIME_SCALE, Time.timeScale);
 		Assert.DoesNotContain(EngineLoop.TraceLines, l => l.StartsWith("error:"));

@@ -13,8 +13,9 @@ public class SimplePanelTransitionManager : MonoBehaviour
 	public GameObject lastPanel;
 	public Camera panelsCamera;
 
-	// Every panel this manager has shown, so DismissAll can hide them again.
-	private List<GameObject> panels = new List<GameObject>();
+	// The screen's panels as the scene set them, and every other panel this manager has shown, so
+	// DismissAll can hide them.
+	public List<GameObject> panels = new List<GameObject>();
 
 	public void BringPanel(GameObject panel)
 	{
@@ -70,8 +71,9 @@ public class SimplePanelTransitionManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hides every panel this manager has shown, and the current one, except the given panel,
-	/// which is shown and becomes current. With null every panel is hidden. lastPanel is kept.
+	/// Hides the screen's panels, every other panel this manager has shown and the current one,
+	/// except the given panel, which is shown and becomes current. With null every panel is hidden.
+	/// lastPanel is kept.
 	/// </summary>
 	public void DismissAll(GameObject except)
 	{
