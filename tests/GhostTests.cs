@@ -74,6 +74,7 @@ public class GhostTests : IDisposable
 			TestHost.Run("press CallRaceGhostMode", "press CallRaceGhostMode");
 			TestHost.AssertInOrder("show PANEL_RACE_GHOST_MODE_FIRST_TIME", "show PANEL_RACE_GHOST_MODE_MAIN",
 				"text ghostModePlayerBestLap: 0:50.000", "text ghostModeGhostBestLap: 1:00.500", "show ghostBeatedLabel");
+			Assert.DoesNotContain("show PANEL_RACE_CONNECTION_ERROR", EngineLoop.TraceLines);
 
 			float start = StartGhostRace();
 			GameObject ghost = Instanciador.Instance.ghostCar;

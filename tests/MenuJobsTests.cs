@@ -42,7 +42,7 @@ public class MenuJobsTests : IDisposable
 		Navigation_Options.Instance.progressBar_Music.Value = 0.4f;
 		TestHost.Run("press SetMusicPercent");
 		Navigation_Options.Instance.progressBar_SoundFX.Value = 0.25f;
-		TestHost.Run("press SetSoundFXPercent", "text playerNameInput ACE", "press Navigation_Options.CallMainMenu");
+		TestHost.Run("press SetSoundFXPercent", "text playerNameInput ACE", "key Escape");
 		TestHost.AssertInOrder("text progressBarPercent_Music: 40%", "text progressBarPercent_SoundFX: 25%", "text playerNameInput: ACE",
 			"show PANEL_MAIN_MENU");
 		Assert.Equal(0.4f, MusicControl.Instance.audio.volume);

@@ -63,8 +63,11 @@ public class OlderEditorsContestTests
 	static void ShareContestTracks(StoredServer server)
 	{
 		for (int i = 1; i <= 6; i++)
+		{
+			Post(server.Url + "/games/htr/user_tracks/share_track_contest_rules.php", "email", "ann" + i + "@mail.org", "identifier", "dev" + i);
 			Post(server.Url + "/games/htr/user_tracks/share_track.php", "action", "CREATE", "name", "Track" + i, "content", ClosedLoop,
-				"userName", "Ann" + i, "identifier", "dev" + i, "country", "BR - Brazil", "hasEmail", "1");
+				"userName", "Ann" + i, "identifier", "dev" + i, "country", "BR - Brazil");
+		}
 		Post(server.Url + "/games/htr/user_tracks/rate_track.php", "id", "3", "rate", "5", "identifier", "someone", "contest", "1");
 	}
 

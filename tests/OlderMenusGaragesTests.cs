@@ -98,7 +98,10 @@ public class OlderMenusGaragesTests : IDisposable
 		Assert.True(MainScript.isQuickPlay);
 		Assert.Contains(Application.loadedLevelName, new[] { "Pista00", "Pista01" });
 
-		// The mobile menu: difficulty and profile, and a quick race on the first track.
+		// The mobile menu, started anew on these saves (memory lost), loads them: difficulty and profile,
+		// and a quick race on the first track.
+		PlayerPrefsX.Save();
+		MainScript.PlayerName = "";
 		TestHost.StartHost(data, MenuInicial.menuMobile);
 		MenuInicialMobile mobile = TestHost.Find<MenuInicialMobile>();
 		Program.Run("press Options");
@@ -310,11 +313,12 @@ public class OlderMenusGaragesTests : IDisposable
 	[Fact]
 	public void GarageButtonEquipsTheShownSpecialCar()
 	{
+		TestHost.StartHost(TestHost.FreshFolder(), MenuInicial.menu);
 		Array.Clear(MainScript.Carenagem);
 		MainScript.Carenagem[18] = true;
 		MainScript.Equipamentos[0] = 0;
 		MainScript.setGrana(1000);
-		TestHost.StartHost(TestHost.FreshFolder(), MenuInicial.gar);
+		Program.Start(MenuInicial.gar);
 		GarageButton garage = TestHost.Find<GarageButton>();
 		for (int i = 0; i < 14; i++)
 			garage.barraVerticalBotaoBaixo();

@@ -130,9 +130,16 @@ public class ServerJobsTests
 			server.Post("user_tracks/share_track.php", "action=CREATE&name=FIRST&content=0|0|10&userName=ANN&identifier=ann");
 			server.Post("user_tracks/share_track.php", "action=CREATE&name=SECOND&content=0|1|10&userName=ANN&identifier=ann");
 			server.Post("user_tracks/rate_track.php", "id=1&rate=3&contest=1&identifier=bob");
+			// Shared without the contest sign-up: no qualifier.
+			server.Post("user_tracks/share_track.php", "action=CREATE&name=PLAIN&content=0|2|10&userName=BOB&identifier=bob&hasEmail=1");
 			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
+			// The server down at first; closing the error asks again once it is back.
+			Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:1");
 			Program.Run("press CallContest");
-			TestHost.AssertInOrder("http POST http://www.racinggames.example/games/htr/user_tracks/list_track_qualifiers.php", "text lowTxt_Contest_CurrentTrackName: FIRST");
+			Environment.SetEnvironmentVariable("GAME_SERVER", server.Url);
+			Program.Run("press ConnectingMessageErrorClose");
+			TestHost.AssertInOrder("show PANEL_RACE_CONTEST_ERROR", "http POST http://www.racinggames.example/games/htr/user_tracks/list_track_qualifiers.php",
+				"text lowTxt_Contest_CurrentTrackName: FIRST");
 
 			Program.Run("press SelectContestModeQualifiers");
 			Assert.Equal("SECOND", Navigation_Contest.Instance.lowTxt_Contest_CurrentTrackName.text);
@@ -184,12 +191,14 @@ public class ServerJobsTests
 			Stopwatch clock = Stopwatch.StartNew();
 			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 			SaveOwnTrack("MYLOOP");
-			foreach (string line in new[] { "press CallRanking", "press CallRankingOfThisTrack", "key Escape", "key Escape", "press CallRaceCommunity",
+			foreach (string line in new[] { "press CallRaceGhostMode", "press CallRaceGhostMode", "key Escape",
+				"press CallRanking", "press CallRankingOfThisTrack", "key Escape", "key Escape", "press CallRaceCommunity",
 				"key Escape", "press CallContest", "key Escape", "press CallRaceYourTracks", "press ShareThisTrack", "key Escape", "key Escape",
 				"press CallRacePractice", "press StartPractice", "key Space", "press Navigation_InGame.SendRecord" })
 				Program.Run(line);
 
-			TestHost.AssertInOrder("show PANEL_RANKING_REQUEST_ERROR", "show PANEL_RACE_COMMNITY_ERROR", "show PANEL_RACE_CONTEST_ERROR",
+			TestHost.AssertInOrder("show PANEL_RACE_CONNECTION_ERROR",
+				"show PANEL_RANKING_REQUEST_ERROR", "show PANEL_RACE_COMMNITY_ERROR", "show PANEL_RACE_CONTEST_ERROR",
 				"text errorMessage: AN ERROR OCCURRED. PLEASE CHECK YOUR INTERNET CONNECTION.", "show PANEL_RACE_YOUR_TRACKS_TRACK_SHARE_FAILED",
 				"show PANEL_IN_GAME_SEND_RECORD_FAIL");
 			Assert.True(clock.Elapsed.TotalSeconds < 30, "took " + clock.Elapsed);

@@ -53,17 +53,14 @@ public abstract class PersistenceStrategy
 	}
 
 	/// <summary>
-	/// Writes the text to a temporary file and then moves it over the save, so a crash midway
-	/// leaves the old save whole. Returns false when the file cannot be written.
+	/// Writes the text over the save. Returns false when the file cannot be written.
 	/// </summary>
 	public bool SaveDB(string data)
 	{
 		try
 		{
-			string temp = FilePath + ".tmp";
 			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-			File.WriteAllText(temp, data);
-			File.Move(temp, FilePath, true);
+			File.WriteAllText(FilePath, data);
 			this.data = data;
 			return true;
 		}

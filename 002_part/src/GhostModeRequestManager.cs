@@ -113,7 +113,7 @@ public class GhostModeRequestManager : MonoBehaviour {
 			
 		}
 		
-		if (manager.IsDone()) {
+		if (manager.IsDone() && string.IsNullOrEmpty(manager.GetErrorMsg())) {
 			String str = manager.GetContent();
 			
 			if (!string.IsNullOrEmpty (str)) {
@@ -163,7 +163,8 @@ public class GhostModeRequestManager : MonoBehaviour {
 				}
 			}
 		} else {
-			Debug.Log ("Timeout: "+manager.IsDone());
+			Debug.Log ("Ghost request failed: "+manager.GetErrorMsg());
+			Navigation_RaceGhostMode.Instance.ConnectionErrorMessage();
 		}
 		
 		this.requestFinished = true;

@@ -90,7 +90,12 @@ public static class HTRUtils
 	/// </summary>
 	public static string IntArrayToString(int[] array)
 	{
-		return string.Join("|", array);
+		StringBuilder text = new StringBuilder();
+		for (int i = 0; i < array.Length; i++)
+		{
+			text.Append(i == 0 ? "" : "|").Append(array[i]);
+		}
+		return text.ToString();
 	}
 
 	public static bool IsValidEmail(string email)
@@ -103,7 +108,13 @@ public static class HTRUtils
 	/// </summary>
 	public static string Md5Sum(string s)
 	{
-		return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(s))).ToLowerInvariant();
+		byte[] hash = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(s));
+		StringBuilder text = new StringBuilder();
+		for (int i = 0; i < hash.Length; i++)
+		{
+			text.Append(hash[i].ToString("x2"));
+		}
+		return text.ToString();
 	}
 
 	/// <summary>

@@ -143,6 +143,9 @@ public class MenuInicialMobile : MonoBehaviour {
     // Runs first so the menu buttons start their slide-in before the option widgets are filled.
     BringMenuPrincipal();
 
+		if (MainScript.IsPlayerPrefsLoaded() == false) {
+			MainScript.LoadAllPlayerPrefsVariables ();
+		}
 		//Carrega as prefs para as options na tela
 		FX.Value = MainScript.volumefx;
 		// Scrollbar values are 0..1 and shown as a truncated percent, e.g. 0.756 shows "75%".

@@ -627,6 +627,7 @@ public class Navigation_Contest: MonoBehaviour
 	{
 		PANEL_RACE_CONTEST_ERROR.SetActive(false);
 		// Closing the error retries by starting the contest from the beginning.
+		Functionality_Contest.Instance.Request();
 		InitializeContest();		
 	}
 	

@@ -301,7 +301,7 @@ public class Navigation_MainMenu : MonoBehaviour {
 		
 		mainMenuPanelManager.BringPanel(PANEL_MENU_OPTIONS);
 		
-		SimpleAndroidHelper.SetEscapeMethod(this, "CallMainMenu");
+		SimpleAndroidHelper.SetEscapeMethod(Navigation_Options.Instance, "CallMainMenu");
 	}
 	
 	public void DismissOptionsPopup(){
@@ -310,7 +310,7 @@ public class Navigation_MainMenu : MonoBehaviour {
 		cameraCar.SetActive(true);
 		mainMenuPanelManager.DismissAll(PANEL_MENU_OPTIONS);
 		
-		SimpleAndroidHelper.SetEscapeMethod(this, "CallMainMenu");
+		SimpleAndroidHelper.SetEscapeMethod(Navigation_Options.Instance, "CallMainMenu");
 	}
 	
 	public void CallOptionsPopup(GameObject popup) {

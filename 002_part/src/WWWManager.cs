@@ -1,23 +1,19 @@
 using System.Globalization;
-using System.Text;
 using UnityEngine;
 
 /// <summary>
-/// One request to a game server: fields are added, then Submit sends them as a form POST, or as a
-/// GET with the fields in the query when useGet is set. The caller polls IsDone.
+/// One request to a game server: fields are added, then Submit sends them as a form POST. The
+/// caller polls IsDone.
 /// </summary>
 public class WWWManager
 {
 	private string url;
-	private bool useGet;
 	private WWWForm form = new WWWForm();
-	private StringBuilder query = new StringBuilder();
 	private WWW www;
 
 	public WWWManager(string url, bool useGet)
 	{
 		this.url = url;
-		this.useGet = useGet;
 	}
 
 	public void AddField(string fieldName, string value)
@@ -26,14 +22,7 @@ public class WWWManager
 		{
 			value = string.Empty;
 		}
-		if (useGet)
-		{
-			query.Append(query.Length == 0 ? "?" : "&").Append(WWW.EscapeURL(fieldName)).Append("=").Append(WWW.EscapeURL(value));
-		}
-		else
-		{
-			form.AddField(fieldName, value);
-		}
+		form.AddField(fieldName, value);
 	}
 
 	public void AddField(string fieldName, int value)
@@ -43,7 +32,7 @@ public class WWWManager
 
 	public void Submit()
 	{
-		www = useGet ? new WWW(url + query, null) : new WWW(url, form);
+		www = new WWW(url, form);
 	}
 
 	/// <summary>

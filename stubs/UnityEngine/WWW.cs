@@ -41,17 +41,13 @@ namespace UnityEngine
 		private string m_Text;
 		private string m_Error;
 
-		// POST the form (a GET when the form is null); the reply arrives on a background task.
+		// POST the form; the reply arrives on a background task.
 		public WWW(string url, WWWForm form)
 		{
-			string method = form == null ? "GET" : "POST";
-			EngineLoop.Trace("http " + method + " " + url);
-			HttpRequestMessage request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, Target(url));
-			if (form != null)
-			{
-				request.Content = new ByteArrayContent(form.Data);
-				request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
-			}
+			EngineLoop.Trace("http POST " + url);
+			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Target(url));
+			request.Content = new ByteArrayContent(form.Data);
+			request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
 			System.Threading.Interlocked.Increment(ref s_InFlight);
 			Task.Run(() => Send(request));
 		}

@@ -285,7 +285,7 @@ public static class Program
 		track.country = Get(f, "country");
 		track.platform = Get(f, "platform");
 		track.store = Get(f, "store");
-		track.contest = track.contest || Get(f, "hasEmail") == "1" || data.contestEmails.ContainsKey(track.identifier);
+		track.contest = track.contest || data.contestEmails.ContainsKey(track.identifier);
 		track.trackVersion++;
 		if (action == "CREATE")
 			data.tracks.Add(track);
