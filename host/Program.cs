@@ -31,8 +31,8 @@ public static class Program
 		EngineLoop.RunSeconds(Settle);
 	}
 
-	// One typed command: press <Method> [arg], text <object> <words>, key <KeyCode>, wait <seconds>,
-	// quit. False when the host is to stop.
+	// One typed command: press <Method> [arg], text <object> <words>, stick <axis> <value>, point <button>,
+	// click <button>, key <KeyCode>, wait <seconds>, quit. False when the host is to stop.
 	public static bool Run(string line)
 	{
 		string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -50,6 +50,13 @@ public static class Program
 			break;
 		case "text":
 			TypeText(what, rest ?? "");
+			break;
+		case "stick":
+			Stick((what + " " + rest).Trim());
+			break;
+		case "point":
+		case "click":
+			Point(what, words[0] == "click");
 			break;
 		case "key":
 			if (Enum.TryParse(what, true, out key))
@@ -71,6 +78,20 @@ public static class Program
 		return !EngineLoop.QuitRequested;
 	}
 
+	// The billing plug-in's listeners and the store scripts' handlers of its answers: no button is
+	// wired to them, so no tap reaches them (a purchase is paid only when the billing answers so).
+	static readonly HashSet<string> BillingAnswers = new HashSet<string> {
+		"StoreManager", "BillingFacadeObject",
+		"Store_Mobile.ProcessItemBought", "Store_Mobile.RestoreItemBought", "Store_Mobile.ProcessRefund", "Store_Mobile.TakeItemsBack",
+		"Store_Mobile.PurchaseSuccessNotification", "Store_Mobile.PurchaseRestoreNotification",
+		"Store_Mobile.PurchasesRestoredSuccesNotification", "Store_Mobile.PurchasesRestoredFailedNotification",
+		"Store_Mobile.PurchaseCancelledNotification", "Store_Mobile.PurchaseFailedNotification",
+		"Store_Mobile.PurchasesDisabledNotification", "Store_Mobile.ReceiptReceivedNotification",
+		"Store_Mobile.RestorePurchasesSuccess", "Store_Mobile.RestorePurchasesFailed",
+		"MenuStoreMobile.ProcessItemBought", "MenuStoreMobile.ProcessRefund", "MenuStoreMobile.TakeItemsBack",
+		"EditorStore.ProcessItemBought",
+	};
+
 	// A tap on a button wired to that method: the first active script that has it (the scene's root
 	// scripts first, in the scene list's order) gets the call. "Class.Method" picks the script.
 	static void Press(string name, string arg)
@@ -90,6 +111,8 @@ public static class Program
 			if (mb == null || !mb.enabled || !mb.gameObject.activeInHierarchy)
 				continue;
 			if (className != null && mb.GetType().Name != className)
+				continue;
+			if (BillingAnswers.Contains(mb.GetType().Name) || BillingAnswers.Contains(mb.GetType().Name + "." + methodName))
 				continue;
 			MethodInfo m = EngineLoop.FindMethod(mb.GetType(), methodName, count);
 			if (m == null)
@@ -122,24 +145,65 @@ public static class Program
 	}
 
 	// Typing into a text input (a UITextField, a tk2dUITextInput or a SpriteText) on the named object,
-	// or dragging its slider (a tk2dUIScrollbar or a UISlider) to that value.
+	// dragging its slider (a UISlider or a tk2dUIScrollbar) to that value, or checking (1) or
+	// unchecking (0) its radio button or toggle (a UIRadioBtn or a tk2dUIToggleControl).
 	static void TypeText(string objectName, string words)
 	{
 		GameObject go = GameObject.Find(objectName);
-		ControlBase field = go == null ? null : go.GetComponent<ControlBase>();
-		tk2dUITextInput input = go == null ? null : go.GetComponent<tk2dUITextInput>();
-		SpriteText sprite = go == null ? null : go.GetComponent<SpriteText>();
-		if (field != null)
-			field.Text = words;
-		else if (input != null)
-			input.Text = words;
-		else if (sprite != null)
-			sprite.Text = words;
-		else if (go != null && go.GetComponent<tk2dUIScrollbar>() != null)
-			go.GetComponent<tk2dUIScrollbar>().Value = float.Parse(words, CultureInfo.InvariantCulture);
-		else if (go != null && go.GetComponent<UISlider>() != null)
+		if (go == null)
+			EngineLoop.Trace("no text input " + objectName + " here");
+		else if (go.GetComponent<UISlider>() != null)
 			go.GetComponent<UISlider>().Value = float.Parse(words, CultureInfo.InvariantCulture);
+		else if (go.GetComponent<tk2dUIScrollbar>() != null)
+			go.GetComponent<tk2dUIScrollbar>().Value = float.Parse(words, CultureInfo.InvariantCulture);
+		else if (go.GetComponent<UIRadioBtn>() != null)
+			go.GetComponent<UIRadioBtn>().Value = words == "1";
+		else if (go.GetComponent<tk2dUIToggleControl>() != null)
+			go.GetComponent<tk2dUIToggleControl>().IsOn = words == "1";
+		else if (go.GetComponent<ControlBase>() != null)
+			go.GetComponent<ControlBase>().Text = words;
+		else if (go.GetComponent<tk2dUITextInput>() != null)
+			go.GetComponent<tk2dUITextInput>().Text = words;
+		else if (go.GetComponent<SpriteText>() != null)
+			go.GetComponent<SpriteText>().Text = words;
 		else
 			EngineLoop.Trace("no text input " + objectName + " here");
+	}
+
+	// A stick (an axis by its Input Manager name, e.g. "Left Stick Vertical", up negative) held at
+	// the value, -1 to 1, until held at another.
+	static void Stick(string axisAndValue)
+	{
+		int space = axisAndValue.LastIndexOf(' ');
+		float value;
+		if (space > 0 && float.TryParse(axisAndValue.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+			EngineLoop.HoldAxis(axisAndValue.Substring(0, space), value);
+		else
+			EngineLoop.Trace("no stick value in " + axisAndValue);
+	}
+
+	// The EZGUI button the pointer rests on: it is OVER until the pointer moves to another.
+	static UIButton pointed;
+
+	// The pointer moves onto the named button and rests there; a click holds it down (ACTIVE) for a
+	// frame first.
+	static void Point(string objectName, bool click)
+	{
+		GameObject go = GameObject.Find(objectName);
+		UIButton button = go == null ? null : go.GetComponent<UIButton>();
+		if (button == null)
+		{
+			EngineLoop.Trace("no button " + objectName + " here");
+			return;
+		}
+		if (pointed != null && pointed != button)
+			pointed.SetControlState(UIButton.CONTROL_STATE.NORMAL);
+		pointed = button;
+		if (click)
+		{
+			button.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
+			EngineLoop.RunFrames(1);
+		}
+		button.SetControlState(UIButton.CONTROL_STATE.OVER);
 	}
 }

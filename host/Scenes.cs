@@ -66,7 +66,7 @@ public static class Scenes
 		{ "Menu_Plus", new[] { "MenuInicial", "MenuLateral", "MenuStoreMobile", "BillingFacadeObject", "Estrela" } },
 		{ "Menu_Plus_Mobile", new[] { "MenuInicialMobile", "MenuStoreMobile", "BillingFacadeObject", "CheckEarnedCoins" } },
 		// (the store's earned-coins pop-up slides in through a car-less MenuInicialMobile, here and in the editors)
-		{ "Garage_Plus", new[] { "Garage", "GarageButton", "MenuLateral", "MenuStoreMobile", "BillingFacadeObject", "MenuInicialMobile" } },
+		{ "Garage_Plus", new[] { "Garage", "GarageButton", "ArrumaPaineisCarros", "MenuLateral", "MenuStoreMobile", "BillingFacadeObject", "MenuInicialMobile" } },
 		{ "Garage_Plus_Mobile", new[] { "GaragePlusMobile", "MenuStoreMobile", "BillingFacadeObject", "CheckEarnedCoins" } },
 		{ "Editor_plus", new[] { "TrackEditor", "TestaTrack", "HUDController", "FolowCar", "Podium", "OrbitCam", "MenuLateral",
 			"MenuStoreMobile", "EditorStore", "BillingFacadeObject", "MenuInicialMobile" } },
@@ -161,7 +161,8 @@ public static class Scenes
 		{ "Garage.carrosplayers", (20, Kind.Prefab, Car) },
 		{ "GarageButton.carrosplayers", (20, Kind.Prefab, Car) },
 		{ "GarageButton.botao", (4, Kind.Scene, new string[0]) },
-		{ "GarageButton.botoesMouseScroll", (4, Kind.Scene, new string[0]) },
+		{ "GarageButton.botoesMouseScroll", (4, Kind.Scene, new[] { "EstadosBotaoGarage" }) },
+		{ "ArrumaPaineisCarros.carrosFeatured", (4, Kind.Scene, new string[0]) },
 		{ "GarageButton.setasSelecaoActive", (4, Kind.Scene, new string[0]) },
 		{ "GarageButton.posicaoElementos", (3, Kind.Scene, new string[0]) },
 		{ "GarageButton.nomeCampo", (3, Kind.Scene, new string[0]) },
@@ -288,7 +289,7 @@ public static class Scenes
 		{ "Garage.panelManager", new[] { "GARAGE", "CARS", "CHASSIS", "ENGINES", "WHEELS", "FREE COINS", "BUY COINS",
 			"NO MONEY", "BUYING NOTIFICATION", "EARNED COINS" } },
 		{ "Garage.PanelManagerCreditsPopUp", new[] { "Popup_Empty", "CREDITOS", "HOW TO PLAY", "HOW TO PLAY 02" } },
-		{ "Garage.carpanel", Numbered("CAR", 20) },
+		{ "Garage.carpanel", Numbered("CAR", 16) },
 		{ "Garage.chassipanel", Numbered("CHASSI", 6) },
 		{ "Garage.motorpanel", Numbered("ENGINE", 6) },
 		{ "Garage.wheelpanel", Numbered("WHEEL", 6) },
@@ -334,6 +335,7 @@ public static class Scenes
 	internal static readonly Dictionary<string, string> Links = new Dictionary<string, string> {
 		{ "TestTrack_Mobile.testTrackCam", "FolowCar" },
 		{ "TestaTrack.editorScript", "TrackEditor" }, { "TestaTrackMobile.editorScript", "TrackEditorMobile" },
+		{ "EstadosBotaoGarage.botao", "UIButton" },
 	};
 
 	// Set by the code at run time (or unset in the scene, as the editor's ezGUI load list): left empty by the fill-in.
@@ -388,6 +390,30 @@ public static class Scenes
 			Transform group = owner.Find("Moedas") ?? new GameObject("Moedas").transform;
 			group.parent = owner;
 			((GameObject)entry).transform.parent = group;
+		}
+		// The older garage's item list: its first three hover areas are the item slots, 1 to 3 (the
+		// fourth, the scroll bar, clears the choice).
+		EstadosBotaoGarage slot = entry is UIButton ? ((UIButton)entry).GetComponent<EstadosBotaoGarage>() : null;
+		if (slot != null)
+		{
+			slot.botaoItens = i < 3;
+			slot.selBotaoReferencia = i + 1;
+		}
+		// The special cars' panels (17 up), kept by ArrumaPaineisCarros for the cars owned, are the
+		// last of the older garage's car panels.
+		if (field == "carrosFeatured")
+		{
+			ArrumaPaineisCarros arrange = ((Component)entry).transform.parent.GetComponent<ArrumaPaineisCarros>();
+			UIPanelManager cars = arrange.transform.parent.Find("Garage/carpanel").GetComponent<UIPanelManager>();
+			if (arrange.panelManager != null && arrange.panelManager != cars)
+				Object.DestroyImmediate(arrange.panelManager.gameObject);
+			arrange.panelManager = cars;
+			arrange.carrosFeaturedStartPanelIndex = 17;
+			UIPanel panel = (UIPanel)entry;
+			panel.transform.parent = cars.transform;
+			panel.name = "CAR" + (17 + i);
+			panel.index = 17 + i;
+			panel.gameObject.SetActive(false);
 		}
 		// A car's slot guide lets go of a reslotted car within 2 of the point above the slot: the
 		// chassis comes to rest about 1.4 from it.

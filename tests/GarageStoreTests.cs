@@ -104,6 +104,12 @@ public class GarageStoreTests : IDisposable
 		TestHost.Run("press CallCarSetup", "press CallCoinsPurchase", "press BuyCoinPackGreat");
 		TestHost.AssertInOrder("scene CarSetup_Plus_Mobile_New", "show PANEL_CAR_SETUP_STORE_PURCHASE_CANCEL");
 		Assert.Equal(5000u, MainScript.getGrana());
+		// No typed tap reaches the billing's answers or the store's handlers of them.
+		TestHost.Run("press StoreManager.OnPurchaseSuccess com.galbelor.mobile.htrplus.supreme_coins_pack",
+			"press BillingFacadeObject.purchaseSuccess com.galbelor.mobile.htrplus.supreme_coins_pack", "press Store_Mobile.ProcessItemBought");
+		TestHost.AssertInOrder("no StoreManager.OnPurchaseSuccess here", "no BillingFacadeObject.purchaseSuccess here",
+			"no Store_Mobile.ProcessItemBought here");
+		Assert.Equal(5000u, MainScript.getGrana());
 
 		// Paid: the pack adds its coins, each special car unlocks, the levels and the track set are granted.
 		Billing.AnswerPaid = true;
@@ -125,12 +131,22 @@ public class GarageStoreTests : IDisposable
 		Assert.Equal(1, PlayerPrefsX.GetInt("editorExtraSet1"));
 		Assert.True(TrackEditor.extraSetUnlocked[0]);
 
-		// The store takes the payments back: so does the game.
+		// The pack's coins pay for the best engine, equipped.
+		TestHost.Run("press SelectCarSetupCategoryEngine", "press CarSetupItemPageUp", "press CarSetupItemPageUp", "press CarSetupItemPageUp",
+			"press CarSetupItemPageUp", "press CarSetupItemPageUp", "press CallPurchaseConfirmation", "press BuyThisItem",
+			"press EquipThisItem", "press CancelPopup");
+		Assert.Equal(20000u, MainScript.getGrana());
+		Assert.Equal(5, MainScript.Equipamentos[8]);
+
+		// The store takes the payments back: so does the game, the engine too, as the pack's coins
+		// were spent on it.
 		foreach (string item in new[] { "great_coins_pack", "special_car_1", "special_car_2", "special_car_3", "special_car_4",
 			"unlock_advanced_level", "unlock_pro_level", "trackset1" })
 			Billing.Refund("BillingFacadeObject", "com.galbelor.mobile.htrplus." + item);
 		TestHost.Run("wait 1");
 		Assert.Equal(5000u, MainScript.getGrana());
+		Assert.False(MainScript.Motor[5]);
+		Assert.Equal(0, MainScript.Equipamentos[8]);
 		for (int car = 16; car <= 19; car++)
 			Assert.False(MainScript.Carenagem[car], "car " + car);
 		Assert.Equal(0, MainScript.UnlockedAdvancedLevel);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Reflection;
+using System.Text.Json;
 using com.galbelor.plugins.android_billing;
 using UnityEngine;
 using Xunit;
@@ -66,12 +67,6 @@ public class OlderEditorsContestTests
 			Post(server.Url + "/games/htr/user_tracks/share_track.php", "action", "CREATE", "name", "Track" + i, "content", ClosedLoop,
 				"userName", "Ann" + i, "identifier", "dev" + i, "country", "BR - Brazil", "hasEmail", "1");
 		Post(server.Url + "/games/htr/user_tracks/rate_track.php", "id", "3", "rate", "5", "identifier", "someone", "contest", "1");
-	}
-
-	static void SetState(UIButton button, UIButton.CONTROL_STATE state)
-	{
-		button.SetControlState(state);
-		EngineLoop.RunFrames(2);
 	}
 
 	// ---- L3 older editors ----
@@ -202,10 +197,9 @@ public class OlderEditorsContestTests
 		TrackEditor.PistaInfo = null;
 		TestHost.StartHost(TestHost.FreshFolder(), "Editor_plus");
 		TrackEditor editor = TestHost.Find<TrackEditor>();
-		SetState(editor.botoesPecasOver[4], UIButton.CONTROL_STATE.OVER);
+		TestHost.Run("point botoesPecasOver4");
 		Assert.Equal(11, editor.pistavec[0]);
-		SetState(editor.botoesPecasOver[4], UIButton.CONTROL_STATE.NORMAL);
-		SetState(editor.botoesPecasOver[15], UIButton.CONTROL_STATE.OVER);
+		TestHost.Run("point botoesPecasOver15");
 		Assert.Equal(1, editor.pistavec[0]);
 	}
 
@@ -287,18 +281,19 @@ public class OlderEditorsContestTests
 			TestHost.Run("press contest", "wait 2");
 			Assert.Equal(1, Requests("/games/htr/user_tracks/list_track_qualifiers.php"));
 			TestHost.AssertInOrder("scene contest_plus", "text playerNameWinner: Ann3", "text trackNameWinner: Track3", "text countryWinner: BR");
-			Contest contest = TestHost.Find<Contest>();
 
 			TestHost.Run("press Downloaded", "press fecharPopUp");
 			Assert.Equal(new[] { "3" }, PlayerPrefsX.GetStringArray("pistaNomes_downloaded", string.Empty, 0));
 			TestHost.AssertInOrder("show Panel_Dialog_Download", "show botaoRace", "hide botaoDownload");
 
-			// The qualifiers, then a tap on the second one and its download.
-			TestHost.Run("press telaQualifiers");
-			SetState(contest.botoesMouseScroll[1], UIButton.CONTROL_STATE.ACTIVE);
-			SetState(contest.botoesMouseScroll[1], UIButton.CONTROL_STATE.NORMAL);
-			TestHost.Run("press Downloaded", "press fecharPopUp");
+			// The qualifiers, then the pointer on the second one, its download, and four stars for it.
+			TestHost.Run("press telaQualifiers", "point botoesMouseScroll1", "press Downloaded", "press fecharPopUp", "click ratedButton3");
 			Assert.Equal(new[] { "3", "5" }, PlayerPrefsX.GetStringArray("pistaNomes_downloaded", string.Empty, 0));
+			TestHost.AssertInOrder("> point botoesMouseScroll1", "text nomePistaDestaqueQualifiers: Track5", "> click ratedButton3",
+				"text ratedMensagem: it's good");
+			JsonElement rating = server.Stored("ratings")[1];
+			Assert.Equal(new[] { "5", "4", "1" }, new[] { rating.GetProperty("trackId").ToString(), rating.GetProperty("rate").ToString(),
+				rating.GetProperty("contest").GetString() });
 
 			TestHost.Run("press community");
 			Assert.Equal("SelectionPistasPlayers_plus", Application.loadedLevelName);
@@ -324,7 +319,7 @@ public class OlderEditorsContestTests
 			Contest contest = TestHost.Find<Contest>();
 			Assert.Equal(new[] { "Track6", "Track5", "Track4" }, Array.ConvertAll(contest.nomePistaQualifiers, t => t.text));
 
-			SetState(contest.botoesMouseScroll[1], UIButton.CONTROL_STATE.OVER);
+			TestHost.Run("point botoesMouseScroll1");
 			Assert.Equal("Track5", contest.nomePistaDestaqueQualifiers.Text);
 		}
 	}
@@ -341,11 +336,7 @@ public class OlderEditorsContestTests
 			own.TrackName = "Track3";
 			own.TrackDesign = ClosedLoop;
 			PlayerPrefsX.SetStringArray("Track3_trackInfo", own.ToStringArray());
-			TestHost.Run("wait 2", "press telaQualifiers");
-			Contest contest = TestHost.Find<Contest>();
-			SetState(contest.botoesMouseScroll[1], UIButton.CONTROL_STATE.OVER);
-			SetState(contest.botoesMouseScroll[1], UIButton.CONTROL_STATE.NORMAL);
-			TestHost.Run("press telaWinner", "press run");
+			TestHost.Run("wait 2", "press telaQualifiers", "point botoesMouseScroll1", "point botaoNeutro", "press telaWinner", "press run");
 			Assert.Equal("PistaPlayer_plus", Application.loadedLevelName);
 			Assert.Equal("Track3", TrackEditor.Pistanome);
 		}
@@ -358,15 +349,10 @@ public class OlderEditorsContestTests
 		{
 			ShareContestTracks(server);
 			TestHost.StartHost(TestHost.FreshFolder(), "contest_plus");
-			TestHost.Run("wait 2");
-			Contest contest = TestHost.Find<Contest>();
-			SetState(contest.ratedButton[2], UIButton.CONTROL_STATE.ACTIVE);
-			SetState(contest.ratedButton[2], UIButton.CONTROL_STATE.NORMAL);
+			TestHost.Run("wait 2", "click ratedButton2");
 			Assert.Equal(1, Requests("/games/htr/user_tracks/rate_track.php"));
 
-			TestHost.Run("press telaQualifiers");
-			SetState(contest.botoesMouseScroll[0], UIButton.CONTROL_STATE.OVER);
-			SetState(contest.ratedButton[2], UIButton.CONTROL_STATE.ACTIVE);
+			TestHost.Run("press telaQualifiers", "point botoesMouseScroll0", "click ratedButton2");
 			Assert.Equal(2, Requests("/games/htr/user_tracks/rate_track.php"));
 		}
 	}

@@ -12,23 +12,6 @@ public class OlderMenusGaragesTests : IDisposable
 		EngineLoop.Reset();
 	}
 
-	// A tap on one radio button of a group: the group unchecks the others, then checks it.
-	static void Tap(UIRadioBtn[] group, int i)
-	{
-		for (int j = 0; j < group.Length; j++)
-			if (j != i)
-				group[j].Value = false;
-		group[i].Value = true;
-	}
-
-	// A tap on one toggle of a group: it alone is on, and it sends its message.
-	static void Tap(tk2dUIToggleControl[] group, int i, string message)
-	{
-		for (int j = 0; j < group.Length; j++)
-			group[j].IsOn = j == i;
-		Program.Run("press " + message);
-	}
-
 	// The older race: its scenes share the PistaNN names with the current race the host builds, so the
 	// test builds this one in their place: the cars and timers, the older HUD, its record buttons
 	// (NetworkRecords' children, off at the start), the camera and the podium spots.
@@ -76,19 +59,16 @@ public class OlderMenusGaragesTests : IDisposable
 	{
 		string data = TestHost.FreshFolder();
 		TestHost.StartHost(data, MenuInicial.menu);
-		MenuInicial menu = TestHost.Find<MenuInicial>();
-		Program.Run("press Options");
-		Tap(menu.dificuldadeSelec, 2);
-		Tap(menu.cameraSelec, 1);
-		Program.Run("press GoToProfile");
-		Program.Run("text playerNameInput ANA");
-		Program.Run("press SetPlayerName");
-		TestHost.AssertInOrder("scene Menu_Plus", "> press Options", "show OPTIONS", "> press GoToProfile", "show PROFILE",
-			"text playerName: ANA");
+		TestHost.Run("press Options", "text dificuldadeSelec1 0", "text dificuldadeSelec2 1", "text cameraSelec0 0", "text cameraSelec1 1",
+			"text Musica 0.4", "press GoToProfile", "text playerNameInput ANA", "press SetPlayerName");
+		TestHost.AssertInOrder("scene Menu_Plus", "> press Options", "show OPTIONS", "text MusicaPorcentagem: 40%", "> press GoToProfile",
+			"show PROFILE", "text playerName: ANA");
 		Assert.Equal(2, MainScript.dificuldade);
 		Assert.Equal(1, MainScript.cameraSec);
 		Assert.Equal("ANA", MainScript.PlayerName);
 		Assert.Equal(2, PlayerPrefsX.GetInt("dificuldade"));
+		Assert.Equal(1, PlayerPrefsX.GetInt("camera"));
+		Assert.Equal(0.4f, PlayerPrefsX.GetFloat("volumemusic"));
 		Assert.Equal("ANA", PlayerPrefsX.GetString("playerName"));
 
 		// Quick race among the tracks won at this difficulty and the first one not won.
@@ -100,10 +80,7 @@ public class OlderMenusGaragesTests : IDisposable
 
 		// The mobile menu: difficulty and profile, and a quick race on the first track.
 		TestHost.StartHost(data, MenuInicial.menuMobile);
-		MenuInicialMobile mobile = TestHost.Find<MenuInicialMobile>();
-		Program.Run("press Options");
-		Tap(mobile.dificuldadeSelec, 0, "ChangeValueOptionsDificult1");
-		Program.Run("press GoToProfile");
+		TestHost.Run("press Options", "text dificuldadeSelec2 0", "text dificuldadeSelec0 1", "press GoToProfile");
 		Assert.Equal(0, MainScript.dificuldade);
 		Assert.Equal("ANA", MainScript.PlayerName);
 		Array.Clear(MainScript.Colocacoes[0]);
@@ -140,14 +117,20 @@ public class OlderMenusGaragesTests : IDisposable
 		Program.Run("press CloseRedeemPanel");
 		Assert.Equal("ana@example.com", MainScript.PlayerEmail);
 
-		// The older garage: a fuel refill, a coin pack through billing (unpaid), free coins.
+		// The older garage: a fuel refill, the engine under the pointer bought and equipped, a coin pack
+		// through billing (unpaid), free coins.
 		TestHost.StartHost(data, MenuInicial.menu);
-		MainScript.setGrana(1000);
+		MainScript.setGrana(4000);
 		Program.Run("press Garage");
 		MainScript.Equipamentos[(int)ArrayIndex.GASOLINA] = 70;
 		Program.Run("press Refill");
 		Assert.Equal(100, MainScript.Equipamentos[(int)ArrayIndex.GASOLINA]);
-		Assert.Equal(700u, MainScript.getGrana());
+		Assert.Equal(3700u, MainScript.getGrana());
+		TestHost.Run("press painelEngine", "point botoesMouseScroll1", "press equiparItem", "press equiparItem");
+		TestHost.AssertInOrder("> point botoesMouseScroll1", "text nomeItemSelecionado: CARBON", "> press equiparItem",
+			"text moedasJogador: 700", "text textoEstadoItens1: EQUIP", "> press equiparItem", "text textoEstadoItens1: EQUIPED");
+		Assert.True(MainScript.Motor[1]);
+		Assert.Equal(1, MainScript.Equipamentos[8]);
 		Program.Run("press Buy");
 		Program.Run("press BuyCoins");
 		Assert.Equal(700u, MainScript.getGrana());
@@ -285,20 +268,13 @@ public class OlderMenusGaragesTests : IDisposable
 	[Fact]
 	public void GarageSellsNoSpecialCarForNothing()
 	{
-		TestHost.StartHost(TestHost.FreshFolder(), MenuInicial.gar);
+		TestHost.StartHost(TestHost.FreshFolder(), MenuInicial.menu);
 		Array.Clear(MainScript.Carenagem);
 		MainScript.Carenagem[18] = true;
 		MainScript.setGrana(1000);
-		// The scene's car panels: ArrumaPaineisCarros keeps the owned special cars' panels (17 up).
+		// The garage keeps the owned special cars' panels (17 up): the first is the one owned.
+		Program.Run("press Garage");
 		Garage garage = TestHost.Find<Garage>();
-		ArrumaPaineisCarros arrange = new GameObject("ArrumaPaineisCarros").AddComponent<ArrumaPaineisCarros>();
-		arrange.panelManager = garage.carpanel;
-		arrange.carrosFeaturedStartPanelIndex = 17;
-		arrange.carrosFeatured = new UIPanel[4];
-		for (int i = 0; i < 4; i++)
-			arrange.carrosFeatured[i] = garage.carpanel.transform.Find("CAR" + (17 + i)).GetComponent<UIPanel>();
-		EngineLoop.RunFrames(1);
-
 		garage.carpanel.BringIn(17);
 		Program.Run("press BuyCarro");
 		Program.Run("press SetCar");
@@ -318,16 +294,8 @@ public class OlderMenusGaragesTests : IDisposable
 		GarageButton garage = TestHost.Find<GarageButton>();
 		for (int i = 0; i < 14; i++)
 			garage.barraVerticalBotaoBaixo();
-		// The pointer over the third slot, the first special car: its button tells the garage.
-		EstadosBotaoGarage slot = new GameObject("slot3").AddComponent<EstadosBotaoGarage>();
-		slot.botao = slot.gameObject.AddComponent<UIButton>();
-		slot.slicedSpriteBotao = slot.gameObject.AddComponent<tk2dSlicedSprite>();
-		slot.botaoItens = true;
-		slot.selBotaoReferencia = 3;
-		slot.botao.SetControlState(UIButton.CONTROL_STATE.OVER);
-		EngineLoop.RunFrames(2);
-
-		Program.Run("press equiparItem");
+		// The pointer over the third slot, the first special car.
+		TestHost.Run("point botoesMouseScroll2", "press equiparItem");
 		Assert.False(MainScript.Carenagem[16]);
 		Assert.Equal(1000u, MainScript.getGrana());
 		Assert.Equal(18, MainScript.Equipamentos[0]);

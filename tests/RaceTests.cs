@@ -92,6 +92,14 @@ public class RaceTests : IDisposable
 		Assert.Equal(new[] { "show tapToReslot", "hide tapToReslot" },
 			EngineLoop.TraceLines.Skip(from).Where(l => l.EndsWith(" tapToReslot")));
 
+		// The throttle follows the stick (up is negative; nearly full snaps to full) and falls off when let go.
+		TestHost.Run("stick Left Stick Vertical -0.5");
+		Assert.Equal(500f, player.playeracell);
+		TestHost.Run("stick Left Stick Vertical -0.995");
+		Assert.Equal(1000f, player.playeracell);
+		TestHost.Run("stick Left Stick Vertical 0");
+		Assert.Equal(0f, player.playeracell);
+
 		TestHost.Run("press SetCameraToRacer");
 		Assert.Equal(1, MainScript.cameraSec);
 		Assert.Equal(1, ((FolowCar)UnityEngine.Object.FindObjectsOfType(typeof(FolowCar))[0]).cameran);

@@ -66,6 +66,12 @@ namespace UnityEngine
 			Input.s_Pending.Add(key);
 		}
 
+		// A stick or other axis (by its Input Manager name) held at that value until held at another.
+		public static void HoldAxis(string axis, float value)
+		{
+			Input.s_Axes[axis] = value;
+		}
+
 		// Destroys every object (kept ones too) and clears pending work, input, time, scene and trace. For tests.
 		public static void Reset()
 		{

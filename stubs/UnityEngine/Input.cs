@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Input, KeyCode, Touch and TouchPhase (Unity 4 engine API): no touches or mouse; a key only when EngineLoop.PressKey sets it.
+// Stand-in for UnityEngine's Input, KeyCode, Touch and TouchPhase (Unity 4 engine API): no touches or mouse; a key only when EngineLoop.PressKey sets it, an axis at the value EngineLoop.HoldAxis holds it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -39,8 +39,14 @@ namespace UnityEngine
 	{
 		internal static HashSet<KeyCode> s_Pending = new HashSet<KeyCode>();
 		private static HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+		internal static Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
-		public static float GetAxis(string axisName) { return 0f; }
+		public static float GetAxis(string axisName)
+		{
+			float value;
+			return s_Axes.TryGetValue(axisName, out value) ? value : 0f;
+		}
+
 		public static bool GetButtonDown(string buttonName) { return false; }
 		public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
@@ -86,6 +92,7 @@ namespace UnityEngine
 		{
 			s_Pending.Clear();
 			s_Down.Clear();
+			s_Axes.Clear();
 		}
 	}
 }
