@@ -52,7 +52,7 @@ public class ServerJobsTests
 		}
 	}
 
-	// On the PS Vita (issue 20) the player signs in to the network first.
+	// On the PS Vita (issues 20, 23) the start signs the player in to the network; a record then goes out at once.
 	[Fact]
 	public void J12_OnThePSVitaTheRecordIsSentOnceThePlayerHasSignedIn()
 	{
@@ -65,8 +65,9 @@ public class ServerJobsTests
 				EngineLoop.RunSeconds(0.2f);
 				Program.Run("press Navigation_InGame.SendRecord");
 
-				TestHost.AssertInOrder("> press Navigation_InGame.SendRecord", "signed in",
-					"http POST http://leaderboard.example/games/htr/leaderboard/addscore_htr_plus_psvita.php", "show PANEL_IN_GAME_SEND_RECORD_SUCCESS");
+				TestHost.AssertInOrder("signed in", "> press Navigation_InGame.SendRecord", "show PANEL_IN_GAME_SEND_RECORD_SUCCESS");
+				int press = EngineLoop.TraceLines.IndexOf("> press Navigation_InGame.SendRecord");
+				Assert.Equal("http POST http://leaderboard.example/games/htr/leaderboard/addscore_htr_plus_psvita.php", EngineLoop.TraceLines[press + 1]);
 				Assert.Equal("1:02.500", server.Stored("records")[0].GetProperty("score").GetString());
 			}
 			finally

@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
+using Xunit;
 
 /// <summary>
 /// The server stand-in on a free port with a data file, so a test can read back what it stored
@@ -31,19 +32,23 @@ sealed class StoredServer : IDisposable
 		string dll = Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "bin"), Path.Combine("stubs", "server", "bin")), "Server.dll");
 		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + port + " --data \"" + file + "\"");
 		start.RedirectStandardOutput = true;
+		start.RedirectStandardError = true;
+		// No connection before the server's first line: one made while its listener starts aborts it.
+		ManualResetEventSlim listening = new ManualResetEventSlim();
+		StringBuilder errors = new StringBuilder();
 		process = Process.Start(start);
+		process.OutputDataReceived += (sender, line) => { if (line.Data != null && line.Data.StartsWith("game server on")) listening.Set(); };
+		process.ErrorDataReceived += (sender, line) => { lock (errors) errors.AppendLine(line.Data); };
 		process.BeginOutputReadLine();
+		process.BeginErrorReadLine();
 		Url = "http://127.0.0.1:" + port;
-		for (int i = 0; i < 100; i++)
+		Stopwatch waited = Stopwatch.StartNew();
+		while (!listening.Wait(100))
 		{
-			try
+			if (process.HasExited || waited.Elapsed.TotalSeconds > 10)
 			{
-				using (new TcpClient("127.0.0.1", port))
-					break;
-			}
-			catch (SocketException)
-			{
-				Thread.Sleep(100);
+				Dispose();
+				Assert.Fail("the server stand-in did not start:\n" + errors);
 			}
 		}
 		Environment.SetEnvironmentVariable("GAME_SERVER", Url);

@@ -1,4 +1,4 @@
-// Stand-in for Sony's PS Vita NP toolkit plug-in (Sony.NP): a sign-in service (nobody signed in at the start; a sign-in answers a frame later, traced); trophies are ignored.
+// Stand-in for Sony's PS Vita NP toolkit plug-in (Sony.NP): a sign-in service (initialized a frame after the start, when the game signs the player in; a sign-in answers a frame later, traced); trophies are ignored.
 
 using System;
 using System.Collections.Generic;
@@ -35,8 +35,14 @@ namespace Sony.NP
 		public static event Messages.EventHandler OnLogWarning;
 		public static event Messages.EventHandler OnLogError;
 
+		// OnNPInitialized is raised by Update a frame later.
 		public static ErrorCode Initialize(int createFlags)
 		{
+			Answer(() =>
+			{
+				if (OnNPInitialized != null)
+					OnNPInitialized(new Messages.PluginMessage());
+			});
 			return ErrorCode.NP_OK;
 		}
 
