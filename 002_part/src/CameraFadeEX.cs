@@ -132,7 +132,7 @@ public class CameraFadeEX: MonoBehaviour
         {
             m_CurrentScreenOverlayColor = m_TargetScreenOverlayColor;
         }
-        else if (Time.time > m_FadeDelay)
+        else if (Event.current.type == EventType.Repaint && Time.time > m_FadeDelay)
         {
             if (m_CurrentScreenOverlayColor != m_TargetScreenOverlayColor)
             {

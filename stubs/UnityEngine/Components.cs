@@ -326,6 +326,19 @@ namespace UnityEngine
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
 	}
 
+	public enum EventType
+	{
+		Repaint = 7
+	}
+
+	// The GUI event OnGUI is handling: the engine loop draws once a frame, so it is always a repaint.
+	public sealed class Event
+	{
+		public static Event current { get; internal set; }
+
+		public EventType type { get; internal set; }
+	}
+
 	public static class GUI
 	{
 		public static int depth { get; set; }

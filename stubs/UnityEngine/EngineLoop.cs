@@ -144,7 +144,9 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines();
 			Broadcast("LateUpdate");
+			Event.current = new Event { type = EventType.Repaint };
 			Broadcast("OnGUI");
+			Event.current = null;
 			EndOfFrame();
 			Input.EndFrame();
 		}
