@@ -36,9 +36,9 @@ void FixedUpdate ()
 		if(lockRotZ)
 			transform.rotation=Quaternion.Euler(new Vector3(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y,0));
 
-		// eulerAngles.x reads as 0 to 360, so any pitch outside 6 to 90 degrees is clamped to one
+		// eulerAngles.x reads as 0 to 360, so it is read as a signed angle and any pitch outside 6 to 90 degrees is clamped to one
 		// of those limits.
-		transform.rotation =Quaternion.Euler(new Vector3(Mathf.Clamp(transform.rotation.eulerAngles.x,camRotMin,camRotMax),transform.rotation.eulerAngles.y,transform.rotation.eulerAngles.z));
+		transform.rotation =Quaternion.Euler(new Vector3(Mathf.Clamp(Mathf.DeltaAngle(0f,transform.rotation.eulerAngles.x),camRotMin,camRotMax),transform.rotation.eulerAngles.y,transform.rotation.eulerAngles.z));
 
 		if(lockMove)
 		{

@@ -297,6 +297,13 @@ namespace UnityEngine
 				d -= 360f;
 			return a + d * Clamp01(t);
 		}
+
+		// The signed shortest step from current to target, in -180..180 degrees.
+		public static float DeltaAngle(float current, float target)
+		{
+			float d = (target - current) - (float)Math.Floor((target - current) / 360f) * 360f;
+			return d > 180f ? d - 360f : d;
+		}
 	}
 
 	public struct Color
