@@ -164,7 +164,7 @@ public class CameraMovements : MonoBehaviour {
 					if(camRot.x < camRotMax && camRot.x > camRotMin){
 						lockMove = false;
 					}
-					else if(camRot.x == camRotMax){
+					else if(camRot.x >= camRotMax){
 						if(finger.deltaPosition.y < 0){
 							velYtouch = 0;
 							lockMove = true;
@@ -177,7 +177,7 @@ public class CameraMovements : MonoBehaviour {
 							lockMove = false;
 						}
 					}
-					else if(camRot.x == camRotMin){
+					else if(camRot.x <= camRotMin){
 						if(finger.deltaPosition.y > 0){
 							velYtouch = 0;
 							lockMove = true;
@@ -287,6 +287,8 @@ public class CameraMovements : MonoBehaviour {
 			SetTap();
 		if(tapCounter == 1 && finger.phase == TouchPhase.Ended)
 			SetTap();
+		if(tapCounter == 2 && finger.phase == TouchPhase.Began)
+			SetTap();
 	}
 	
 	private void SetTap(){
@@ -294,7 +296,7 @@ public class CameraMovements : MonoBehaviour {
 
 		// The coroutine raises the count right away, before its first yield, so this check already
 		// sees the new tap.
-		if(tapCounter >= 2){
+		if(tapCounter >= 3){
 			FitToView();
 			tapCounter = 0;
 		}
