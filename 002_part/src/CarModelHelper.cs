@@ -57,9 +57,9 @@ public class CarModelHelper : MonoBehaviour {
 		
 		//If the car position is null, set it to zero
 		if(carPos == null){
-			carPos.position = Vector3.zero;
-			carPos.rotation = Quaternion.identity;
-			carPos.localScale = Vector3.one;
+			carsParent.transform.position = Vector3.zero;
+			carsParent.transform.rotation = Quaternion.identity;
+			carsParent.transform.localScale = Vector3.one;
 		}
 		
 		// Only the chosen car stays active; every wheel template is hidden, because except is a
@@ -69,9 +69,11 @@ public class CarModelHelper : MonoBehaviour {
 		if((carItems[carModelIndex] != null) && (carItems[carModelIndex].carAdjusts != null))
 			carItems[carModelIndex].carAdjusts.EnableFlares(true);
 		
-		carsParent.transform.position = carPos.position;
-		carsParent.transform.rotation = carPos.rotation;
-		carsParent.transform.localScale = carPos.localScale;
+		if(carPos != null){
+			carsParent.transform.position = carPos.position;
+			carsParent.transform.rotation = carPos.rotation;
+			carsParent.transform.localScale = carPos.localScale;
+		}
 
 		//If it's a special car, we can't modify the wheels and attaches, so we exit
 		if(carItems[carModelIndex].isSpecial)
@@ -101,7 +103,7 @@ public class CarModelHelper : MonoBehaviour {
 
 			// Wheel templates are inactive, so each clone has to be activated explicitly.
 			GameObject wheel = (GameObject) Instantiate(wheelItems[wheelModelIndex].gameObject, wheelPos, wheelRot);
-			wheel.transform.parent = wheelParent.transform;
+			wheel.transform.parent = wheelParent;
 			wheel.transform.localScale = wheelSca;
 			
 			wheel.SetActive(true);
