@@ -164,6 +164,7 @@ public class DownloadedTrackLoad : MonoBehaviour
 		{
 			this.positione = Vector3.zero;
 			this.rotatione = Quaternion.Euler(Vector3.zero);
+			pistavec = new int[0];
 			return;	
 		}
 		pistavec = PlayerPrefsX.ConvertStringtoIntArray(Pistas[indicedaspistas].TrackDesign);
@@ -216,7 +217,9 @@ public class DownloadedTrackLoad : MonoBehaviour
 			
 			// Parenting every piece under Paidetodos lets MataPistaF remove them all by destroying
 			// one object.
-			pecascolocadas[i].transform.parent = Paidetodos.transform;
+			if (pecas[pistavec[i]]){
+				pecascolocadas[i].transform.parent = Paidetodos.transform;
+			}
 			
 		
 			
