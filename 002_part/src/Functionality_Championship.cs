@@ -122,11 +122,13 @@ public class Functionality_Championship : MonoBehaviour {
 		}
 		
 		// Track 0 is always available; any other track needs placement 1 on the track before it.
-		// Nothing sets the flag true for other tracks here.
+		// Other tracks set the flag from that placement.
 		if(currentTrackInfo == 0)
 			IS_CURRENT_TRACK_AVAILABLE_TO_RACE = true;
 		else if(currentTrackInfo >= 0 && MainScript.Colocacoes[MainScript.dificuldade][currentTrackInfo - 1] != 1)
 			IS_CURRENT_TRACK_AVAILABLE_TO_RACE = false;
+		else
+			IS_CURRENT_TRACK_AVAILABLE_TO_RACE = true;
 		
 		Navigation_RaceChampionship.Instance.championshipTracksPaging.SetIndicatorsColor(Navigation_RaceChampionship.Instance.championshipTracksPaging.currentPageIndex);
 		
