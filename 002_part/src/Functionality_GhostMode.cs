@@ -157,8 +157,7 @@ public class Functionality_GhostMode : MonoBehaviour {
 		
 		
 		// Track 0 is always open; any other track needs first place (1) on the track before it at
-		// the current difficulty. Once set to false, the flag is not set back to true for later
-		// tracks.
+		// the current difficulty. The flag is recomputed for every track.
 		if(currentTrackInfo == 0)
 		{
 			IS_CURRENT_TRACK_AVAILABLE_TO_RACE = true;
@@ -168,6 +167,10 @@ public class Functionality_GhostMode : MonoBehaviour {
 			if(MainScript.Colocacoes[MainScript.dificuldade][currentTrackInfo-1] != 1)
 			{
 				IS_CURRENT_TRACK_AVAILABLE_TO_RACE = false;
+			}
+			else
+			{
+				IS_CURRENT_TRACK_AVAILABLE_TO_RACE = true;
 			}
 		}
 		
