@@ -557,14 +557,15 @@ public class GarageButton : MonoBehaviour {
 		else if (painelNovo==1) { indiceEquipamentos=8;}  // motor
 		else if (painelNovo==2) { indiceEquipamentos=1;}  // chassi
 		else { indiceEquipamentos=4;}  // roda
+		int contCarroExtraSlot = posicao==18 ? 1 : 0;
 
 
 		for (int i=0;i<textoEstadoItens.Length;i++)
 		{	
 				if (posicao-1+i>15)
 				{	
-					textoEstadoItens[i].text = itensComprados[painelNovo][idCarrosExtras[countCarroExtra]] == true ? "EQUIP" : "BUY";
-					itemEquipado[i] = MainScript.Equipamentos[indiceEquipamentos] == idCarrosExtras[countCarroExtra] ? itemEquipado[i]=true:itemEquipado[i]=false;
+					textoEstadoItens[i].text = itensComprados[painelNovo][idCarrosExtras[contCarroExtraSlot]] == true ? "EQUIP" : "BUY";
+					itemEquipado[i] = MainScript.Equipamentos[indiceEquipamentos] == idCarrosExtras[contCarroExtraSlot++] ? itemEquipado[i]=true:itemEquipado[i]=false;
 				}
 				else
 				{
