@@ -295,12 +295,16 @@ public class OlderMenusGaragesTests : IDisposable
 		Array.Clear(MainScript.Motor);
 		MainScript.Motor[5] = true;
 		MainScript.Equipamentos[8] = 5;
+		MainScript.Equipamentos[0] = 7;
 		TestHost.StartHost(TestHost.FreshFolder(), MenuInicialMobile.garMobile);
 		GaragePlusMobile garage = TestHost.Find<GaragePlusMobile>();
 		Program.Run("press BringChooseEnginePanel");
 		Assert.False(garage.setaItemDir.activeSelf);
 		Program.Run("press SubtrairItemAtualId");
 		Assert.True(garage.setaItemDir.activeSelf);
+		// Back to the parts menu with car 7 on: the engine list has six names.
+		Program.Run("press BackPanelAtual");
+		Assert.DoesNotContain(EngineLoop.TraceLines, l => l.StartsWith("error:"));
 	}
 
 	[Fact]

@@ -1194,7 +1194,7 @@ public class GaragePlusMobile : MonoBehaviour
         MainScript.Equipamentos[8] = itensEquipadosPeloUsuario[1];
         MainScript.Equipamentos[1] = itensEquipadosPeloUsuario[2];
         MainScript.Equipamentos[4] = itensEquipadosPeloUsuario[3];
-        itemAtualId = MainScript.Equipamentos[0];
+        itemAtualId = itensEquipadosPeloUsuario[indicePanelItens];
     }
 
     //Seta os atributos pada cada peça
