@@ -72,8 +72,8 @@ public class GhostMode : MonoBehaviour
         Vector3 tempPos = Vector3.Lerp(replayPosFrom, replayPosTo, tempValue / tempMax);
         transform.position = Vector3.Lerp(transform.position, tempPos, Time.time * 10f);
 
-        Vector3 tempRot = Vector3.Lerp(replayRotFrom, replayRotTo, tempValue / tempMax);
+        Quaternion tempRot = Quaternion.Lerp(Quaternion.Euler(replayRotFrom), Quaternion.Euler(replayRotTo), tempValue / tempMax);
 
-        transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, tempRot, Time.time * 10f);
+        transform.localRotation = Quaternion.Lerp(transform.localRotation, tempRot, Time.time * 10f);
     }
 }
