@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class GhostInstanciador : MonoBehaviour
@@ -81,7 +82,7 @@ public class GhostInstanciador : MonoBehaviour
 		
 		
 		float ghostTime = 0;
-		float.TryParse(ghostTrackInfo.TotalTime, out ghostTime);
+		float.TryParse(ghostTrackInfo.TotalTime, NumberStyles.Float, CultureInfo.InvariantCulture, out ghostTime);
 		
 		Instanciador.Instance.ghostMelhorTempo = ghostTime;
 		

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class GhostModeRequestManager : MonoBehaviour {
@@ -64,10 +65,10 @@ public class GhostModeRequestManager : MonoBehaviour {
 				}
 				
 				if (i == 0) {
-					minorTime = float.Parse(ghostData[i].TotalTime);
+					minorTime = float.Parse(ghostData[i].TotalTime, CultureInfo.InvariantCulture);
 				} 
 	
-				float timeValue = float.Parse(ghostData[i].TotalTime);
+				float timeValue = float.Parse(ghostData[i].TotalTime, CultureInfo.InvariantCulture);
 				if (timeValue < minorTime) {
 					minorTime = timeValue;
 					minorTimeIndex = i;

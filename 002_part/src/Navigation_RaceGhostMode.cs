@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 	//Script que implementa a chamada do modo Ghost
 
@@ -377,9 +378,9 @@ using System.Collections;
 				ghostModeGhostBestLap.text = HTRUtils.FmtTime(currentGhostData.TotalTime);
 				ghostModeGhostBestLap.Commit();
 				
-				// float.Parse follows the current culture and throws on text it cannot read, such
-				// as an empty time.
-				float ghost = float.Parse(currentGhostData.TotalTime);
+				// The server's times use a dot whatever the device's culture; float.Parse throws on
+				// text it cannot read, such as an empty time.
+				float ghost = float.Parse(currentGhostData.TotalTime, CultureInfo.InvariantCulture);
 				float jogador =  MainScript.TotalTimes[Functionality_GhostMode.Instance.currentTrackInfo];
 				
 				// The ghost counts as beaten only when the player has a podium placing here and a

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -278,7 +279,7 @@ public class RecordGameplay : MonoBehaviour {
 		if ( objFromServer != null ) {
 			GhostModeFromServer ghostModeFromServer = objFromServer.GetComponent< GhostModeFromServer >();
 			if ( ghostModeFromServer != null ) {				
-				float.TryParse( ghostModeFromServer.GhostData.TotalTime, out totalTime );
+				float.TryParse( ghostModeFromServer.GhostData.TotalTime, NumberStyles.Float, CultureInfo.InvariantCulture, out totalTime );
 			}
 		}
 		
