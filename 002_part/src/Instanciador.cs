@@ -199,9 +199,11 @@ public class Instanciador : MonoBehaviour {
 				// Each car goes to spot j, facing the way of the first spot. Kinematic bodies keep
 				// physics from moving them off the spot.
 				for (int i = 0; i < ingamecars.Length; i++) {
+					if (ingamecars[i] == null)
+						continue;
 					ingamecars[i].rigidbody.isKinematic = true; 
 					for (int j = 0; j < OficialT.Length; j++) {
-						if (ingamecars[i].GetInstanceID() == OficialT[j].Whois().GetInstanceID()) {
+						if (OficialT[j] != null && ingamecars[i].GetInstanceID() == OficialT[j].Whois().GetInstanceID()) {
 							ingamecars[i].transform.position = SpotPosition[j].position; 
 							ingamecars[i].transform.rotation = SpotPosition[0].rotation; 
 							acelera ac = (acelera)ingamecars[i].GetComponent("acelera"); 
