@@ -478,6 +478,7 @@ public class Navigation_CarSetup : UnityEngine.MonoBehaviour
 				this.carSetup_Btn_Buy.SetActive(true);
 				this.carSetupItemsPrice.gameObject.SetActive(true);
 				this.carSetup_SpecialCar_Price_Txt.gameObject.SetActive(true);
+				this.carSetupItemsPricePopUp.gameObject.SetActive(true);
 				this.carSetupItemsPrice.text = "x" + HTRUtils.FmtFloatToSpecificCulture(Functionality_CarSetup.Instance.currentItem.itemPrice);
 				this.carSetupItemsPrice.Commit();
 				this.carSetupItemsPricePopUp.text = "x" + HTRUtils.FmtFloatToSpecificCulture(Functionality_CarSetup.Instance.currentItem.itemPrice);
