@@ -83,6 +83,10 @@ public class RaceTests : IDisposable
 		TestHost.Run("press PauseGame");
 		Assert.Equal(MainScript.DEFAULT_TIME_SCALE, Time.timeScale);
 		Assert.Equal("show PANEL_IN_GAME_MAIN_DEFAULT", EngineLoop.TraceLines.FindLast(l => l.StartsWith("show PANEL_")));
+		// Resumed before the pause panel's transition ends: time runs on.
+		Navigation_InGame.Instance.PauseGame();
+		TestHost.Run("press PauseGame", "wait 1");
+		Assert.Equal(MainScript.DEFAULT_TIME_SCALE, Time.timeScale);
 
 		// The car goes back onto its slot at the last reslot point and gets power again.
 		int from = EngineLoop.TraceLines.Count;

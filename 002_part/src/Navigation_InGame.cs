@@ -84,6 +84,7 @@ public class Navigation_InGame : MonoBehaviour {
 	
 	bool endGameCalled = false;
 	bool isGamePaused = false;
+	int pauseRequestId = 0;
 	
 	public GameObject semaforo;
 	public GameObject cameraSemaforo;
@@ -845,6 +846,7 @@ public class Navigation_InGame : MonoBehaviour {
 		} else {
 			cameraSemaforo.SetActive(false);
 			var pauseTime = 1f;
+			int pauseRequest = ++pauseRequestId;
 			MusicControl.Instance.forcePause = true;
 			
 			isGamePaused = true;
@@ -868,7 +870,11 @@ public class Navigation_InGame : MonoBehaviour {
 			// WaitForSeconds would never finish.
 			yield return new WaitForSeconds(pauseTime + 0.15f);
 		
-			// Time is frozen only after the panel is in place. Resuming restores timeScaleBkp.
+			// Time is frozen only after the panel is in place, and only if this is still the
+			// current pause. Resuming restores timeScaleBkp.
+			if (!isGamePaused || pauseRequest != pauseRequestId) {
+				yield break;
+			}
 			Time.timeScale = 0;
 			// Recolouring the camera radio buttons from the saved choice keeps the pause menu in
 			// step with it. Any unknown value falls back to the top camera and saves 0.
