@@ -95,8 +95,8 @@ public class AchievementsAdsTests : IDisposable
 			// 5 and 20 shares of the player's own tracks, as the server takes them.
 			PlayerPrefsX.SetStringArray("pistaNomes", new[] { "NewTrack1" });
 			PlayerPrefsX.SetStringArray("NewTrack1_trackInfo", Track(0).ToStringArray());
-			MainScript.isParticipatingContest = 1;
 			TestHost.Run("press CallMainMenu", "press CallRaceYourTracks");
+			MainScript.isParticipatingContest = 1;
 			foreach (int before in new[] { 4, 19, 30 })
 			{
 				MainScript.numberTracksShared = before;

@@ -200,7 +200,10 @@ public class EditorYourTracksTests
 		{
 			TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 			SaveTrack("Loop", ClosedSquare, true, 0f);
+			// Not in the contest: sharing asks first; the player declines and shares.
 			TestHost.Run("press CallRaceYourTracks", "press ShareThisTrack");
+			Assert.Equal("show PANEL_RACE_YOUR_TRACKS_CONTEST_WARNING", EngineLoop.TraceLines.FindLast(l => l.StartsWith("show PANEL_")));
+			TestHost.Run("press TryShareTrack");
 			CustomTrackInfo shared = Saved("Loop");
 			Assert.True(shared.TrackID > 0);
 			Assert.Equal(1, shared.TrackVersion);
@@ -214,7 +217,7 @@ public class EditorYourTracksTests
 			Assert.False(Saved("Loop").IsShared);
 
 			// The contest: an invalid e-mail is refused; a valid one signs up and shares the track.
-			TestHost.Run("press CallRegisterInContestAndShareThisTrack", "text yourTracks_Popup_PlayerEmail not-an-email",
+			TestHost.Run("press ShareThisTrack", "press CallContestEmailForm", "text yourTracks_Popup_PlayerEmail not-an-email",
 				"press RegisterInContestAndShareThisTrack");
 			Assert.Equal("show yourTracks_ContestInvalidEmailInfo", EngineLoop.TraceLines[EngineLoop.TraceLines.Count - 1]);
 			Assert.Equal(0, MainScript.isParticipatingContest);

@@ -129,6 +129,7 @@ public class ServerJobsTests
 			SaveOwnTrack("TAKEN");
 			Program.Run("press CallRaceYourTracks");
 			Program.Run("press ShareThisTrack");
+			Program.Run("press TryShareTrack");
 			TestHost.AssertInOrder("text yourTracksTrackName: TAKEN", "http POST http://www.racinggames.example/games/htr/user_tracks/share_track.php",
 				"text errorMessage: THIS TRACK NAME IS ALREADY TAKEN\nTRY AGAIN!", "show PANEL_RACE_YOUR_TRACKS_TRACK_SHARE_FAILED");
 			Assert.False(new CustomTrackInfo(PlayerPrefsX.GetStringArray("TAKEN_trackInfo")).IsShared);
@@ -238,7 +239,7 @@ public class ServerJobsTests
 			SaveOwnTrack("MYLOOP");
 			foreach (string line in new[] { "press CallRaceGhostMode", "press CallRaceGhostMode", "key Escape",
 				"press CallRanking", "press CallRankingOfThisTrack", "key Escape", "key Escape", "press CallRaceCommunity",
-				"key Escape", "press CallContest", "key Escape", "press CallRaceYourTracks", "press ShareThisTrack", "key Escape", "key Escape",
+				"key Escape", "press CallContest", "key Escape", "press CallRaceYourTracks", "press ShareThisTrack", "press TryShareTrack", "key Escape", "key Escape",
 				"press CallRacePractice", "press StartPractice", "key Space", "press Navigation_InGame.SendRecord" })
 				Program.Run(line);
 

@@ -205,7 +205,7 @@ public class Navigation_RaceYourTracks : MonoBehaviour
 	public void ShareThisTrack()
 	{
 		tryingToShareTrack = true;
-		TryShareTrack();
+		StartCoroutine(CallingShareThisTrack());
 	}
 	
 	IEnumerator CallingShareThisTrack()
