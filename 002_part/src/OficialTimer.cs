@@ -88,6 +88,7 @@ public class OficialTimer : MonoBehaviour ,IComparable{
 				{
 					return 1; 
 				}
+				return 0; 
 			}
 		}else {
 			//---------------------------RACE ENDED--------------------------------------
