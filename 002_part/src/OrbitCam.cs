@@ -234,7 +234,12 @@ public class OrbitCam : MonoBehaviour {
 		
 		if(isTouching && Input.touchCount > 0) //Not using else if because of immediate effect
 		{
-			Touch t = Input.GetTouch(touchStart.fingerId);
+			Touch t = touchStart;
+			foreach(Touch ft in Input.touches)
+			{
+				if(ft.fingerId == touchStart.fingerId)
+					t = ft;
+			}
 			
 			//Pan
 			if (t.phase == TouchPhase.Moved && TrackEditorMobile.isOrbit) 

@@ -2584,7 +2584,7 @@ public class TrackEditorMobile : MonoBehaviour
 		
 		if(isTouching && Input.touchCount > 0 && !isOrbit)
 		{
-			Touch currentTouch = Input.GetTouch(touchStart.fingerId);
+			Touch currentTouch = TouchOfStartFinger();
 			
 			if(currentTouch.phase == TouchPhase.Moved)
 			{
@@ -2641,7 +2641,7 @@ public class TrackEditorMobile : MonoBehaviour
 		//click para scroll
 		if(Input.touchCount > 0 && Time.time - timeToClickOnPiece > 2.5f)
 		{
-			Touch currentTouch = Input.GetTouch(touchStart.fingerId);
+			Touch currentTouch = TouchOfStartFinger();
 			
 			Ray r2 = mainCam.camera.ScreenPointToRay(currentTouch.position);
 			RaycastHit hit = new RaycastHit();
@@ -2693,6 +2693,18 @@ public class TrackEditorMobile : MonoBehaviour
 				}
 			}
 		}
+	}
+	
+	// The touch of the finger that touchStart began with; Input.GetTouch takes a list index, not a
+	// finger id.
+	Touch TouchOfStartFinger()
+	{
+		foreach(Touch t in Input.touches)
+		{
+			if(t.fingerId == touchStart.fingerId)
+				return t;
+		}
+		return touchStart;
 	}
 	
 	// helper, para liberar excessao em modo mobile que clica no menu sem tocar na camera

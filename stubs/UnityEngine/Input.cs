@@ -58,11 +58,6 @@ namespace UnityEngine
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
 
-		public static Touch GetTouch(int index)
-		{
-			return touches[index];
-		}
-
 		// By Unity's key names: "a", "space", "escape", "up", ...
 		public static bool GetKey(string name)
 		{
