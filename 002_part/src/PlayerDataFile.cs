@@ -162,10 +162,13 @@ public class PlayerDataFile
         {
             MemoryStream stream = new MemoryStream(buffer);
             CryptoStream stream2 = new CryptoStream(stream, this.serviceProvider.CreateDecryptor(this.algorithm.Key, this.algorithm.IV), CryptoStreamMode.Read);
-            // Output is sized to the input, which is at least as large as the plaintext. Only one
-            // Read is made, and the returned array keeps its trailing zero bytes.
+            // Output is sized to the input, which is at least as large as the plaintext. Reads
+            // until the stream ends, then trims the array to the bytes read.
             byte[] buffer2 = new byte[buffer.Length];
-            int count = stream2.Read(buffer2, 0, buffer2.Length);
+            int count = 0, n;
+            while ((n = stream2.Read(buffer2, count, buffer2.Length - count)) > 0)
+                count += n;
+            Array.Resize(ref buffer2, count);
             return buffer2;
         }
         catch(CryptographicException e)
