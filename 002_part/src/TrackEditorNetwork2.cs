@@ -164,10 +164,12 @@ public class TrackEditorNetwork2 : MonoBehaviour {
 		if (modoAtual != kModoView) {
 			// Slot 0 keeps identity rotation for the controls, while later slots follow their
 			// piece's rotation; the controls sit 21 units to the local left of the current piece.
+			if (pecascolocadas[index]) {
 			controles.transform.localRotation = (index > 0) ? pecascolocadas[index].transform.rotation : Quaternion.identity;
 			
 			controles.transform.position = pecascolocadas[index].transform.position;
 			controles.transform.localPosition += new Vector3(-21.0f, 0.0f, 0);
+			}
 
 		        	if (centralizarCam) {
 			                 
@@ -193,7 +195,7 @@ public class TrackEditorNetwork2 : MonoBehaviour {
 		         
 		        // The current piece toggles visibility about every 0.8 seconds, so callers that
 		        // leave it must set it active again.
-		        if (blinkTimer > 0.8f) {
+		        if (blinkTimer > 0.8f && pecascolocadas[index]) {
 				blinkTimer = 0;
 				pecascolocadas[index].SetActiveRecursively(!pecascolocadas[index].active);
 			} else {
@@ -462,9 +464,8 @@ public class TrackEditorNetwork2 : MonoBehaviour {
 	void MudarModo(int aModo) {
 		switch(aModo) {
 		case kModoBuild:
-			// Build mode moves index to the last filled slot. This needs an empty slot after it,
-			// or the read goes past the array.
-			while (pistavec[(index+1)] >= 0) {
+			// Build mode moves index to the last filled slot.
+			while ((index+1) < pistavec.Length && pistavec[(index+1)] >= 0) {
 				index += 1;
 			}
 			controles.SetActiveRecursively(true);
@@ -796,7 +797,22 @@ public class TrackEditorNetwork2 : MonoBehaviour {
 			}
 			if (isTouching)
 			{
-				Touch aTouch = Input.GetTouch(touchStart.fingerId);
+				Touch aTouch = touchStart;
+				bool achouToque = false;
+				foreach (Touch t in Input.touches)
+				{
+					if (t.fingerId == touchStart.fingerId)
+					{
+						aTouch = t;
+						achouToque = true;
+						break;
+					}
+				}
+				if (!achouToque)
+				{
+					isTouching = false;
+					return;
+				}
 				if (aTouch.phase == TouchPhase.Moved)
 				{
 					Ray firstTouchRay = mainCam.camera.ScreenPointToRay(lastTouchPos);
