@@ -68,8 +68,8 @@ public class OrbitCam : MonoBehaviour {
 		currentRotation = transform.rotation;
 		desiredRotation = transform.rotation;
 		
-		xDeg = Vector3.Angle(Vector3.right, transform.right );
-		yDeg = Vector3.Angle(Vector3.up, transform.up );
+		xDeg = Mathf.DeltaAngle(0.0f, transform.eulerAngles.y);
+		yDeg = Mathf.DeltaAngle(0.0f, transform.eulerAngles.x);
 		
 		isTouching = false;
 		touchZoomIn = false;

@@ -103,9 +103,9 @@ public class TrackEditor_CameraMoves : MonoBehaviour {
 		xSpeed=0.2f;
 		ySpeed=0.2f;
 		
-		// Vector3.Angle is unsigned (0..180), so a starting yaw of -30 gives xDeg 30.
-		xDeg = Vector3.Angle(Vector3.right, transform.right );
-		yDeg = Vector3.Angle(Vector3.up, transform.up );
+		// Seeded from the signed yaw and pitch, so a starting yaw of -30 gives xDeg -30.
+		xDeg = Mathf.DeltaAngle(0.0f, transform.eulerAngles.y);
+		yDeg = Mathf.DeltaAngle(0.0f, transform.eulerAngles.x);
 			
 		isTouching = false;
 		touchZoomIn = false;
@@ -124,8 +124,8 @@ public class TrackEditor_CameraMoves : MonoBehaviour {
 		currentRotation = transform.rotation;
 		desiredRotation = transform.rotation;
 			
-		xDeg = Vector3.Angle(Vector3.right, transform.right );
-		yDeg = Vector3.Angle(Vector3.up, transform.up );
+		xDeg = Mathf.DeltaAngle(0.0f, transform.eulerAngles.y);
+		yDeg = Mathf.DeltaAngle(0.0f, transform.eulerAngles.x);
 	}
 	
 	//-------------- UPDATE ----------------

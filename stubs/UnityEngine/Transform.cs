@@ -57,6 +57,8 @@ namespace UnityEngine
 			set { m_LocalRotation = (object)m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
+
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 up
