@@ -116,9 +116,9 @@ public class TrackScrollListSnapping : MonoBehaviour {
 				}
 			break;
 			case 1:
-				// The last page index is floor(count / itemsPerScroll), e.g. 10 pieces at 3 per
+				// The last page index is ceil(count / itemsPerScroll) - 1, e.g. 10 pieces at 3 per
 				// page allows indices 0 to 3.
-				if(currentIndex < Mathf.FloorToInt(trackPieces.Count/itemsPerScroll)) {
+				if(currentIndex < Mathf.CeilToInt(trackPieces.Count/itemsPerScroll) - 1) {
 					currentIndex++;
 				}
 			break;
