@@ -429,11 +429,6 @@ public static class Scenes
 			panel.index = 17 + i;
 			panel.gameObject.SetActive(false);
 		}
-		// A car's slot guide lets go of a reslotted car within 2 of the point above the slot: the
-		// chassis comes to rest about 1.4 from it.
-		WayFolow guide = entry is GameObject ? ((GameObject)entry).GetComponentInChildren<WayFolow>() : null;
-		if (guide != null)
-			guide.folgareslot = 2f;
 		TrackEditor_TrackPieceInfo button = entry as TrackEditor_TrackPieceInfo;
 		if (button != null)
 		{

@@ -139,7 +139,7 @@ public class WayFolow : MonoBehaviour
 			transform.LookAt(WayPoint.transform.position);
 			Chassi.transform.position = Vector3.Lerp(Chassi.transform.position,OldWayPoint.transform.position + Vector3.up*2 - transform.forward ,Time.deltaTime);
 			transform.position = Vector3.Lerp(transform.position,OldWayPoint.transform.position ,Time.deltaTime);
-			if(Vector3.Distance(Chassi.transform.position,OldWayPoint.transform.position + Vector3.up * 3) < folgareslot)
+			if(Vector3.Distance(Chassi.transform.position,OldWayPoint.transform.position + Vector3.up*2 - transform.forward) < folgareslot)
 			{
 				recovery = false;
 				religar = true;
@@ -185,6 +185,8 @@ public class WayFolow : MonoBehaviour
 				recovery = true;
 				count2 = 100;
 			}
+		}else{
+			count2 = 100;
 		}
 
 		// A car with power that stays under speed 1 for 100 steps counts as stalled; the player
