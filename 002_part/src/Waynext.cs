@@ -10,7 +10,7 @@ public class Waynext : MonoBehaviour {
 	public float peso;
 	
 	void Start () {
-		if (Proximos[0]) {
+		if (Proximos != null && Proximos.Length > 0 && Proximos[0]) {
 		transform.LookAt(Proximos[0].transform);
 		peso = Vector3.Distance(Proximos[0].transform.position,transform.position);
 		}
