@@ -515,6 +515,8 @@ public class acelera : MonoBehaviour, System.IComparable {
 					count = 10;
 					energized = false;
 				}
+			}else{
+				count = 10;
 			}
 		}
 
@@ -581,9 +583,10 @@ public class acelera : MonoBehaviour, System.IComparable {
 
 		if(finished)
 		{
-			if(con1.tempototal > tempototal) return -1;
+			return tempototal.CompareTo(con1.tempototal);
 		}else{
 			if(con1.voltas > voltas) return 1;
+			if(con1.voltas < voltas) return -1;
 			if(con1.waypassed > waypassed) return 1;
 			if(con1.voltas == voltas && con1.waypassed == waypassed) return 0;
 		}
@@ -651,7 +654,8 @@ public class acelera : MonoBehaviour, System.IComparable {
 	if(Application.loadedLevelName.ToString() != "LeaderBoard_plus"){
 		if(MainScript.Equipamentos[0] < 20)
 		{
-			Rodas = new GameObject[4];
+			if(Rodas == null || Rodas.Length != 4)
+				Rodas = new GameObject[4];
 			if(Application.loadedLevelName.ToString() == "Garage_Plus" || Application.loadedLevelName.ToString() == "Novidades_Plus" )
 			{
 				if(GarageButton.mouseOver)
@@ -661,7 +665,8 @@ public class acelera : MonoBehaviour, System.IComparable {
 			}
 		}else if(!player)
 		{
-			Rodas = new GameObject[4];
+			if(Rodas == null || Rodas.Length != 4)
+				Rodas = new GameObject[4];
 			if(Application.loadedLevelName.ToString() == "Garage_Plus" || Application.loadedLevelName.ToString() == "Novidades_Plus")
 			{
 				if(GarageButton.mouseOver)
