@@ -370,6 +370,10 @@ public class acelera_newcar : MonoBehaviour, System.IComparable
 					this.energized = false;
 				}
 			}
+			else
+			{
+				this.count = 10;
+			}
 		}
 		if (this.energized)
 		{
@@ -410,23 +414,24 @@ public class acelera_newcar : MonoBehaviour, System.IComparable
 	}
 	public int CompareTo(object obj)
 	{
-		acelera acelera = (acelera)obj;
+		acelera_newcar acelera = (acelera_newcar)obj;
 		if (acelera == null)
 		{
 			return 1;
 		}
 		if (this.finished)
 		{
-			if (acelera.tempototal > this.tempototal)
-			{
-				return -1;
-			}
+			return this.tempototal.CompareTo(acelera.tempototal);
 		}
 		else
 		{
 			if (acelera.voltas > this.voltas)
 			{
 				return 1;
+			}
+			if (acelera.voltas < this.voltas)
+			{
+				return -1;
 			}
 			if (acelera.waypassed > this.waypassed)
 			{
@@ -474,6 +479,11 @@ public class acelera_newcar : MonoBehaviour, System.IComparable
 		this.Rodas = new GameObject[4];
 		for (int i = 0; i < this.ColiderRodas.Length; i++)
 		{
+			if (i < this.Rodas.Length)
+			{
+				this.Rodas[i] = (GameObject)UnityEngine.Object.Instantiate(gameObject, this.ColiderRodas[i].transform.position, this.ColiderRodas[i].transform.rotation);
+				this.Rodas[i].transform.parent = this.ColiderRodas[i].transform;
+			}
 			frictionCurve.extremumSlip = this.ColiderRodas[i].sidewaysFriction.extremumSlip;
 			frictionCurve.extremumValue = this.ColiderRodas[i].sidewaysFriction.extremumValue;
 			frictionCurve.asymptoteSlip = this.ColiderRodas[i].sidewaysFriction.asymptoteSlip;
