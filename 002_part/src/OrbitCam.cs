@@ -68,8 +68,8 @@ public class OrbitCam : MonoBehaviour {
 		currentRotation = transform.rotation;
 		desiredRotation = transform.rotation;
 		
-		xDeg = Vector3.Angle(Vector3.right, transform.right );
-		yDeg = Vector3.Angle(Vector3.up, transform.up );
+		xDeg = Mathf.DeltaAngle(0.0f, transform.eulerAngles.y);
+		yDeg = Mathf.DeltaAngle(0.0f, transform.eulerAngles.x);
 		
 		isTouching = false;
 		touchZoomIn = false;
@@ -234,7 +234,12 @@ public class OrbitCam : MonoBehaviour {
 		
 		if(isTouching && Input.touchCount > 0) //Not using else if because of immediate effect
 		{
-			Touch t = Input.GetTouch(touchStart.fingerId);
+			Touch t = touchStart;
+			foreach(Touch ft in Input.touches)
+			{
+				if(ft.fingerId == touchStart.fingerId)
+					t = ft;
+			}
 			
 			//Pan
 			if (t.phase == TouchPhase.Moved && TrackEditorMobile.isOrbit) 
