@@ -1,5 +1,5 @@
-// Achievements and ads (issue 12), run from the host through its scene list: J18 each achievement
-// reported once a run from its trigger, J20 the offer wall's banner.
+// Achievements and ads, run from the host through its scene list: each achievement reported once
+// a run from its trigger, the offer wall's banner.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -32,7 +32,7 @@ public class AchievementsAdsTests : IDisposable
 	}
 
 	[Fact]
-	public void J18_EachAchievementIsReportedOnceARunFromItsTrigger()
+	public void EachAchievementIsReportedOnceARunFromItsTrigger()
 	{
 		string data = TestHost.FreshFolder();
 		using (new StoredServer())
@@ -108,7 +108,7 @@ public class AchievementsAdsTests : IDisposable
 	}
 
 	[Fact]
-	public void J20_TheOfferWallShowsItsBannerInTheMenus()
+	public void TheOfferWallShowsItsBannerInTheMenus()
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 		TestHost.AssertInOrder("scene Menu_Plus_Mobile_New", "show banner");

@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The community, contest and ranking screens (issue 11) from the host with the server stand-in
-/// holding shared tracks and records: paging, stars, and J16, J17, J13.
+/// The community, contest and ranking screens from the host with the server stand-in holding shared
+/// tracks and records: paging, stars, downloads, the contest and the ranking.
 /// </summary>
 public class CommunityContestRankingTests
 {
@@ -81,7 +81,7 @@ public class CommunityContestRankingTests
 	}
 
 	[Fact]
-	public void J16_CommunityShowsATrack_DownloadedListsIt_DeleteRemovesIt_RaceStartsIt()
+	public void CommunityShowsATrack_DownloadedListsIt_DeleteRemovesIt_RaceStartsIt()
 	{
 		using (StoredServer server = new StoredServer())
 		{
@@ -120,7 +120,7 @@ public class CommunityContestRankingTests
 	}
 
 	[Fact]
-	public void J17_ContestShowsTheWinnerAndPagesTheQualifiers_DeleteAndRaceWork()
+	public void ContestShowsTheWinnerAndPagesTheQualifiers_DeleteAndRaceWork()
 	{
 		using (StoredServer server = new StoredServer())
 		{
@@ -157,7 +157,7 @@ public class CommunityContestRankingTests
 	}
 
 	[Fact]
-	public void J13_RankingShowsEachPeriodsRowsAndARowsDetails()
+	public void RankingShowsEachPeriodsRowsAndARowsDetails()
 	{
 		string old = "{\"records\":[{\"track\":\"TR1-01\",\"name\":\"OLDTIMER\",\"score\":\"0:59.000\",\"ip\":\"old\",\"car\":\"LUXEMODEL\","
 			+ "\"chassi\":\"1\",\"motor\":\"2\",\"pneu\":\"1\",\"seconds\":59,\"date\":\"2000-01-01T00:00:00\"}]}";

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The track editor (J14) and Your Tracks (J15), run from the host's start through the host's scene
+/// The track editor and Your Tracks, run from the host's start through the host's scene
 /// list, and the rules they hold: a saved design loads back the same, when a track may close, the
 /// sharing states.
 /// </summary>
@@ -67,7 +67,7 @@ public class EditorYourTracksTests
 	}
 
 	[Fact]
-	public void J14_TrackEditorBuildsClosesSavesLoadsTestsAndLeaves()
+	public void TrackEditorBuildsClosesSavesLoadsTestsAndLeaves()
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 		PlayerPrefsX.SetInt("editorExtraSet1", 1);
@@ -147,7 +147,7 @@ public class EditorYourTracksTests
 	}
 
 	[Fact]
-	public void J15_YourTracksListsRacesOneAndEditsOne()
+	public void YourTracksListsRacesOneAndEditsOne()
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 		SaveTrack("Old", ClosedSquare, true, 41.25f);
@@ -194,7 +194,7 @@ public class EditorYourTracksTests
 	}
 
 	[Fact]
-	public void J15_SharingCreatesThenUpdatesAndTheContestTakesAValidEmail()
+	public void SharingCreatesThenUpdatesAndTheContestTakesAValidEmail()
 	{
 		using (new StoredServer())
 		{

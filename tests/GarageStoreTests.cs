@@ -1,5 +1,5 @@
-// The garage and the store (issue 6), run from the host through its scene list: J5 buy a part with
-// coins and equip it, J6 buy with real money, restore and refund; and the garage's price check.
+// The garage and the store, run from the host through its scene list: buy a part with coins and
+// equip it, buy with real money, restore and refund; and the garage's price check.
 using System;
 using com.galbelor.plugins.android_billing;
 using UnityEngine;
@@ -27,7 +27,7 @@ public class GarageStoreTests : IDisposable
 	}
 
 	[Fact]
-	public void J5_BuyAPartWithCoinsEquipItAndKeepItAfterARestart()
+	public void BuyAPartWithCoinsEquipItAndKeepItAfterARestart()
 	{
 		string data = TestHost.FreshFolder();
 		TestHost.StartHost(data, MainScript.loadingStartDatabase);
@@ -92,7 +92,7 @@ public class GarageStoreTests : IDisposable
 	}
 
 	[Fact]
-	public void J6_BuyWithMoneyRestoreAndRefund()
+	public void BuyWithMoneyRestoreAndRefund()
 	{
 		string data = TestHost.FreshFolder();
 		TestHost.StartHost(data, MainScript.loadingStartDatabase);

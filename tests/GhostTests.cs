@@ -1,4 +1,4 @@
-// Ghost mode (issue 9, J11) with the game-server stand-in: the ghost panel, the download with the
+// Ghost mode with the game-server stand-in: the ghost panel, the download with the
 // replay, the ghost moving on the track, and the player's lap recorded and uploaded.
 using System;
 using System.Collections.Generic;
@@ -63,7 +63,7 @@ public class GhostTests : IDisposable
 	}
 
 	[Fact]
-	public void J11_GhostPanelShowsTheFastestGhostAndTheRaceReplaysItOnTheTrack()
+	public void GhostPanelShowsTheFastestGhostAndTheRaceReplaysItOnTheTrack()
 	{
 		using (StoredServer server = new StoredServer())
 		{

@@ -5,13 +5,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The host's jobs (issue 4), each run from the host's start through the host's scene list:
-/// J1 start, J2 keep progress, J3 move between screens.
+/// The host's jobs, each run from the host's start through the host's scene list: start, keep
+/// progress, move between screens.
 /// </summary>
 public class HostJobsTests
 {
 	[Fact]
-	public void J1_StartLoadsTheSavesAndOpensTheMainMenu()
+	public void StartLoadsTheSavesAndOpensTheMainMenu()
 	{
 		string data = TestHost.FreshFolder();
 		TestHost.StartHost(data, MainScript.loadingStartDatabase);
@@ -36,7 +36,7 @@ public class HostJobsTests
 	}
 
 	[Fact]
-	public void J2_ProgressSurvivesARestartAndAnEmptyFolderGivesTheDefaults()
+	public void ProgressSurvivesARestartAndAnEmptyFolderGivesTheDefaults()
 	{
 		string data = TestHost.FreshFolder();
 		TestHost.StartHost(data, MainScript.loadingStartDatabase);
@@ -83,7 +83,7 @@ public class HostJobsTests
 	}
 
 	[Fact]
-	public void J3_MenuCallsGoThroughTheLoadingScreenAndTheBackKeyReturns()
+	public void MenuCallsGoThroughTheLoadingScreenAndTheBackKeyReturns()
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), MainScript.loadingStartDatabase);
 		int start = EngineLoop.TraceLines.Count;

@@ -1,6 +1,6 @@
-// The main menu's jobs (issue 7), run from the host through its scene list: J4 options, J7
-// championship, J8 practice, J9 extra tracks, J21 small menu jobs; the unlock rules and the AI speed
-// they feed. (J19 statistics: ServerJobsTests.)
+// The main menu's jobs, run from the host through its scene list: options, championship, practice,
+// extra tracks, small menu jobs; the unlock rules and the AI speed they feed. (Statistics:
+// ServerJobsTests.)
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -33,7 +33,7 @@ public class MenuJobsTests : IDisposable
 	}
 
 	[Fact]
-	public void J4_OptionsAreSavedShownAgainAfterARestartAndTakeEffect()
+	public void OptionsAreSavedShownAgainAfterARestartAndTakeEffect()
 	{
 		string data = TestHost.FreshFolder();
 		TestHost.StartHost(data, MainScript.loadingStartDatabase);
@@ -63,7 +63,7 @@ public class MenuJobsTests : IDisposable
 	}
 
 	[Fact]
-	public void J7_ChampionshipFollowsThePlacingsPagesRoundAndStartsTheTrack()
+	public void ChampionshipFollowsThePlacingsPagesRoundAndStartsTheTrack()
 	{
 		MenuWith(new Dictionary<int, int> { { 0, 1 }, { 1, 1 }, { 2, 1 }, { 3, 1 }, { 4, 1 }, { 5, 1 }, { 6, 1 }, { 7, 2 } },
 			new Dictionary<int, float> { { 7, 71.234f } });
@@ -100,7 +100,7 @@ public class MenuJobsTests : IDisposable
 	}
 
 	[Fact]
-	public void J8_PracticeOpensTheWonTracksNextAndStartsTheTrack()
+	public void PracticeOpensTheWonTracksNextAndStartsTheTrack()
 	{
 		MenuWith(new Dictionary<int, int> { { 0, 1 } }, new Dictionary<int, float>());
 		MainScript.isCustomTrack = true;
@@ -118,7 +118,7 @@ public class MenuJobsTests : IDisposable
 	}
 
 	[Fact]
-	public void J9_ExtraTracksShowTheirRecordsPageRoundAndStartTheTrack()
+	public void ExtraTracksShowTheirRecordsPageRoundAndStartTheTrack()
 	{
 		MenuWith(new Dictionary<int, int> { { 19, 3 } }, new Dictionary<int, float> { { 19, 65.5f } });
 		TestHost.Run("press CallRaceMenu", "press CallRaceExtraTracks");
@@ -132,7 +132,7 @@ public class MenuJobsTests : IDisposable
 	}
 
 	[Fact]
-	public void J21_RateUsCountsLaunchesFacebookPaysOnceAndThePanelsOpen()
+	public void RateUsCountsLaunchesFacebookPaysOnceAndThePanelsOpen()
 	{
 		string data = TestHost.FreshFolder();
 		TestHost.StartHost(data, MainScript.loadingStartDatabase);

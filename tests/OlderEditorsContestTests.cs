@@ -8,8 +8,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The older screens of issue 13 run from the host: the older editors (L3), the older contest and
-/// downloaded tracks (L5), the older leaderboard (L6) and the prototype waypoint driver (L7); and
+/// The older screens run from the host: the older editors, the older contest and downloaded
+/// tracks, the older leaderboard and the prototype waypoint driver; and
 /// the rules mended in them.
 /// </summary>
 public class OlderEditorsContestTests
@@ -72,10 +72,10 @@ public class OlderEditorsContestTests
 		Post(server.Url + "/games/htr/user_tracks/rate_track.php", "id", "3", "rate", "5", "identifier", "someone", "contest", "1");
 	}
 
-	// ---- L3 older editors ----
+	// ---- older editors ----
 
 	[Fact]
-	public void L3_TrackEditorBuildsClosesSavesLoadsTestDrivesAndUnlocksTheExtraSet()
+	public void TrackEditorBuildsClosesSavesLoadsTestDrivesAndUnlocksTheExtraSet()
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), "Menu_Plus");
 		TrackEditor.extraSetUnlocked[0] = false;
@@ -130,7 +130,7 @@ public class OlderEditorsContestTests
 	}
 
 	[Fact]
-	public void L3_MobileEditorBuildsClosesSavesLoadsAndTestDrives()
+	public void MobileEditorBuildsClosesSavesLoadsAndTestDrives()
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), "Menu_Plus_Mobile");
 		TestHost.Run("press MenuInicialMobile.Editore");
@@ -154,7 +154,7 @@ public class OlderEditorsContestTests
 	}
 
 	[Fact]
-	public void L3_PrototypeEditorBuildsClosesSavesAndLoads()
+	public void PrototypeEditorBuildsClosesSavesAndLoads()
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), "Editor");
 		TrackEditorNetwork2 editor = TestHost.Find<TrackEditorNetwork2>();
@@ -272,10 +272,10 @@ public class OlderEditorsContestTests
 		Assert.Equal("0", Design(TestHost.Find<TrackEditorMobile>().pistavec));
 	}
 
-	// ---- L5 older contest and downloaded tracks ----
+	// ---- older contest and downloaded tracks ----
 
 	[Fact]
-	public void L5_ContestDownloadsTheWinnerAndAQualifierAndTheDownloadedListRacesThem()
+	public void ContestDownloadsTheWinnerAndAQualifierAndTheDownloadedListRacesThem()
 	{
 		using (StoredServer server = new StoredServer())
 		{
@@ -370,10 +370,10 @@ public class OlderEditorsContestTests
 		Assert.Equal("Brazil", info.GetPlayerCountryFullNameFormatado());
 	}
 
-	// ---- L6 older leaderboard ----
+	// ---- older leaderboard ----
 
 	[Fact]
-	public void L6_LeaderboardShowsTheServersRowsAndARecordsDetails()
+	public void LeaderboardShowsTheServersRowsAndARecordsDetails()
 	{
 		using (StoredServer server = new StoredServer())
 		{
@@ -400,7 +400,7 @@ public class OlderEditorsContestTests
 		}
 	}
 
-	// ---- L7 prototype cars ----
+	// ---- prototype cars ----
 
 	// Three lanes side by side, each a loop of six waypoints 100 apart; every lane's first waypoint is
 	// the finish line.
@@ -462,7 +462,7 @@ public class OlderEditorsContestTests
 	}
 
 	[Fact]
-	public void L7_TheWaypointDriverLapsAndThenFollowsTheLapItLearned()
+	public void TheWaypointDriverLapsAndThenFollowsTheLapItLearned()
 	{
 		EngineLoop.Reset();
 		IACar ia = Driver(2);

@@ -1,4 +1,4 @@
-// The older screens' menus, garages and race HUD (issue 13: L1, L2, L4), and the rules mended there.
+// The older screens' menus, garages and race HUD, and the rules mended there.
 using System;
 using UnityEngine;
 using Xunit;
@@ -55,7 +55,7 @@ public class OlderMenusGaragesTests : IDisposable
 	}
 
 	[Fact]
-	public void L1_OlderMenusSetOptionsAndProfileAndStartAQuickRace()
+	public void OlderMenusSetOptionsAndProfileAndStartAQuickRace()
 	{
 		string data = TestHost.FreshFolder();
 		TestHost.StartHost(data, MenuInicial.menu);
@@ -93,7 +93,7 @@ public class OlderMenusGaragesTests : IDisposable
 	}
 
 	[Fact]
-	public void L2_OlderGaragesBuyAndEquipRefillAndSellCoinPacks()
+	public void OlderGaragesBuyAndEquipRefillAndSellCoinPacks()
 	{
 		string data = TestHost.FreshFolder();
 		TestHost.StartHost(data, MenuInicial.menuMobile);
@@ -145,7 +145,7 @@ public class OlderMenusGaragesTests : IDisposable
 	}
 
 	[Fact]
-	public void L4_OlderHudEndsTheRaceWithRecordCoinsAndTheNextTrack()
+	public void OlderHudEndsTheRaceWithRecordCoinsAndTheNextTrack()
 	{
 		TestHost.StartHost(TestHost.FreshFolder(), MenuInicial.menu);
 		MainScript.dificuldade = 1;

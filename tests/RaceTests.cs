@@ -1,4 +1,4 @@
-// A race and its end (issue 8, J10): the start from the menu through the host's scene list, then the
+// A race and its end: the start from the menu through the host's scene list, then the
 // end driven as the track's waypoints would drive it (the stand-in simulates no physics).
 using System;
 using System.Linq;
@@ -53,7 +53,7 @@ public class RaceTests : IDisposable
 	}
 
 	[Fact]
-	public void J10_ChampionshipRaceStartsFromTheMenuAndPausesReslotsAndQuits()
+	public void ChampionshipRaceStartsFromTheMenuAndPausesReslotsAndQuits()
 	{
 		FreshStart(MainScript.loadingStartDatabase);
 		// Parts bought in the garage, and hard, where the rivals take their parts from the config.

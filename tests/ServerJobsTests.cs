@@ -7,15 +7,15 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs that talk to the game's servers (issue 5), each from the host's start with the server
-/// stand-in up: J19 statistics, J12 a lap record, J13 the ranking, J15 a refused share,
-/// J16 community tracks, J17 contest tracks, L1 community track updates; then with it stopped; on the
-/// PS Vita a record after the network sign-in (issue 20). (J11 ghosts: GhostTests.)
+/// The jobs that talk to the game's servers, each from the host's start with the server stand-in
+/// up: statistics, a lap record, the ranking, a refused share, community tracks, contest tracks,
+/// the older menu's community track updates; then with it stopped; on the PS Vita a record after
+/// the network sign-in. (Ghosts: GhostTests.)
 /// </summary>
 public class ServerJobsTests
 {
 	[Fact]
-	public void J19_StatisticsArriveAtTheServer()
+	public void StatisticsArriveAtTheServer()
 	{
 		using (StoredServer server = new StoredServer())
 		{
@@ -32,7 +32,7 @@ public class ServerJobsTests
 	}
 
 	[Fact]
-	public void J12_ALapRecordIsSentAndStored()
+	public void ALapRecordIsSentAndStored()
 	{
 		using (StoredServer server = new StoredServer())
 		{
@@ -52,9 +52,9 @@ public class ServerJobsTests
 		}
 	}
 
-	// On the PS Vita (issues 20, 23) the start signs the player in to the network; a record then goes out at once.
+	// On the PS Vita the start signs the player in to the network; a record then goes out at once.
 	[Fact]
-	public void J12_OnThePSVitaTheRecordIsSentOnceThePlayerHasSignedIn()
+	public void OnThePSVitaTheRecordIsSentOnceThePlayerHasSignedIn()
 	{
 		using (StoredServer server = new StoredServer())
 		{
@@ -78,7 +78,7 @@ public class ServerJobsTests
 	}
 
 	[Fact]
-	public void J12_OnThePSVitaAFailedSignInShowsItsPanelAndSendsNothing()
+	public void OnThePSVitaAFailedSignInShowsItsPanelAndSendsNothing()
 	{
 		Sony.NP.User.RefuseSignIn = true;
 		try
@@ -97,7 +97,7 @@ public class ServerJobsTests
 	}
 
 	[Fact]
-	public void J13_TheRankingFromARaceListsTheSentLapsWithThePlayersOwn()
+	public void TheRankingFromARaceListsTheSentLapsWithThePlayersOwn()
 	{
 		using (StoredServer server = new StoredServer())
 		{
@@ -120,7 +120,7 @@ public class ServerJobsTests
 	// The share round trip itself (CREATE, then UPDATE) runs in EditorYourTracksTests; here the
 	// server's error reply for a name another player holds.
 	[Fact]
-	public void J15_ATakenTrackNameIsRefusedWithTheServersMessage()
+	public void ATakenTrackNameIsRefusedWithTheServersMessage()
 	{
 		using (StoredServer server = new StoredServer())
 		{
@@ -137,7 +137,7 @@ public class ServerJobsTests
 	}
 
 	[Fact]
-	public void J16_CommunityDownloadsAndRatingsReachTheServerAndComeBack()
+	public void CommunityDownloadsAndRatingsReachTheServerAndComeBack()
 	{
 		using (StoredServer server = new StoredServer())
 		{
@@ -168,7 +168,7 @@ public class ServerJobsTests
 	}
 
 	[Fact]
-	public void J17_ContestRatingsReachTheServerAndChooseTheWinner()
+	public void ContestRatingsReachTheServerAndChooseTheWinner()
 	{
 		using (StoredServer server = new StoredServer())
 		{
@@ -206,7 +206,7 @@ public class ServerJobsTests
 	}
 
 	[Fact]
-	public void L1_TheOlderMenuFetchesANewerVersionOfADownloadedTrack()
+	public void TheOlderMenuFetchesANewerVersionOfADownloadedTrack()
 	{
 		using (StoredServer server = new StoredServer())
 		{

@@ -1,5 +1,5 @@
 // The older store's refund rule: coins already spent on car 8 take the car back. (Paid and unpaid
-// purchases, restore and refund through the store: GarageStoreTests.J6.)
+// purchases, restore and refund through the store: GarageStoreTests.BuyWithMoneyRestoreAndRefund.)
 using System;
 using System.IO;
 using com.galbelor.plugins.android_billing;
