@@ -253,7 +253,7 @@ public static class SceneFill
 			if (Scenes.Positions.TryGetValue(key, out at))
 				go.transform.localPosition = at;
 			FillObject(go, depth + 1, ctx);
-			return type == typeof(GameObject) ? (Object)go : go.transform;
+			return type == typeof(GameObject) ? go : go.transform;
 		}
 		if (typeof(Component).IsAssignableFrom(type))
 		{

@@ -231,7 +231,7 @@ public class OlderEditorsContestTests
 			TrackEditor.PistaInfo = null;
 			TestHost.StartHost(TestHost.FreshFolder(), scene);
 			TestHost.Run("press Avancar", "press Avancar");
-			MonoBehaviour editor = scene == "Editor_plus" ? (MonoBehaviour)TestHost.Find<TrackEditor>() : TestHost.Find<TrackEditorMobile>();
+			MonoBehaviour editor = scene == "Editor_plus" ? TestHost.Find<TrackEditor>() : TestHost.Find<TrackEditorMobile>();
 			FieldInfo index = editor.GetType().GetField("index", BindingFlags.Instance | BindingFlags.NonPublic);
 			index.SetValue(editor, -1);
 			EngineLoop.RunFrames(2);
