@@ -593,25 +593,25 @@ public class Navigation_CarSetup : UnityEngine.MonoBehaviour
 		// Integer division: Equipamentos[1] / 2 is an int division before the float sum, so odd
 		// values lose their half. Example: Equipamentos[1]=3, [8]=2, [0]=5 gives (1+1+2)/10/1.4 +
 		// 5/50 ≈ 0.286 + 0.1 = 0.386.
-		float num = (1f + MainScript.Equipamentos[1] / 2 + (float)MainScript.Equipamentos[8]) / 10f / 1.4f + (float)MainScript.Equipamentos[0] / 50f;
-		float num2 = 0f;
+		float currentValue = (1f + MainScript.Equipamentos[1] / 2 + MainScript.Equipamentos[8]) / 10f / 1.4f + MainScript.Equipamentos[0] / 50f;
+		float previewValue = 0f;
 		// Items flagged special get fixed bar values keyed by itemIndex 16 to 19; any other
-		// special index leaves num2 at 0, so the bar shrinks to nothing.
+		// special index leaves previewValue at 0, so the bar shrinks to nothing.
 		if (Functionality_CarSetup.Instance.currentItem.isSpecial)
 		{
 			switch (Functionality_CarSetup.Instance.currentItem.itemIndex)
 			{
 			case 16:
-				num2 = 0.87f;
+				previewValue = 0.87f;
 				break;
 			case 17:
-				num2 = 0.9f;
+				previewValue = 0.9f;
 				break;
 			case 18:
-				num2 = 0.92f;
+				previewValue = 0.92f;
 				break;
 			case 19:
-				num2 = 1f;
+				previewValue = 1f;
 				break;
 			}
 		}
@@ -620,22 +620,22 @@ public class Navigation_CarSetup : UnityEngine.MonoBehaviour
 			// Same speed formula, but applied to Functionality_CarSetup.EquippedItems, whose slots
 			// 1, 3 and 0 line up here with Equipamentos slots 1, 8 and 0; it must stay identical
 			// to the formula above or the comparison bars drift.
-			num2 = (1f + Functionality_CarSetup.Instance.EquippedItems[1] / 2 + (float)Functionality_CarSetup.Instance.EquippedItems[3]) / 10f / 1.4f + (float)Functionality_CarSetup.Instance.EquippedItems[0] / 50f;
+			previewValue = (1f + Functionality_CarSetup.Instance.EquippedItems[1] / 2 + Functionality_CarSetup.Instance.EquippedItems[3]) / 10f / 1.4f + Functionality_CarSetup.Instance.EquippedItems[0] / 50f;
 		}
-		this.carSetup_SlicedBar_Speed_Blue.dimensions = new UnityEngine.Vector2(num, this.carSetup_SlicedBar_Speed_Blue.dimensions.y);
+		this.carSetup_SlicedBar_Speed_Blue.dimensions = new UnityEngine.Vector2(currentValue, this.carSetup_SlicedBar_Speed_Blue.dimensions.y);
 		// Blue holds the current setup. When the preview is higher, green shows the gain and red
 		// collapses to 0.01 instead of zero. Otherwise blue shrinks to the preview, green
 		// collapses, and red spans the current value so the loss shows as red past the blue.
-		if (num2 > num)
+		if (previewValue > currentValue)
 		{
-			this.carSetup_SlicedBar_Speed_Green.dimensions = new UnityEngine.Vector2(num2, this.carSetup_SlicedBar_Speed_Green.dimensions.y);
+			this.carSetup_SlicedBar_Speed_Green.dimensions = new UnityEngine.Vector2(previewValue, this.carSetup_SlicedBar_Speed_Green.dimensions.y);
 			this.carSetup_SlicedBar_Speed_Red.dimensions = new UnityEngine.Vector2(0.01f, this.carSetup_SlicedBar_Speed_Red.dimensions.y);
 		}
 		else
 		{
-			this.carSetup_SlicedBar_Speed_Blue.dimensions = new UnityEngine.Vector2(num2, this.carSetup_SlicedBar_Speed_Blue.dimensions.y);
+			this.carSetup_SlicedBar_Speed_Blue.dimensions = new UnityEngine.Vector2(previewValue, this.carSetup_SlicedBar_Speed_Blue.dimensions.y);
 			this.carSetup_SlicedBar_Speed_Green.dimensions = new UnityEngine.Vector2(0.01f, this.carSetup_SlicedBar_Speed_Green.dimensions.y);
-			this.carSetup_SlicedBar_Speed_Red.dimensions = new UnityEngine.Vector2(num, this.carSetup_SlicedBar_Speed_Red.dimensions.y);
+			this.carSetup_SlicedBar_Speed_Red.dimensions = new UnityEngine.Vector2(currentValue, this.carSetup_SlicedBar_Speed_Red.dimensions.y);
 		}
 	}
 
@@ -643,41 +643,41 @@ public class Navigation_CarSetup : UnityEngine.MonoBehaviour
 	{
 		// Acceleration mirrors speed with the halving moved to the second term: Equipamentos[8] /
 		// 2 is integer division. Example: [1]=3, [8]=3, [0]=0 gives (1+3+1)/10/1.4 ≈ 0.357.
-		float num = (1f + (float)MainScript.Equipamentos[1] + MainScript.Equipamentos[8] / 2) / 10f / 1.4f + (float)MainScript.Equipamentos[0] / 50f;
-		float num2 = 0f;
+		float currentValue = (1f + MainScript.Equipamentos[1] + MainScript.Equipamentos[8] / 2) / 10f / 1.4f + MainScript.Equipamentos[0] / 50f;
+		float previewValue = 0f;
 		if (Functionality_CarSetup.Instance.currentItem.isSpecial)
 		{
 			switch (Functionality_CarSetup.Instance.currentItem.itemIndex)
 			{
 			case 16:
-				num2 = 0.75f;
+				previewValue = 0.75f;
 				break;
 			case 17:
-				num2 = 0.85f;
+				previewValue = 0.85f;
 				break;
 			case 18:
-				num2 = 0.9f;
+				previewValue = 0.9f;
 				break;
 			case 19:
-				num2 = 0.95f;
+				previewValue = 0.95f;
 				break;
 			}
 		}
 		else
 		{
-			num2 = (1f + (float)Functionality_CarSetup.Instance.EquippedItems[1] + Functionality_CarSetup.Instance.EquippedItems[3] / 2) / 10f / 1.4f + (float)Functionality_CarSetup.Instance.EquippedItems[0] / 50f;
+			previewValue = (1f + Functionality_CarSetup.Instance.EquippedItems[1] + Functionality_CarSetup.Instance.EquippedItems[3] / 2) / 10f / 1.4f + Functionality_CarSetup.Instance.EquippedItems[0] / 50f;
 		}
-		this.carSetup_SlicedBar_Accel_Blue.dimensions = new UnityEngine.Vector2(num, this.carSetup_SlicedBar_Accel_Blue.dimensions.y);
-		if (num2 > num)
+		this.carSetup_SlicedBar_Accel_Blue.dimensions = new UnityEngine.Vector2(currentValue, this.carSetup_SlicedBar_Accel_Blue.dimensions.y);
+		if (previewValue > currentValue)
 		{
-			this.carSetup_SlicedBar_Accel_Green.dimensions = new UnityEngine.Vector2(num2, this.carSetup_SlicedBar_Accel_Green.dimensions.y);
+			this.carSetup_SlicedBar_Accel_Green.dimensions = new UnityEngine.Vector2(previewValue, this.carSetup_SlicedBar_Accel_Green.dimensions.y);
 			this.carSetup_SlicedBar_Accel_Red.dimensions = new UnityEngine.Vector2(0.01f, this.carSetup_SlicedBar_Accel_Red.dimensions.y);
 		}
 		else
 		{
-			this.carSetup_SlicedBar_Accel_Blue.dimensions = new UnityEngine.Vector2(num2, this.carSetup_SlicedBar_Accel_Blue.dimensions.y);
+			this.carSetup_SlicedBar_Accel_Blue.dimensions = new UnityEngine.Vector2(previewValue, this.carSetup_SlicedBar_Accel_Blue.dimensions.y);
 			this.carSetup_SlicedBar_Accel_Green.dimensions = new UnityEngine.Vector2(0.01f, this.carSetup_SlicedBar_Accel_Green.dimensions.y);
-			this.carSetup_SlicedBar_Accel_Red.dimensions = new UnityEngine.Vector2(num, this.carSetup_SlicedBar_Accel_Red.dimensions.y);
+			this.carSetup_SlicedBar_Accel_Red.dimensions = new UnityEngine.Vector2(currentValue, this.carSetup_SlicedBar_Accel_Red.dimensions.y);
 		}
 	}
 
@@ -685,42 +685,42 @@ public class Navigation_CarSetup : UnityEngine.MonoBehaviour
 	{
 		// Equipamentos[4] is counted twice, so it weighs double against [1]. Example: [1]=2, [4]=3
 		// gives (1+2+3+3)/18 = 0.5.
-		float num = (1f + (float)MainScript.Equipamentos[1] + (float)MainScript.Equipamentos[4] + (float)MainScript.Equipamentos[4]) / 18f;
-		float num2 = 0f;
+		float currentValue = (1f + MainScript.Equipamentos[1] + MainScript.Equipamentos[4] + MainScript.Equipamentos[4]) / 18f;
+		float previewValue = 0f;
 		if (Functionality_CarSetup.Instance.currentItem.isSpecial)
 		{
 			switch (Functionality_CarSetup.Instance.currentItem.itemIndex)
 			{
 			case 16:
-				num2 = 0.65f;
+				previewValue = 0.65f;
 				break;
 			case 17:
-				num2 = 0.75f;
+				previewValue = 0.75f;
 				break;
 			case 18:
-				num2 = 0.9f;
+				previewValue = 0.9f;
 				break;
 			case 19:
-				num2 = 1f;
+				previewValue = 1f;
 				break;
 			}
 		}
 		else
 		{
 			// EquippedItems[2] is doubled here in the same way Equipamentos[4] is above.
-			num2 = (1f + (float)Functionality_CarSetup.Instance.EquippedItems[1] + (float)Functionality_CarSetup.Instance.EquippedItems[2] + (float)Functionality_CarSetup.Instance.EquippedItems[2]) / 18f;
+			previewValue = (1f + Functionality_CarSetup.Instance.EquippedItems[1] + Functionality_CarSetup.Instance.EquippedItems[2] + Functionality_CarSetup.Instance.EquippedItems[2]) / 18f;
 		}
-		this.carSetup_SlicedBar_Grip_Blue.dimensions = new UnityEngine.Vector2(num, this.carSetup_SlicedBar_Grip_Blue.dimensions.y);
-		if (num2 > num)
+		this.carSetup_SlicedBar_Grip_Blue.dimensions = new UnityEngine.Vector2(currentValue, this.carSetup_SlicedBar_Grip_Blue.dimensions.y);
+		if (previewValue > currentValue)
 		{
-			this.carSetup_SlicedBar_Grip_Green.dimensions = new UnityEngine.Vector2(num2, this.carSetup_SlicedBar_Grip_Green.dimensions.y);
+			this.carSetup_SlicedBar_Grip_Green.dimensions = new UnityEngine.Vector2(previewValue, this.carSetup_SlicedBar_Grip_Green.dimensions.y);
 			this.carSetup_SlicedBar_Grip_Red.dimensions = new UnityEngine.Vector2(0.01f, this.carSetup_SlicedBar_Grip_Red.dimensions.y);
 		}
 		else
 		{
-			this.carSetup_SlicedBar_Grip_Blue.dimensions = new UnityEngine.Vector2(num2, this.carSetup_SlicedBar_Grip_Blue.dimensions.y);
+			this.carSetup_SlicedBar_Grip_Blue.dimensions = new UnityEngine.Vector2(previewValue, this.carSetup_SlicedBar_Grip_Blue.dimensions.y);
 			this.carSetup_SlicedBar_Grip_Green.dimensions = new UnityEngine.Vector2(0.01f, this.carSetup_SlicedBar_Grip_Green.dimensions.y);
-			this.carSetup_SlicedBar_Grip_Red.dimensions = new UnityEngine.Vector2(num, this.carSetup_SlicedBar_Grip_Red.dimensions.y);
+			this.carSetup_SlicedBar_Grip_Red.dimensions = new UnityEngine.Vector2(currentValue, this.carSetup_SlicedBar_Grip_Red.dimensions.y);
 		}
 	}
 
