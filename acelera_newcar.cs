@@ -72,8 +72,8 @@ public class acelera_newcar : MonoBehaviour, System.IComparable
 		}
 		else
 		{
-			this.tempdrag -= (float)MainScript.dificuldade / 20f;
-			this.downforce += (float)MainScript.dificuldade * 2f;
+			this.tempdrag -= MainScript.dificuldade / 20f;
+			this.downforce += MainScript.dificuldade * 2f;
 			this.Chassi = UnityEngine.Random.Range(0, MainScript.Equipamentos[1] + MainScript.dificuldade);
 			this.pneuR = UnityEngine.Random.Range(0, MainScript.Equipamentos[4] + MainScript.dificuldade + 1);
 			this.motored = UnityEngine.Random.Range(0, MainScript.Equipamentos[8]);
@@ -163,16 +163,16 @@ public class acelera_newcar : MonoBehaviour, System.IComparable
 		}
 		this.rigidbody.centerOfMass = this.centrodemassa;
 		this.CriarRodas(this.pneuR);
-		GameObject gameObject;
+		GameObject sombratemp;
 		if (this.sombradef1)
 		{
-			gameObject = (GameObject)Resources.Load("Sombra_F1");
+			sombratemp = (GameObject)Resources.Load("Sombra_F1");
 		}
 		else
 		{
-			gameObject = (GameObject)Resources.Load("Sombra");
+			sombratemp = (GameObject)Resources.Load("Sombra");
 		}
-		this.sombra = (GameObject)UnityEngine.Object.Instantiate(gameObject, base.transform.position + new Vector3(0f, -1.7f, 0f), base.transform.rotation);
+		this.sombra = (GameObject)UnityEngine.Object.Instantiate(sombratemp, base.transform.position + new Vector3(0f, -1.7f, 0f), base.transform.rotation);
 		this.sombrafilho = this.sombra.transform.GetChild(0).gameObject;
 		this.sombrafilho.transform.localScale = this.AjustedaSombra;
 		if (this.player)
@@ -217,12 +217,12 @@ public class acelera_newcar : MonoBehaviour, System.IComparable
 			if (this.energized)
 			{
 				this.velocity = this.rigidbody.velocity.magnitude;
-				float num = Quaternion.Angle(this.oldrotation, base.transform.localRotation);
+				float anglechange = Quaternion.Angle(this.oldrotation, base.transform.localRotation);
 				if (this.velocity / 20f > 0.8f)
 				{
 					this.peel.pitch = this.velocity / 15f;
 				}
-				this.peel.volume = num / 30f * MainScript.volumefx;
+				this.peel.volume = anglechange / 30f * MainScript.volumefx;
 				this.oldrotation = base.transform.localRotation;
 				if (Time.timeScale > 0f)
 				{
@@ -236,7 +236,7 @@ public class acelera_newcar : MonoBehaviour, System.IComparable
 			}
 			else
 			{
-				this.tempoparado += Time.deltaTime * (float)this.posicao;
+				this.tempoparado += Time.deltaTime * this.posicao;
 				this.motor.volume = 0f;
 				this.peel.volume = 0f;
 				if (this.iaerrorfix > 1f)
@@ -282,16 +282,16 @@ public class acelera_newcar : MonoBehaviour, System.IComparable
 			}
 			else
 			{
-				float num = 0f;
+				float reduzirtemp = 0f;
 				if (this.reduzir < -1f)
 				{
-					num = -1f;
+					reduzirtemp = -1f;
 				}
 				else
 				{
-					num = this.reduzir;
+					reduzirtemp = this.reduzir;
 				}
-				this.motore = 1000f - num * (this.rigidbody.velocity.magnitude / this.iaerrorfix);
+				this.motore = 1000f - reduzirtemp * (this.rigidbody.velocity.magnitude / this.iaerrorfix);
 				if (this.motore < 100f)
 				{
 					this.motore = 100f;
@@ -301,67 +301,67 @@ public class acelera_newcar : MonoBehaviour, System.IComparable
 			{
 				this.rigidbody.AddRelativeForce(Vector3.up * (this.velocity / 100f) * this.downforce * -1f);
 			}
-			bool flag = false;
+			bool temPneu = false;
 			this.rigidbody.drag = 0.01f;
 			if (this.ColiderRodas[2].isGrounded)
 			{
 				this.rigidbody.drag = this.tempdrag;
-				flag = true;
-				Vector3 vector = Vector3.forward * this.motore / this.motordiv;
+				temPneu = true;
+				Vector3 relativeforce = Vector3.forward * this.motore / this.motordiv;
 				if (this.player)
 				{
 					if (this.reduzir == -1f && MainScript.dificuldade < 2)
 					{
-						vector = Vector3.forward * 300f;
+						relativeforce = Vector3.forward * 300f;
 					}
 					if (this.reduzir == -2f && MainScript.dificuldade < 1)
 					{
-						vector = Vector3.forward * 180f;
+						relativeforce = Vector3.forward * 180f;
 					}
 				}
 				else
 				{
 					if (this.reduzir == -1f)
 					{
-						vector = Vector3.forward * 300f;
+						relativeforce = Vector3.forward * 300f;
 					}
 					if (this.reduzir == -2f)
 					{
-						vector = Vector3.forward * 180f;
+						relativeforce = Vector3.forward * 180f;
 					}
 				}
-				this.rigidbody.AddRelativeForce(vector);
+				this.rigidbody.AddRelativeForce(relativeforce);
 			}
 			if (this.ColiderRodas[3].isGrounded)
 			{
 				this.rigidbody.drag = this.tempdrag;
-				flag = true;
-				Vector3 vector2 = Vector3.forward * this.motore / this.motordiv;
+				temPneu = true;
+				Vector3 relativeforce = Vector3.forward * this.motore / this.motordiv;
 				if (this.player)
 				{
 					if (this.reduzir == -1f && MainScript.dificuldade < 2)
 					{
-						vector2 = Vector3.forward * 300f;
+						relativeforce = Vector3.forward * 300f;
 					}
 					if (this.reduzir == -2f && MainScript.dificuldade < 1)
 					{
-						vector2 = Vector3.forward * 180f;
+						relativeforce = Vector3.forward * 180f;
 					}
 				}
 				else
 				{
 					if (this.reduzir == -1f)
 					{
-						vector2 = Vector3.forward * 300f;
+						relativeforce = Vector3.forward * 300f;
 					}
 					if (this.reduzir == -2f)
 					{
-						vector2 = Vector3.forward * 180f;
+						relativeforce = Vector3.forward * 180f;
 					}
 				}
-				this.rigidbody.AddRelativeForce(vector2);
+				this.rigidbody.AddRelativeForce(relativeforce);
 			}
-			if (!flag)
+			if (!temPneu)
 			{
 				this.count--;
 				if (this.count < 0)
@@ -414,30 +414,30 @@ public class acelera_newcar : MonoBehaviour, System.IComparable
 	}
 	public int CompareTo(object obj)
 	{
-		acelera_newcar acelera = (acelera_newcar)obj;
-		if (acelera == null)
+		acelera_newcar con1 = (acelera_newcar)obj;
+		if (con1 == null)
 		{
 			return 1;
 		}
 		if (this.finished)
 		{
-			return this.tempototal.CompareTo(acelera.tempototal);
+			return this.tempototal.CompareTo(con1.tempototal);
 		}
 		else
 		{
-			if (acelera.voltas > this.voltas)
+			if (con1.voltas > this.voltas)
 			{
 				return 1;
 			}
-			if (acelera.voltas < this.voltas)
+			if (con1.voltas < this.voltas)
 			{
 				return -1;
 			}
-			if (acelera.waypassed > this.waypassed)
+			if (con1.waypassed > this.waypassed)
 			{
 				return 1;
 			}
-			if (acelera.voltas == this.voltas && acelera.waypassed == this.waypassed)
+			if (con1.voltas == this.voltas && con1.waypassed == this.waypassed)
 			{
 				return 0;
 			}
@@ -447,41 +447,41 @@ public class acelera_newcar : MonoBehaviour, System.IComparable
 	public void CriarRodas(int tipoDaRoda)
 	{
 		WheelFrictionCurve frictionCurve = new WheelFrictionCurve();
-		GameObject gameObject = null;
+		GameObject rodatemp = null;
 		if (this.player)
 		{
 			switch (tipoDaRoda)
 			{
 			case 0:
-				gameObject = (GameObject)Resources.Load("roda1");
+				rodatemp = (GameObject)Resources.Load("roda1");
 				break;
 			case 1:
-				gameObject = (GameObject)Resources.Load("roda2");
+				rodatemp = (GameObject)Resources.Load("roda2");
 				break;
 			case 2:
-				gameObject = (GameObject)Resources.Load("roda3");
+				rodatemp = (GameObject)Resources.Load("roda3");
 				break;
 			case 3:
-				gameObject = (GameObject)Resources.Load("roda4");
+				rodatemp = (GameObject)Resources.Load("roda4");
 				break;
 			case 4:
-				gameObject = (GameObject)Resources.Load("roda5");
+				rodatemp = (GameObject)Resources.Load("roda5");
 				break;
 			case 5:
-				gameObject = (GameObject)Resources.Load("roda6");
+				rodatemp = (GameObject)Resources.Load("roda6");
 				break;
 			}
 		}
 		else
 		{
-			gameObject = (GameObject)Resources.Load("roda1");
+			rodatemp = (GameObject)Resources.Load("roda1");
 		}
 		this.Rodas = new GameObject[4];
 		for (int i = 0; i < this.ColiderRodas.Length; i++)
 		{
 			if (i < this.Rodas.Length)
 			{
-				this.Rodas[i] = (GameObject)UnityEngine.Object.Instantiate(gameObject, this.ColiderRodas[i].transform.position, this.ColiderRodas[i].transform.rotation);
+				this.Rodas[i] = (GameObject)UnityEngine.Object.Instantiate(rodatemp, this.ColiderRodas[i].transform.position, this.ColiderRodas[i].transform.rotation);
 				this.Rodas[i].transform.parent = this.ColiderRodas[i].transform;
 			}
 			frictionCurve.extremumSlip = this.ColiderRodas[i].sidewaysFriction.extremumSlip;
