@@ -220,18 +220,18 @@ public class Navigation_Intermediate : MonoBehaviour {
 				nextLevel = "FinalDeJogo";
 			}
 			else if(MainScript.nivelExtraTracksCompletado[MainScript.dificuldade] == 0 && MainScript.nivelNoviceCompletado[MainScript.dificuldade] == 1 && MainScript.nivelAdvancedCompletado[MainScript.dificuldade] == 1 && MainScript.nivelProCompletado[MainScript.dificuldade] == 1) {
-				int flag = 0;
+				int firstPlaces = 0;
 				// Counts the leading run of first places and stops at the first miss. For example,
 				// with 14 scenes all 13 checked placements must be 1.
 				for(int i=0;i<MainScript.cenasGameplay.Length-1;i++){
 					if(MainScript.Colocacoes[MainScript.dificuldade][i]==1){
-						flag++;
+						firstPlaces++;
 					}
 					else{
 						break;
 					}
 				}
-				if(flag == MainScript.cenasGameplay.Length-1){
+				if(firstPlaces == MainScript.cenasGameplay.Length-1){
 					Congratulations.level = Congratulations.LEVEL_TYPE.EXTRA_TRACKS;
 					Congratulations.message = Congratulations.MESSAGE_TYPE.EXTRA_TRACKS;
 					MainScript.nivelExtraTracksCompletado[MainScript.dificuldade]=1;
