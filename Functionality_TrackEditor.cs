@@ -446,7 +446,7 @@ public class Functionality_TrackEditor : MonoBehaviour
 		Vector3 camRelativeCenterPos = 
 			camOrbit.rayCam.ScreenToWorldPoint (new Vector3 (relativeCenterScreen.x, 
                                                              relativeCenterScreen.y, 100));
-		float distFromCenter =  ((Component)camOrbit.rayCam).gameObject.transform.position.z
+		float distFromCenter =  camOrbit.rayCam.gameObject.transform.position.z
                                 - camRelativeCenterPos.z;
 		// Shifts the target on z so the piece lands in that smaller area, not the screen middle.
 		targetPos.z += distFromCenter;

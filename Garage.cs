@@ -139,7 +139,7 @@ public class Garage : MonoBehaviour {
 		MainScript.Motor[0] = true;
 		MainScript.Roda[0] = true;
 		
-		audio.volume = (float)MainScript.volumemusic;
+		audio.volume = MainScript.volumemusic;
 		
 		// Offset is a three-digit number between 211 and 768, for example 3*100 + 4*10 + 5 = 345.
 		// A price of 40000 is then stored as 40345 and shown as 40000 again after subtraction.

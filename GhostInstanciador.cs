@@ -133,11 +133,11 @@ public class GhostInstanciador : MonoBehaviour
 		ghostMode.nameLbl = nameLblObj;
 		
 		car.gameObject.AddComponent<RecordGameplay>();
-		RecordGameplay recorder = (RecordGameplay)car.gameObject.GetComponent<RecordGameplay>();
+		RecordGameplay recorder = car.gameObject.GetComponent<RecordGameplay>();
 		recorder.SetEventList(ghostModeFromServer.ReplayData);
 		
 		car.gameObject.AddComponent<Replay>();
-		Replay ghostReplay = (Replay)car.gameObject.GetComponent<Replay>();
+		Replay ghostReplay = car.gameObject.GetComponent<Replay>();
 		ghostReplay.recorder = recorder;
 		
 		ghostReplay.ghostMode = ghostMode;

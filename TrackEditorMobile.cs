@@ -1159,7 +1159,7 @@ public class TrackEditorMobile : MonoBehaviour
 			if(i > 0)
 			{
 				positione = pecascolocadas[i-1].transform.Find("locator1").transform.position; //encontra o posicionador precio da peça
-				angulo = ((Transform)pecascolocadas[i-1].transform.Find("locator1")).transform.rotation.eulerAngles;
+				angulo = pecascolocadas[i-1].transform.Find("locator1").transform.rotation.eulerAngles;
 				rotatione = Quaternion.Euler(angulo); //ajusta a rotação da próxima peça com a do posicionador
 			}
 			else
@@ -1192,7 +1192,7 @@ public class TrackEditorMobile : MonoBehaviour
 			
 			// Stops at an empty slot (-1) or a destroyed object, since there is nothing to place
 			// there.
-			if(pistavec[i] == -1 || i < 0 || !((GameObject)pecascolocadas[i]))
+			if(pistavec[i] == -1 || i < 0 || !pecascolocadas[i])
 			{
 				return;
 			}
@@ -1211,7 +1211,7 @@ public class TrackEditorMobile : MonoBehaviour
 			if(i > 0)
 			{
 				positione = pecascolocadas[i-1].transform.Find("locator1").transform.position; //encontra o posicionador precio da peça
-				angulo = ((Transform)pecascolocadas[i-1].transform.Find("locator1")).transform.rotation.eulerAngles;
+				angulo = pecascolocadas[i-1].transform.Find("locator1").transform.rotation.eulerAngles;
 				rotatione = Quaternion.Euler(angulo); //ajusta a rotação da próxima peça com a do posicionador
 			}
 			else

@@ -447,7 +447,7 @@ public class acelera : MonoBehaviour, System.IComparable {
 					reduzirtemp = reduzir;
 				// AI force is the JSON acceleration when set, else the computed one, minus the
 				// turn slow-down scaled by speed; it never falls below 100.
-				motore = (aceleracaoJSON > 0 ? (float) aceleracaoJSON : MainScript.CalculaAceleracaoIA()) - (reduzirtemp*(rigidbody.velocity.magnitude/iaerrorfix));
+				motore = (aceleracaoJSON > 0 ? aceleracaoJSON : MainScript.CalculaAceleracaoIA()) - (reduzirtemp*(rigidbody.velocity.magnitude/iaerrorfix));
 				if(motore < 100)	motore = 100;
 			}
 			
