@@ -292,10 +292,7 @@ namespace UnityEngine
 		// Interpolates the short way round the circle.
 		public static float LerpAngle(float a, float b, float t)
 		{
-			float d = (b - a) - (float)Math.Floor((b - a) / 360f) * 360f;
-			if (d > 180f)
-				d -= 360f;
-			return a + d * Clamp01(t);
+			return a + DeltaAngle(a, b) * Clamp01(t);
 		}
 
 		// The signed shortest step from current to target, in -180..180 degrees.
