@@ -234,12 +234,7 @@ public class OrbitCam : MonoBehaviour {
 		
 		if(isTouching && Input.touchCount > 0) //Not using else if because of immediate effect
 		{
-			Touch t = touchStart;
-			foreach(Touch ft in Input.touches)
-			{
-				if(ft.fingerId == touchStart.fingerId)
-					t = ft;
-			}
+			Touch t = TrackEditorMobile.TouchOfFinger(touchStart);
 			
 			//Pan
 			if (t.phase == TouchPhase.Moved && TrackEditorMobile.isOrbit) 

@@ -2584,7 +2584,7 @@ public class TrackEditorMobile : MonoBehaviour
 		
 		if(isTouching && Input.touchCount > 0 && !isOrbit)
 		{
-			Touch currentTouch = TouchOfStartFinger();
+			Touch currentTouch = TouchOfFinger(touchStart);
 			
 			if(currentTouch.phase == TouchPhase.Moved)
 			{
@@ -2641,7 +2641,7 @@ public class TrackEditorMobile : MonoBehaviour
 		//click para scroll
 		if(Input.touchCount > 0 && Time.time - timeToClickOnPiece > 2.5f)
 		{
-			Touch currentTouch = TouchOfStartFinger();
+			Touch currentTouch = TouchOfFinger(touchStart);
 			
 			Ray r2 = mainCam.camera.ScreenPointToRay(currentTouch.position);
 			RaycastHit hit = new RaycastHit();
@@ -2695,16 +2695,16 @@ public class TrackEditorMobile : MonoBehaviour
 		}
 	}
 	
-	// The touch of the finger that touchStart began with; Input.GetTouch takes a list index, not a
-	// finger id.
-	Touch TouchOfStartFinger()
+	// This frame's touch of the finger that start began with, or start once it is gone;
+	// Input.GetTouch takes a list index, not a finger id.
+	public static Touch TouchOfFinger(Touch start)
 	{
 		foreach(Touch t in Input.touches)
 		{
-			if(t.fingerId == touchStart.fingerId)
+			if(t.fingerId == start.fingerId)
 				return t;
 		}
-		return touchStart;
+		return start;
 	}
 	
 	// helper, para liberar excessao em modo mobile que clica no menu sem tocar na camera
