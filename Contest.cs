@@ -423,7 +423,8 @@ public class Contest : MonoBehaviour
 
 	private void Downloaded()
 	{
-		if (telaAtual == telas.winner)
+		// With no winner listed (indexWinner -1) there is nothing to download.
+		if (telaAtual == telas.winner && indexWinner >= 0)
 		{
 			//salva Prefs PISTA 
 			PlayerPrefsX.SetStringArray("trackInfo_" + trackinfo[indexWinner].TrackID.ToString(), trackinfo[indexWinner].ToStringArray());

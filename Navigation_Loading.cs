@@ -118,14 +118,15 @@ public class Navigation_Loading : MonoBehaviour {
 		{
 			
 			string json = manager.GetContent();
-			if(!string.IsNullOrEmpty(json))
+			// A reply without the length and brace below (a plain error message) is a failed
+			// request.
+			int pos = string.IsNullOrEmpty(json) ? -1 : json.IndexOf("{");
+			int strLen;
+			if(pos > 0 && int.TryParse(json.Substring(0,pos), out strLen))
 			{
 				// The response is a decimal length, then a JSON object of that many characters,
 				// then the replay text. For "12{...10 chars}raw", pos is 2, the JSON is
 				// Substring(2,12) and the replay starts at index 14.
-				int pos = json.IndexOf("{");
-				int strLen = int.Parse(json.Substring(0,pos));
-				
 				string jsonPart = json.Substring(pos,strLen);
 				string rawData = json.Substring(strLen+pos);
 				object obj = MiniParseJSON.JsonDecode(jsonPart);

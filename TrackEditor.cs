@@ -547,8 +547,7 @@ public class TrackEditor : MonoBehaviour {
         wayatual2 = wayprimeiro2;
         wayatual3 = wayprimeiro3;
         wayatual4 = wayprimeiro4;
-        // The bound is exclusive, so the piece at guardaUltimoIndexPeca is not linked.
-        for (int i = 0; i < guardaUltimoIndexPeca; i++) {
+        for (int i = 0; i <= guardaUltimoIndexPeca; i++) {
             TrackData tdata = pecascolocadas[i].GetComponent<TrackData>();
             nextWay next1 = (nextWay)wayatual1.GetComponent("nextWay");
             if (tdata.wayPoints[W1P]) {
@@ -965,10 +964,12 @@ public class TrackEditor : MonoBehaviour {
             {
                 pistavec[i] = loadTrack[i];
             }
+            tamanhoVetor = loadTrack.Length;
             for (int i = loadTrack.Length; i < pistavec.Length; i++)
             {
                 pistavec[i] = -1;
             }
+            index = ultimo = guardaUltimoIndexPeca = loadTrack.Length - 1;
             PistaInfo = new CustomTrackInfo();
             PistaInfo.TrackName = Pistanome;
             PistaInfo.BestLap = bestLap;

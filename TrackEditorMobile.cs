@@ -851,10 +851,10 @@ public class TrackEditorMobile : MonoBehaviour
 		
 		print ("guardaultimo" + guardaUltimoIndexPeca);
 		
-		// Links the four waypoint lanes across pieces 0 to guardaUltimoIndexPeca-1. A piece whose
+		// Links the four waypoint lanes across pieces 0 to guardaUltimoIndexPeca. A piece whose
 		// P waypoint is empty is joined at its U waypoint, and a closing piece (id 10) loops the
 		// lane back to its first waypoint.
-		for (int i = 0; i < guardaUltimoIndexPeca; i++) 
+		for (int i = 0; i <= guardaUltimoIndexPeca; i++) 
 		{
 			TrackData peca = (TrackData)pecascolocadas[i].GetComponent("TrackData");
 			
@@ -1385,11 +1385,13 @@ public class TrackEditorMobile : MonoBehaviour
 				pistavec[q] = pistavecTemp[q];
 			}
 			
+			tamanhoVetor = pistavecTemp.Length;
 			for(int y = pistavecTemp.Length; y < pistavec.Length; y++)
 			{
 				pistavec[y] = -1;
 			}
 
+			index = ultimo = guardaUltimoIndexPeca = pistavecTemp.Length - 1;
 			PistaInfo = new CustomTrackInfo();
 
 			PistaInfo.TrackName = Pistanome;

@@ -3,7 +3,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -90,6 +94,38 @@ public class GhostTests : IDisposable
 			Assert.False(Instanciador.Instance.ghostReplay.IsReplaying());
 			Assert.Equal(new Vector3(0, 0, 30), ghost.transform.position);
 			Assert.DoesNotContain(EngineLoop.TraceLines, l => l.StartsWith("error:"));
+		}
+	}
+
+	[Fact]
+	public void AGhostReplyWithoutItsLengthStillLoadsTheRace()
+	{
+		using (StoredServer server = new StoredServer())
+		{
+			SeedGhost(server, 0, "RIVAL", "60.5", "0#1#0_0_0#0_0_0\n");
+			RaceTests.FreshStart(MainScript.loadingStartDatabase);
+			TestHost.Run("press CallRaceGhostMode", "press CallRaceGhostMode");
+			// From here the server answers a plain message, with no length and no JSON.
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+			probe.Stop();
+			using (HttpListener plain = new HttpListener())
+			{
+				plain.Prefixes.Add(url);
+				plain.Start();
+				Task.Run(() =>
+				{
+					HttpListenerContext request = plain.GetContext();
+					byte[] body = Encoding.UTF8.GetBytes("DATABASE ERROR");
+					request.Response.OutputStream.Write(body, 0, body.Length);
+					request.Response.Close();
+				});
+				Environment.SetEnvironmentVariable("GAME_SERVER", url);
+				TestHost.Run("press StartGhostModeRace", "wait 2");
+			}
+			Assert.Equal("Pista00", Application.loadedLevelName);
+			Assert.False(MainScript.GhostDataLoadedSucessful);
 		}
 	}
 

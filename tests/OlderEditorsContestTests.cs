@@ -39,6 +39,13 @@ public class OlderEditorsContestTests
 		return new CustomTrackInfo(PlayerPrefsX.GetStringArray(name + "_trackInfo"));
 	}
 
+	// The first lane runs from the piece before the closing piece (slot 11 of the loop) into it.
+	static void LanePassesTheClosingPiece(GameObject[] pieces)
+	{
+		Assert.Equal("pecas10(Clone)11", pieces[11].name);
+		Assert.Same(pieces[11].GetComponent<TrackData>().wayPoints[0], pieces[10].GetComponent<TrackData>().wayPoints[4].GetComponent<nextWay>().Proximo);
+	}
+
 	static void NoErrorsFrom(params string[] classes)
 	{
 		foreach (string c in classes)
@@ -98,6 +105,7 @@ public class OlderEditorsContestTests
 
 		// The drive test puts the equipped car on the track behind the camera, then takes it away.
 		TestHost.Run("press StartTest");
+		LanePassesTheClosingPiece(editor.pecascolocadas);
 		GameObject car = GameObject.Find("carrosList0(Clone)player");
 		Assert.NotNull(car);
 		Assert.True(car.GetComponent<acelera>().player);
@@ -146,6 +154,7 @@ public class OlderEditorsContestTests
 		Assert.Equal(ClosedLoop, Design(editor.pistavec));
 
 		TestHost.Run("press StartTest");
+		LanePassesTheClosingPiece(editor.pecascolocadas);
 		Assert.NotNull(GameObject.Find("carrosList0(Clone)player"));
 		TestHost.AssertInOrder("show botaoBackTest", "hide editorPanel");
 		TestHost.Run("press EndTest", "press QuitDialog", "press ConfirmQuit");
@@ -190,6 +199,9 @@ public class OlderEditorsContestTests
 			Assert.Equal(12.5f, Saved("Old").BestLap);
 			int[] shown = menu == "Menu_Plus" ? TestHost.Find<TrackEditor>().pistavec : TestHost.Find<TrackEditorMobile>().pistavec;
 			Assert.Equal(ClosedLoop, Design(shown));
+			// Its pieces are laid, up to the closing piece.
+			GameObject[] pieces = menu == "Menu_Plus" ? TestHost.Find<TrackEditor>().pecascolocadas : TestHost.Find<TrackEditorMobile>().pecascolocadas;
+			Assert.Equal("pecas10(Clone)11", pieces[11].name);
 		}
 	}
 
@@ -308,6 +320,18 @@ public class OlderEditorsContestTests
 			Assert.Equal(ClosedLoop, string.Join("|", PistaPlayerEd.pistaPlayerVec));
 			Assert.True(MainScript.isCustomTrack);
 			Assert.DoesNotContain(EngineLoop.TraceLines, l => l.StartsWith("error:"));
+		}
+	}
+
+	[Fact]
+	public void AContestWithNoWinnerYetDownloadsNothing()
+	{
+		using (StoredServer server = new StoredServer())
+		{
+			TestHost.StartHost(TestHost.FreshFolder(), "contest_plus");
+			TestHost.Run("wait 2", "press Downloaded");
+			Assert.False(PlayerPrefsX.HasKey("pistaNomes_downloaded"));
+			NoErrorsFrom("Contest");
 		}
 	}
 
