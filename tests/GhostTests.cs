@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -106,10 +105,7 @@ public class GhostTests : IDisposable
 			RaceTests.FreshStart(MainScript.loadingStartDatabase);
 			TestHost.Run("press CallRaceGhostMode", "press CallRaceGhostMode");
 			// From here the server answers a plain message, with no length and no JSON.
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-			probe.Stop();
+			string url = "http://127.0.0.1:" + StoredServer.FreePort() + "/";
 			using (HttpListener plain = new HttpListener())
 			{
 				plain.Prefixes.Add(url);

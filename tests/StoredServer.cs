@@ -25,10 +25,7 @@ sealed class StoredServer : IDisposable
 	{
 		if (seed != null)
 			File.WriteAllText(file, seed);
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = FreePort();
 		string dll = Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "bin"), Path.Combine("stubs", "server", "bin")), "Server.dll");
 		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + port + " --data \"" + file + "\"");
 		start.RedirectStandardOutput = true;
@@ -52,6 +49,16 @@ sealed class StoredServer : IDisposable
 			}
 		}
 		Environment.SetEnvironmentVariable("GAME_SERVER", Url);
+	}
+
+	// A port on this machine that nothing listens on.
+	public static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
 	}
 
 	// One list of what the server stored ("statistics", "records", "ghosts", "tracks", "ratings").
